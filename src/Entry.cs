@@ -1,0 +1,23 @@
+using UnityEngine;
+using Umeng;
+
+public class Entry : MonoBehaviour {
+
+    void OnGUI(){
+
+        // Buttons use fixed pixel rectangles. Each scene name must be in the build settings to
+        // load.
+        if(GUI.Button(new Rect(150, 100, 500, 100), "AnalyticsEntry" )) {
+            Application.LoadLevel("AnalyticsEntry");
+        }
+
+		if(GUI.Button(new Rect(150, 300, 500, 100), "Push" )) {
+			Application.LoadLevel("PushDemo");
+		}
+
+        if(GUI.Button(new Rect(150, 500, 500, 100), "Social" )) {
+            Application.LoadLevel("SocialDemo");
+        }
+    }
+	
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LoginPanel : MonoBehaviour
+{
+    public GameObject weiDengluObj, dengluObj;
+    public Text userName;
+    public GameObject appleLogin,waitingLoging;
+
+    void Start()
+    {
+    }
+
+    public void ShowLoginPanel(bool show)
+    {
+        if (!show)
+        {
+            ShowHead();
+        }
+        gameObject.SetActive(show);
+    }
+
+    public void WaitingPanel(bool show)
+    {
+        gameObject.SetActive(show);
+        waitingLoging.SetActive(show);
+    }
+
+    void ShowHead()
+    {
+        bool b = LoginSdkMgr.loginMgr.IsYouke();
+        Debug.Log(b);
+        weiDengluObj.SetActive(b);
+        dengluObj.SetActive(!b);
+
+        if (!b)
+        {
+            userName.text = LoginSdkMgr.loginMgr.loginData.userName;
+        }
+    }
+
+
+}

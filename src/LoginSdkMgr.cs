@@ -1,0 +1,96 @@
+using UnityEngine;
+
+public class LoginSdkMgr : MonoBehaviour
+{
+    public static LoginSdkMgr loginMgr;
+    public class LoginData
+    {
+        public string userID;
+        public string userName;
+    }
+
+    public LoginData loginData = new LoginData();
+    public enum LoginType
+    {
+        youke = 0,
+        wechat = 22,
+        qq = 24,
+        apple = 61,
+    }
+
+    LoginType loginType;
+
+    public NetworkMgr.UserInfo info;
+    void Awake()
+    {
+        if (loginMgr == null)
+        {
+            loginMgr = this;
+        }
+    }
+    void Start()
+    {
+        LoginYouKe();
+        HideLoading();
+    }
+
+    static bool boolDelayLogin = false;
+    void DelayLogin()
+    {
+        if (Application.internetReachability != NetworkReachability.NotReachable)
+        {
+            if (WUtil.GetFirstLogin() == (int)LoginType.qq)
+            {
+                LoginByQQ();
+            }
+            else if (WUtil.GetFirstLogin() == (int)LoginType.wechat)
+            {
+                LoginByWeChat();
+            }
+        }
+    }
+
+    void HideLoading()
+    {
+        GameObject obj = GameObject.Find("LoadingScene");
+        if (obj != null && obj.GetComponent<LoadingScene>() != null)
+        {
+            obj.GetComponent<LoadingScene>().HideObj();
+        }
+    }
+
+    public void LoginYouKe()
+    {
+        loginType = LoginType.youke;
+    }
+
+    public void LoginByQQ()
+    {
+    }
+
+    public void LoginByWeChat()
+    {
+    }
+
+
+    void SuccessLogin()
+    {
+        MagicDataMgr.instance.loginpanel.WaitingPanel(false);
+        MagicDataMgr.instance.loginpanel.ShowLoginPanel(false);
+    }
+
+
+
+    public bool IsYouke()
+    {
+        return loginType == LoginType.youke;
+    }
+
+    public void CancelAuth()
+    {
+        WUtil.SetFirstLogin(0);
+        MagicDataMgr.instance.ShowLoginPanel(true);
+        loginData = new LoginData();
+        info = null;
+    }
+}

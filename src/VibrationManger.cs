@@ -1,0 +1,24 @@
+using MoreMountains.NiceVibrations;
+using UnityEngine;
+
+public class VibrationManger : MonoBehaviour
+{
+    private static VibrationManger instance;
+    public static VibrationManger GetInstance()
+    {
+        return instance;
+    }
+    /// <summary>
+    /// Haptics are initialised in Awake so TriggerVibrate works once the scene has started.
+    /// </summary>
+    private void Awake()
+    {
+        instance = this;
+        MMVibrationManager.iOSInitializeHaptics();
+    }
+
+    public void TriggerVibrate()
+    {
+        MMVibrationManager.Vibrate();
+    }
+}
