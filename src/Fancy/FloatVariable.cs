@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Fancy
+{
+    [CreateAssetMenu(menuName = "Fancy/Float")]
+    public class FloatVariable : ScriptableObject
+    {
+        public float Value;
+    }
+}

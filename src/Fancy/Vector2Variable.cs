@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Fancy
+{
+    [CreateAssetMenu(menuName = "Fancy/Vector2")]
+    public class Vector2Variable : ScriptableObject
+    {
+        public Vector2 Value;
+    }
+}

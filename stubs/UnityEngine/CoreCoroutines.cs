@@ -1,0 +1,164 @@
+// Stand-in for Unity's coroutines and yield instructions (Unity is not available here).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+
+        public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    /// <summary>Waits while keepWaiting is true (Unity runs it as an IEnumerator).</summary>
+    public abstract class CustomYieldInstruction : IEnumerator
+    {
+        public abstract bool keepWaiting { get; }
+
+        public object Current
+        {
+            get { return null; }
+        }
+
+        public bool MoveNext()
+        {
+            return keepWaiting;
+        }
+
+        public void Reset()
+        {
+        }
+    }
+
+    public class AsyncOperation : YieldInstruction
+    {
+        // May be set from another thread (a web request's answer).
+        internal volatile bool done;
+
+        public bool isDone
+        {
+            get { return done; }
+        }
+
+        public float progress { get; internal set; }
+
+        public bool allowSceneActivation { get; set; } = true;
+    }
+
+    public sealed class Coroutine : YieldInstruction
+    {
+        internal MonoBehaviour owner;
+        internal IEnumerator routine;
+        internal bool done;
+        internal object waitFor;
+        internal int readyFrame;
+        internal float readyTime;
+    }
+
+    internal static class Coroutines
+    {
+        static readonly List<Coroutine> running = new List<Coroutine>();
+
+        /// <summary>Runs the routine to its first yield now, as Unity does.</summary>
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
+        {
+            if (!owner.gameObject.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+                return null;
+            }
+            Coroutine co = new Coroutine { owner = owner, routine = routine };
+            running.Add(co);
+            Step(co);
+            return co;
+        }
+
+        internal static void StopAll(MonoBehaviour owner)
+        {
+            foreach (Coroutine co in running)
+            {
+                if (co.owner == (object)owner)
+                {
+                    co.done = true;
+                }
+            }
+            running.RemoveAll(co => co.done);
+        }
+
+        internal static void Clear()
+        {
+            running.Clear();
+        }
+
+        /// <summary>True while a coroutine waits for an operation that is not done (a web request).</summary>
+        internal static bool WaitingOnAsync()
+        {
+            foreach (Coroutine co in running)
+            {
+                if (!co.done && co.waitFor is AsyncOperation op && !op.isDone)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>The coroutine phase of a frame: resumes each routine whose wait is over.</summary>
+        internal static void Resume()
+        {
+            foreach (Coroutine co in running.ToArray())
+            {
+                if (co.done || co.owner.destroyed || Engine.FrameCount < co.readyFrame || Time.time + Engine.Epsilon < co.readyTime)
+                {
+                    continue;
+                }
+                if ((co.waitFor is Coroutine inner && !inner.done) || (co.waitFor is AsyncOperation op && !op.isDone))
+                {
+                    continue;
+                }
+                Step(co);
+            }
+            running.RemoveAll(co => co.done || co.owner.destroyed);
+        }
+
+        static void Step(Coroutine co)
+        {
+            bool more;
+            try
+            {
+                more = co.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Engine.LogException(e);
+                more = false;
+            }
+            if (!more)
+            {
+                co.done = true;
+                return;
+            }
+            object y = co.routine.Current;
+            co.waitFor = y;
+            co.readyFrame = Engine.FrameCount + 1;
+            co.readyTime = 0f;
+            if (y is WaitForSeconds wait)
+            {
+                co.readyTime = Time.time + wait.seconds;
+            }
+            else if (y is IEnumerator nested)
+            {
+                co.waitFor = Start(co.owner, nested);
+            }
+        }
+    }
+}

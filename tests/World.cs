@@ -1,0 +1,40 @@
+// Test helper: each test starts from a fresh engine, fresh PlayerPrefs and its own persistent data
+// folder, with the settings of DESIGN 2 cleared. Tests run one at a time: the engine is one world.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public static class World
+    {
+        /// <summary>A fresh world; with a scene name, the host starts that scene as `dotnet run` would.</summary>
+        public static string Fresh(string scene = null)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "tops-tests", Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+            foreach (string name in new[] { "STUB_SERVER", "SIGNIN_USER", "ADS_OFF" })
+            {
+                Environment.SetEnvironmentVariable(name, null);
+            }
+            if (scene == null)
+            {
+                Engine.Reset();
+            }
+            else
+            {
+                Host.Program.Start(scene);
+            }
+            return dir;
+        }
+
+        /// <summary>The active component of that type in the scene.</summary>
+        public static T Find<T>() where T : UnityEngine.Object
+        {
+            return UnityEngine.Object.FindObjectOfType<T>();
+        }
+    }
+}
