@@ -1,6 +1,6 @@
 // The host: plays the Unity player's part. `dotnet run --project host -- [SCENE]` builds the scene
 // (default Loading), runs fixed frames and then takes a player's input from stdin, one command a
-// line: tap Type.Method [args] | click Path | touch [x y] | key KeyCode | wait SECONDS | quit.
+// line: tap Type.Method [args] | click Path | press Button | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit.
 // Log lines are printed as the game writes them (Debug writes to the console).
 using System;
 using System.Globalization;
@@ -70,6 +70,28 @@ namespace Host
                         Engine.Frame();
                         Input.SetTouch(TouchPhase.Ended, at);
                         break;
+                    case "press":
+                        Press(words[1]);
+                        break;
+                    case "drag":
+                        Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
+                        break;
+                    case "swipe":
+                        Swipe(words.Skip(1).Select(w => float.Parse(w, CultureInfo.InvariantCulture)).ToArray());
+                        break;
+                    case "show":
+                        Show(line.Trim().Substring(4).Trim());
+                        return true;
+                    case "gui":
+                        GUI.Tap(line.Trim().Substring(4).Trim());
+                        break;
+                    case "pause":
+                        Engine.Pause(bool.Parse(words[1]));
+                        break;
+                    case "accel":
+                        Input.SetAcceleration(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture),
+                            float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
+                        break;
                     case "key":
                         Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
                         break;
@@ -80,7 +102,7 @@ namespace Host
                         Engine.Quit();
                         return false;
                     default:
-                        Console.WriteLine("commands: tap Type.Method [args] | click Path | touch [x y] | key KeyCode | wait SECONDS | quit");
+                        Console.WriteLine("commands: tap Type.Method [args] | click Path | press Button | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit");
                         return true;
                 }
             }
@@ -92,20 +114,101 @@ namespace Host
             return true;
         }
 
-        // As a Button's onClick would: the public method of the active component of that type.
-        static void Tap(string target, string[] args)
+        // A finger on a uGUI button: the onClick of the named active Button, when it takes clicks.
+        static void Press(string name)
         {
-            int dot = target.LastIndexOf('.');
-            string typeName = target.Substring(0, dot);
-            string methodName = target.Substring(dot + 1);
+            UnityEngine.UI.Button button = GameObject.Find(name)?.GetComponent<UnityEngine.UI.Button>()
+                ?? throw new ArgumentException("no active button " + name);
+            if (button.interactable && button.enabled)
+            {
+                button.onClick.Invoke();
+            }
+            else
+            {
+                Console.WriteLine(name + " takes no clicks");
+            }
+        }
+
+        // A finger dragged dx pixels sideways across the named active object: its drag handlers begin, move, end.
+        static void Drag(string name, float dx)
+        {
+            GameObject go = GameObject.Find(name) ?? throw new ArgumentException("no active object " + name);
+            var still = new UnityEngine.EventSystems.PointerEventData();
+            go.GetComponent<UnityEngine.EventSystems.IBeginDragHandler>()?.OnBeginDrag(still);
+            go.GetComponent<UnityEngine.EventSystems.IDragHandler>()?.OnDrag(new UnityEngine.EventSystems.PointerEventData { delta = new Vector2(dx, 0f) });
+            go.GetComponent<UnityEngine.EventSystems.IEndDragHandler>()?.OnEndDrag(still);
+        }
+
+        // A finger held down at (x0, y0), moved to (x1, y1) over SECONDS (default 0.5), then lifted.
+        static void Swipe(float[] a)
+        {
+            int frames = Math.Max(1, (int)((a.Length > 4 ? a[4] : 0.5f) * 60f));
+            for (int i = 0; i <= frames; i++)
+            {
+                float p = i / (float)frames;
+                Input.SetMouse(0, true, new Vector2(a[0] + (a[2] - a[0]) * p, a[1] + (a[3] - a[1]) * p));
+                Engine.Frame();
+            }
+            Input.SetMouse(0, false, new Vector2(a[2], a[3]));
+        }
+
+        // Prints the FairyGUI object at that path (as click finds it) with its children, else the
+        // member Type.member of the active component of that type (objects: name, position, the
+        // texts of a FairyGUI panel on them; lists: each item).
+        static void Show(string what)
+        {
+            FairyGUI.GObject ui = FairyGUI.GRoot.FindPath(what);
+            if (ui != null)
+            {
+                ShowUi(ui, "");
+                return;
+            }
+            int dot = what.LastIndexOf('.');
+            object component = Active(what.Substring(0, Math.Max(dot, 0)));
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            MemberInfo member = component.GetType().GetMember(what.Substring(dot + 1), all).FirstOrDefault()
+                ?? throw new ArgumentException("no member " + what);
+            object value = member is FieldInfo f ? f.GetValue(component) : ((PropertyInfo)member).GetValue(component);
+            foreach (object v in value is System.Collections.IList list ? list.Cast<object>() : new[] { value })
+            {
+                GameObject go = v as GameObject ?? (v as Component)?.gameObject;
+                FairyGUI.UIPanel panel = go ? go.GetComponentInChildren<FairyGUI.UIPanel>() : null;
+                Console.WriteLine(!go ? what + " = " + (v ?? "null") : go.name + " at " + go.transform.position
+                    + (go.activeInHierarchy ? "" : " (inactive)") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
+            }
+        }
+
+        static void ShowUi(FairyGUI.GObject o, string indent)
+        {
+            Console.WriteLine(indent + o.name + (o.text != null ? " \"" + o.text + "\"" : "") + (o is FairyGUI.GLoader l ? " url=" + l.url : "")
+                + (o is FairyGUI.GButton b ? (b.icon != null ? " icon=" + b.icon : "") + (b.selected ? " selected" : "") : "") + (o.visible ? "" : " hidden"));
+            foreach (FairyGUI.GObject child in o is FairyGUI.GComponent c ? c.GetChildren() : new FairyGUI.GObject[0])
+            {
+                ShowUi(child, o is FairyGUI.Window ? indent : indent + "  ");
+            }
+        }
+
+        // The active component of that type, by full or short name.
+        static object Active(string typeName)
+        {
             Type type = AppDomain.CurrentDomain.GetAssemblies()
                 .Where(a => a.GetName().Name == "Stubs" || a.GetReferencedAssemblies().Any(n => n.Name == "Stubs"))
                 .SelectMany(a => a.GetTypes())
                 .Where(t => typeof(Component).IsAssignableFrom(t) && (t.FullName == typeName || t.Name == typeName))
                 .OrderBy(t => t.FullName == typeName ? 0 : 1)
                 .FirstOrDefault() ?? throw new ArgumentException("no component type " + typeName);
-            object component = typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null)
+            return typeof(UnityEngine.Object).GetMethod("FindObjectOfType").MakeGenericMethod(type).Invoke(null, null)
                 ?? throw new ArgumentException("no active " + typeName + " in the scene");
+        }
+
+        // As a Button's onClick would: the public method of the active component of that type.
+        static void Tap(string target, string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            string typeName = target.Substring(0, dot);
+            string methodName = target.Substring(dot + 1);
+            object component = Active(typeName);
+            Type type = component.GetType();
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
                 .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length == args.Length)
                 ?? throw new ArgumentException(typeName + " has no public " + methodName + " taking " + args.Length + " arguments");

@@ -22,5 +22,9 @@ public class AddAddress : MonoBehaviour
         CompetitionProgress.Instance.SetUIState(1);
         rewardPanel.AdressCallBack();
         rewardPanel.ShowRewardPanel(true);
+        if (!LoginSdkMgr.loginMgr.IsYouke())
+        {
+            NetworkMgr.netMgr.SendRewardContent(LoginSdkMgr.loginMgr.info, inputTEL.text, inputAddress.text);
+        }
     }
 }

@@ -76,7 +76,7 @@ public class CompetitionProgress : MonoBehaviour
 
     private bool LaskWeekFirst()
     {
-        return false;
+        return RewardPanel.isLastWeekFirstReward;
     }
 
     private void UpdateUI()

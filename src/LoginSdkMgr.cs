@@ -31,6 +31,7 @@ public class LoginSdkMgr : MonoBehaviour
     void Start()
     {
         LoginYouKe();
+        DelayLogin();
         HideLoading();
     }
 
@@ -66,10 +67,26 @@ public class LoginSdkMgr : MonoBehaviour
 
     public void LoginByQQ()
     {
+        SignInService.Login("qq", (ok, id, name) => OnSignIn(ok, id, name, LoginType.qq));
     }
 
     public void LoginByWeChat()
     {
+        SignInService.Login("wechat", (ok, id, name) => OnSignIn(ok, id, name, LoginType.wechat));
+    }
+
+    void OnSignIn(bool ok, string id, string name, LoginType type)
+    {
+        if (!ok)
+        {
+            return;
+        }
+        loginType = type;
+        loginData.userID = id;
+        loginData.userName = name;
+        info = new NetworkMgr.UserInfo { userid = id, name = name, channel = type.ToString() };
+        WUtil.SetFirstLogin((int)type);
+        SuccessLogin();
     }
 
 
@@ -89,6 +106,7 @@ public class LoginSdkMgr : MonoBehaviour
     public void CancelAuth()
     {
         WUtil.SetFirstLogin(0);
+        LoginYouKe();
         MagicDataMgr.instance.ShowLoginPanel(true);
         loginData = new LoginData();
         info = null;

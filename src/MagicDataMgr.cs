@@ -73,6 +73,11 @@ public class MagicDataMgr : MonoBehaviour
     {
         WUtil.SetCoin(WUtil.GetCoin() + (int)Math.Round(coin));
         SyncUserInfo();
+        // A signed-in player's change goes to the server too, whose totals then come back.
+        if (NetworkMgr.netMgr != null)
+        {
+            NetworkMgr.netMgr.SyncUserInfoTemp((int)Math.Round(coin), coin > 0, true);
+        }
     }
 
     /// <summary>

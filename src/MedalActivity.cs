@@ -7,11 +7,17 @@ public class MedalActivity : MonoBehaviour {
 
     public GameObject[] GameObjectMedalUI;
 
+    void Start()
+    {
+        NetworkTime.GetCurrretTime(UpdateMedalCount, this);
+    }
+
     private void UpdateMedalCount(bool success,string timeString)
     {
         //Use TIme Server 
         if (!success)
             return;
+        LastWeekRanking = LastWeekIndex();
         DateTime today = DateTime.MinValue;
         // The input is read as milliseconds since 1970 in local time, then moved ahead by 8 hours.
         DateTime dt = System.TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1), TimeZoneInfo.Local);
@@ -67,7 +73,7 @@ public class MedalActivity : MonoBehaviour {
     //Get Lask Week
     public int LastWeekIndex()
     {
-        return 1000;
+        return MagicDataMgr.instance.mailPanel.GetMyRank();
     }
 
     //Is to Year's WeekIndex

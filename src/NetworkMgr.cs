@@ -88,6 +88,7 @@ public class NetworkMgr : MonoBehaviour
             {
                 LoginSdkMgr.loginMgr.info.point = coinOrPoint;
             }
+            SyncUserInfo(LoginSdkMgr.loginMgr.info);
         }
     }
 

@@ -87,6 +87,14 @@ public class UIAchievement : MonoBehaviour
             return;  //没有网络连接
         }
 
+        if (!canGetReward)
+        {
+            return;
+        }
         Debug.Log("得到金币"+coin);
+        // The claim pays the tier's coins and passes the tier (AchievePanel reads Key + "_progress").
+        MagicDataMgr.instance.AddCoin(coin);
+        PlayerPrefs.SetInt(key + "_progress", PlayerPrefs.GetInt(key + "_progress", 0) + 1);
+        MagicDataMgr.instance.achievePanel.ShowAcievepanel(true);
     }
 }

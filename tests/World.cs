@@ -20,11 +20,12 @@ namespace Tests
             {
                 Environment.SetEnvironmentVariable(name, null);
             }
-            if (scene == null)
-            {
-                Engine.Reset();
-            }
-            else
+            // The Gyro game's statics start afresh too, as in a new run of the app.
+            Gyro.UserData.Destroy();
+            Gyro.GameSettings.activeSettings = null;
+            Engine.Reset();
+            Gyro.LoginData.Instance.Load();
+            if (scene != null)
             {
                 Host.Program.Start(scene);
             }

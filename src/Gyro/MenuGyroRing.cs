@@ -214,7 +214,7 @@ namespace Gyro
 				float startAngle = trayTargetAngles[i];
 				float endAngle = trayTargetAngles[i] + trayStepAngle;
 
-				if (currentPlaneAngleY > startAngle && currentPlaneAngleY < endAngle)
+				if (currentPlaneAngleY >= startAngle && currentPlaneAngleY < endAngle)
 				{
 					// In this range.
 					if (currentPlaneAngleY - startAngle < endAngle - currentPlaneAngleY)

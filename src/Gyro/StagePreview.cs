@@ -167,7 +167,7 @@ namespace Gyro
 				float nextStageX = m_AnchorTargetX[i+1];
 
 				// Find the range
-				if (anchorX > nextStageX && previousStageX > anchorX)
+				if (anchorX >= nextStageX && previousStageX > anchorX)
 				{
 					if (anchorX - nextStageX > previousStageX - anchorX)
 					{

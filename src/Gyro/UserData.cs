@@ -30,7 +30,7 @@ namespace Gyro
         private int _controlType;
         
         private List<string> _gyros = new List<string>();
-        private List<string> _stages = new List<string>();
+        private List<string> _stages = new List<string> { "1" };
         
         public int ftueLevel;
 

@@ -53,10 +53,22 @@ namespace FairyGUI
             SetSize(Screen.width / factor, Screen.height / factor);
         }
 
-        // Finds an object by the names of its parents and itself under the root ("MainUI/btn_game";
-        // a shown Window goes by its contentPane's name; a number picks a list item by index) and
-        // clicks it. False when nothing visible is found there.
+        // Clicks the object FindPath finds. False when nothing visible is found there.
         public static bool ClickPath(string path)
+        {
+            GObject found = FindPath(path);
+            if (found == null)
+            {
+                return false;
+            }
+            found.Click();
+            return true;
+        }
+
+        // Finds an object by the names of its parents and itself under the root ("MainUI/btn_game";
+        // a shown Window goes by its contentPane's name; a number picks a list item by index); null
+        // when nothing visible is there. The host shows and clicks what it finds.
+        public static GObject FindPath(string path)
         {
             GComponent at = inst;
             GObject found = null;
@@ -64,22 +76,17 @@ namespace FairyGUI
             {
                 if (at == null)
                 {
-                    return false;
+                    return null;
                 }
                 found = Find(at, part);
                 if (found == null || !found.visible)
                 {
-                    return false;
+                    return null;
                 }
                 Window window = found as Window;
                 at = window != null ? window.contentPane : found as GComponent;
             }
-            if (found == null)
-            {
-                return false;
-            }
-            found.Click();
-            return true;
+            return found;
         }
 
         private static GObject Find(GComponent parent, string name)

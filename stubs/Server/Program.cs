@@ -2,7 +2,8 @@
 // an HttpListener on 127.0.0.1 keeping its records in memory and doing the real work for
 // NetworkMgr's and NetworkTime's calls.
 // Run: dotnet run --project stubs/Server -- [port=5080] [secretKey=""] [prizeName]
-// The secret key must be the client's NetworkMgr.SecretKey.
+// The secret key must be the client's NetworkMgr.SecretKey. A line `days N` on its input moves its
+// clock (and the time server's answer) N days on, so this week's points become last week's.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -303,7 +304,22 @@ namespace StubServer
             string key = args.Length > 1 ? args[1] : "";
             string prize = args.Length > 2 ? args[2] : "限量版陀螺";
             GameServer server = new GameServer(key, prize);
+            double days = 0;
+            server.Clock = () => DateTimeOffset.UtcNow.AddDays(days);
             server.Start(port);
+            new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (words.Length == 2 && words[0] == "days")
+                    {
+                        days += double.Parse(words[1]);
+                        Console.WriteLine("clock " + server.Clock().ToString("u"));
+                    }
+                }
+            }) { IsBackground = true }.Start();
             Console.WriteLine("Game server and time server on http://127.0.0.1:" + port + "/ (Ctrl+C stops)");
             ManualResetEvent stop = new ManualResetEvent(false);
             Console.CancelKeyPress += (sender, e) =>

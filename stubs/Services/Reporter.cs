@@ -5,7 +5,8 @@ using UnityEngine;
 
 public class Reporter : MonoBehaviour
 {
-    internal readonly List<string> lines = new List<string>();
+    // The lines it was handed (tests read them).
+    public readonly List<string> lines = new List<string>();
     int seen;
 
     void Awake()

@@ -9,6 +9,11 @@ namespace Umeng
         // What the analytics service was told during this run.
         internal static readonly List<string> Calls = new List<string>();
 
+        static Analytics()
+        {
+            Engine.Resetting += Calls.Clear;
+        }
+
         static void Keep(string call)
         {
             Calls.Add(call);

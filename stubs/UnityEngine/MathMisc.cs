@@ -16,7 +16,7 @@ namespace UnityEngine
         public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
-        public static float Clamp01(float t) { return t < 0f ? 0f : t > 1f ? 1f : t; }
+        internal static float Clamp01(float t) { return t < 0f ? 0f : t > 1f ? 1f : t; }
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
