@@ -56,6 +56,8 @@ namespace Host
             mgr.acitivityPanel = HubActivityPanel(canvas);
             mgr.confimRewaPanel = HubNew<ConfirmRewardPanel>(canvas, "ConfirmRewardPanel", false);
             mgr.confirmJifenPanel = HubNew<ConfirmJifenPanel>(canvas, "ConfirmJifenPanel", false);
+            HubButton(mgr.confimRewaPanel.gameObject, "AdCoinOfferButton", mgr.confimRewaPanel.GetAdCoin);
+            HubButton(mgr.confirmJifenPanel.gameObject, "ConfirmButton", mgr.confirmJifenPanel.Confirm);
             mgr.loginpanel = HubLoginPanel(canvas, main);
             mgr.tipMsgMgr = HubNew<TipMsgMgr>(canvas, "TipMsg", false);
             HubOn<Animator>(mgr.tipMsgMgr.gameObject);
@@ -64,14 +66,41 @@ namespace Host
             GameObject alertBox = HubObj(alert.gameObject, "Alert", false);
             HubSet(alert, "GameObjectParent", alertBox);
             HubSet(alert, "TextAlert", HubNew<Text>(alertBox, "Text"));
-            HubNew<CompetitionProgress>(canvas, "CompetitionProgress");
-            MedalActivity medals = HubNew<MedalActivity>(canvas, "MedalActivity");
+            // The prize progress starts in state 0: its three state objects hidden.
+            CompetitionProgress progress = HubNew<CompetitionProgress>(canvas, "CompetitionProgress");
+            GameObject[] states = HubObjs(progress.gameObject, "State", 3, false);
+            progress.GameObjectState1 = states[0];
+            progress.GameObjectState2 = states[1];
+            progress.GameObjectState3 = states[2];
+            // On the activity page: the weekly medals are counted when it first opens, once last week's rank is in.
+            MedalActivity medals = HubNew<MedalActivity>(mgr.acitivityPanel.mainObj, "MedalActivity");
             medals.GameObjectMedalUI = HubObjs(medals.gameObject, "Medal", 10, false);
 
             mgr.coinTexts = new[] { main.transform.Find("Coin").GetComponent<Text>(), HubNew<Text>(top, "Coin"), HubNew<Text>(mgr.speedPanel.gameObject, "Coin") };
             mgr.pointTexts = new[] { main.transform.Find("Point").GetComponent<Text>() };
             // Shown only while the ad service is on: the ad coins button and the speed game's double coins.
             ads.hideObjs = new[] { main.transform.Find("AdCoinButton").gameObject, mgr.speedPanel.showAgainObj.transform.Find("DoubleCoins").gameObject };
+            // Buttons opening panels whose scripts sleep while hidden: lucky, achievements, the two rule pages.
+            HubButton(main, "LuckyButton", () => mgr.luckyPanel.ShowLuckypanel(true));
+            HubButton(main, "AchieveButton", () => mgr.achievePanel.ShowAcievepanel(true));
+            HubButton(mgr.acitivityPanel.rankObj, "RuleButton", () => mgr.detailRulePanel.ShowDetailRulePanel(true));
+            HubButton(mgr.rewardPanel.gameObject, "RuleButtonOther", () => mgr.detailRulePanel.ShowDetailRulePanelOther(true));
+            // Mail, the activity and its rank page, the prize page (from the profile): each back state of H2.
+            // Mail and activity first ask for last week's rank (the activity also this week's list and the prize).
+            HubButton(main, "MailButton", () =>
+            {
+                NetworkMgr.netMgr.UpdateLastWeekRankUI();
+                mgr.mailPanel.ShowMailPanel(true);
+            });
+            HubButton(main, "ActivityButton", () =>
+            {
+                NetworkMgr.netMgr.UpdateLastWeekRankUI();
+                NetworkMgr.netMgr.UpdateRankListUI();
+                NetworkMgr.netMgr.SendRewardInfo();
+                mgr.acitivityPanel.ShowAcitivityPanel(true);
+            });
+            HubButton(mgr.acitivityPanel.mainObj, "RankButton", () => mgr.acitivityPanel.ShowRankInfo(true));
+            HubButton(mgr.headPanel.gameObject, "PrizeButton", () => mgr.rewardPanel.ShowRewardPanel(true));
             HubFill();
         }
 
@@ -105,6 +134,11 @@ namespace Host
                 check.qiandaoAnims[i] = HubObj(check.signImgs[i].gameObject, "SignAnim", false);
             }
             check.redPoint = main.transform.Find("SignRedPoint").gameObject;
+            for (int i = 0; i < 7; i++)
+            {
+                int day = i;
+                HubButton(check.signImgs[i].gameObject, "SignButton" + i, () => check.OnBtnGetRewordClick(day));
+            }
             HubNew<RewardItemCheck>(check.signImgs[6].gameObject, "TopDays");
             return panel;
         }
@@ -220,7 +254,7 @@ namespace Host
             panel.ligghtObj = HubObj(panel.gameObject, "Light");
             SpinnerControl spinner = HubNew<SpinnerControl>(panel.gameObject, "Spinner", false);
             panel.jieModel = spinner.gameObject;
-            HubOn<Rigidbody2D>(spinner.gameObject);
+            HubOn<Rigidbody2D>(spinner.gameObject).angularDrag = 0.5f;
             spinner.speedCoef = 1f;
             spinner.maxSpins = 5;
             spinner.rotateSpiner = HubOn<RotateSpinner>(spinner.gameObject);
@@ -229,6 +263,9 @@ namespace Host
             HubOn<SoundController>(spinner.gameObject).FidgetSound = HubOn<AudioSource>(spinner.gameObject);
             GameObject view = panel.funJieYaObj;
             spinner.EndSpinningButton = HubObj(view, "EndSpinningButton", false);
+            HubButton(spinner.EndSpinningButton, "RestartAdButton", () => spinner.ReStartGame(true));
+            HubButton(spinner.EndSpinningButton, "RestartButton", () => spinner.ReStartGame(false));
+            HubButton(view, "ChangeModelButton", panel.ChangeModel);
             spinner.finishText = HubObj(view, "FinishText", false);
             spinner.swipeLeftText = HubNew<Text>(view, "SwipesLeft").gameObject;
             spinner.effectObj = HubObj(spinner.gameObject, "Effect", false);
@@ -285,6 +322,10 @@ namespace Host
             shot.successObj = HubObj(panel.funKaoYanLiObj, "Success", false);
             shot.failObj = HubObj(panel.funKaoYanLiObj, "Fail", false);
             shot.effectHuohua = HubObj(shot.gameObject, "Sparks", false);
+            // The result panels' buttons close their panel and settle the round (a new one starts).
+            HubButton(shot.successObj, "AimAdCoins", () => game.SuccessGame(true), true);
+            HubButton(shot.successObj, "AimCoins", () => game.SuccessGame(false), true);
+            HubButton(shot.failObj, "AimAgain", game.FailAgainGame, true);
             return panel;
         }
 
@@ -295,6 +336,7 @@ namespace Host
             panel.countThisTime = HubNew<CountTime>(canvas, "RewardCoinCountTime");
             panel.numText = HubNew<Text>(panel.gameObject, "Num");
             panel.daojishiObj = HubObj(panel.gameObject, "Countdown", false);
+            HubButton(panel.gameObject, "GetAdCoinButton", panel.BtnCoin);
             panel.timeText = HubNew<Text>(panel.daojishiObj, "Time");
             return panel;
         }
@@ -376,6 +418,17 @@ namespace Host
             }
             go.SetActive(active);
             return go;
+        }
+
+        // A button under parent whose click (hides parent when it closes it, then) does click.
+        static void HubButton(GameObject parent, string name, UnityEngine.Events.UnityAction click, bool closes = false)
+        {
+            Button button = HubNew<Button>(parent, name);
+            if (closes)
+            {
+                button.onClick.AddListener(() => parent.SetActive(false));
+            }
+            button.onClick.AddListener(click);
         }
 
         static T HubOn<T>(GameObject go) where T : Component

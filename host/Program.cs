@@ -1,6 +1,6 @@
 // The host: plays the Unity player's part. `dotnet run --project host -- [SCENE]` builds the scene
 // (default Loading), runs fixed frames and then takes a player's input from stdin, one command a
-// line: tap Type.Method [args] | click Path | press Button | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit.
+// line: tap Type.Method [args] | click Path | press Button | type Field TEXT | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit.
 // Log lines are printed as the game writes them (Debug writes to the console).
 using System;
 using System.Globalization;
@@ -73,6 +73,10 @@ namespace Host
                     case "press":
                         Press(words[1]);
                         break;
+                    case "type":
+                        (GameObject.Find(words[1])?.GetComponent<UnityEngine.UI.InputField>() ?? throw new ArgumentException("no active input field " + words[1]))
+                            .text = string.Join(" ", words.Skip(2));
+                        break;
                     case "drag":
                         Drag(words[1], float.Parse(words[2], CultureInfo.InvariantCulture));
                         break;
@@ -102,7 +106,7 @@ namespace Host
                         Engine.Quit();
                         return false;
                     default:
-                        Console.WriteLine("commands: tap Type.Method [args] | click Path | press Button | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit");
+                        Console.WriteLine("commands: tap Type.Method [args] | click Path | press Button | type Field TEXT | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit");
                         return true;
                 }
             }
@@ -164,7 +168,12 @@ namespace Host
                 return;
             }
             int dot = what.LastIndexOf('.');
-            object component = Active(what.Substring(0, Math.Max(dot, 0)));
+            if (dot < 0)
+            {
+                Console.WriteLine("nothing shown at " + what);
+                return;
+            }
+            object component = Active(what.Substring(0, dot));
             const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
             MemberInfo member = component.GetType().GetMember(what.Substring(dot + 1), all).FirstOrDefault()
                 ?? throw new ArgumentException("no member " + what);
@@ -174,14 +183,14 @@ namespace Host
                 GameObject go = v as GameObject ?? (v as Component)?.gameObject;
                 FairyGUI.UIPanel panel = go ? go.GetComponentInChildren<FairyGUI.UIPanel>() : null;
                 Console.WriteLine(!go ? what + " = " + (v ?? "null") : go.name + " at " + go.transform.position
-                    + (go.activeInHierarchy ? "" : " (inactive)") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
+                    + (go.activeInHierarchy ? "" : " (inactive)") + (v is UnityEngine.UI.Text t ? " \"" + t.text + "\"" : "") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
             }
         }
 
         static void ShowUi(FairyGUI.GObject o, string indent)
         {
-            Console.WriteLine(indent + o.name + (o.text != null ? " \"" + o.text + "\"" : "") + (o is FairyGUI.GLoader l ? " url=" + l.url : "")
-                + (o is FairyGUI.GButton b ? (b.icon != null ? " icon=" + b.icon : "") + (b.selected ? " selected" : "") : "") + (o.visible ? "" : " hidden"));
+            Console.Write(o is FairyGUI.Window ? "" : indent + o.name + (o.text != null ? " \"" + o.text + "\"" : "") + (o is FairyGUI.GLoader l ? " url=" + l.url : "")
+                + (o is FairyGUI.GButton b ? (b.icon != null ? " icon=" + b.icon : "") + (b.selected ? " selected" : "") : "") + (o.position.Equals(Vector3.zero) ? "" : " at " + o.position) + (o.visible ? "" : " hidden") + "\n");
             foreach (FairyGUI.GObject child in o is FairyGUI.GComponent c ? c.GetChildren() : new FairyGUI.GObject[0])
             {
                 ShowUi(child, o is FairyGUI.Window ? indent : indent + "  ");

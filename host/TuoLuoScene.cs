@@ -55,11 +55,11 @@ namespace Host
                 p.transform.SetParent(points.transform);
                 p.transform.position = new Vector3(3f * Mathf.Cos(a), 0f, 3f * Mathf.Sin(a));
             }
-            TuoLuoBox("Plane", "plane", new Vector3(8.5f, -0.5f, 0f), new Vector3(6f, 1f, 23f));
-            TuoLuoBox("Plane", "plane", new Vector3(-8.5f, -0.5f, 0f), new Vector3(6f, 1f, 23f));
-            TuoLuoBox("Plane", "plane", new Vector3(0f, -0.5f, 8.5f), new Vector3(11f, 1f, 6f));
-            TuoLuoBox("Plane", "plane", new Vector3(0f, -0.5f, -8.5f), new Vector3(11f, 1f, 6f));
-            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(5f, 0f, 0f), new Vector3(1f, 1f, 6f)).isTrigger = true;
+            TuoLuoBox("Plane", "plane", new Vector3(7f, -0.5f, 0f), new Vector3(6f, 1f, 20f));
+            TuoLuoBox("Plane", "plane", new Vector3(-7f, -0.5f, 0f), new Vector3(6f, 1f, 20f));
+            TuoLuoBox("Plane", "plane", new Vector3(0f, -0.5f, 7f), new Vector3(8f, 1f, 6f));
+            TuoLuoBox("Plane", "plane", new Vector3(0f, -0.5f, -7f), new Vector3(8f, 1f, 6f));
+            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(3.8f, 0f, 0f), new Vector3(0.4f, 1f, 4f)).isTrigger = true;
 
             GameObject main = new GameObject("GameMainUI");
             main.AddComponent<GameMainUI>().Btn_AR = new GameObject("Btn_AR");

@@ -57,8 +57,10 @@ public class AcitivityPanel : MonoBehaviour {
 
     public void ShowRankList()
     {
-        // Adds one row per entry on each call and removes nothing under parent, so a second call
-        // duplicates the rows.
+        foreach (Transform row in parent)
+        {
+            Destroy(row.gameObject);
+        }
         for (int i = 0; i < RankUserInfos.Count; i++)
         {
             GameObject go = Instantiate(childPrefab, Vector3.zero, Quaternion.identity);

@@ -26,6 +26,7 @@ public class RewardPanel : MonoBehaviour
             {
                 isLastWeekFirstReward = false;
             }
+            MagicDataMgr.instance.backState = UIBackState.MyUiState.RewardPanel;
 
             // The saved flag decides between the input form and the saved text.
             bool adressSend = PlayerPrefs.GetInt("adresssend", 0) == 1;

@@ -108,7 +108,10 @@ namespace Tests
             Do("press PlayButton");
             Assert.Equal("Training", SceneManager.GetActiveScene().name);
 
-            Menu(600);
+            // Back from training (the day's bonus of 20 paid) the stage panel stays.
+            Host.Program.Start("Menu");
+            UserData.Instance.AddCoins(580);
+            Do("touch");
             Do("press PlayButton");
             Do("press NextStageButton");
             Do("press BuyStageButton");
@@ -149,6 +152,14 @@ namespace Tests
             Assert.Equal(60, Coins);
             Assert.Equal("+60", Shown("Number"));
             Assert.Equal("60", Shown("CoinNumber"));
+            // The day's last rewarded ad (of 50) hides the ad pack.
+            for (int i = 2; i < LoginData.kMaxRewardAdsPerDay; i++)
+            {
+                LoginData.Instance.AddRewardedAds();
+            }
+            Do("press AdPack");
+            Assert.Equal(120, Coins);
+            Assert.False(Active("AdPack"));
 
             World.Find<StorePanel>().RestorePurchased();
             Assert.True(Active("LoadingUI(Clone)"));
@@ -162,7 +173,7 @@ namespace Tests
             Engine.RunFrames(2);
             Assert.False(World.Find<StorePanel>().noAdsLoader.unlockButton);
             Assert.True(Active("Unlocked"));
-            Assert.Equal(60, Coins);
+            Assert.Equal(120, Coins);
             Reload();
             Assert.True(UserData.Instance.IsNoAdsUnlocked());
         }

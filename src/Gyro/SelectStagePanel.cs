@@ -120,6 +120,8 @@ namespace Gyro
         {
             if (UserData.Instance.ftueLevel < 2)
             {
+                UserData.Instance.ftueLevel = 2;
+                UserData.Instance.Save();
                 GoToTrainScene();
             }
         }

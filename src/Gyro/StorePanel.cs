@@ -252,6 +252,8 @@ namespace Gyro
             if (success) {
                 PromptCoinAddedMessage();
 
+                LoginData.Instance.AddRewardedAds();
+                LoginData.Instance.Save();
                 UpdateRewardedAdsUI();
             }
         }

@@ -1,8 +1,8 @@
 // Stand-in for FairyGUI's packages (UIPackage, UIObjectFactory, FairyGUI.Utils.XML). A package is the
 // project's view, a plain XML file in Resources beside the assembly (Resources/UI/TuoLuo.xml):
 // <package name="..."> holds <component name=".." kind=".." width=".." height=".."> elements whose
-// child elements are its objects by kind (button, text, loader, list item="..", component, graph)
-// and its <transition name=".." duration=".."/>s.
+// child elements are its objects by kind (button, text, loader, list item="..", component, graph;
+// visible="false" when hidden at first) and its <transition name=".." duration=".."/>s.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -91,6 +91,7 @@ namespace FairyGUI
                 obj = new GObject();
             }
             obj.name = (string)e.Attribute("name") ?? "";
+            obj.visible = (string)e.Attribute("visible") != "false";
             obj.SetSize((float?)e.Attribute("width") ?? 0f, (float?)e.Attribute("height") ?? 0f);
             GButton button = obj as GButton;
             if (button != null)

@@ -68,7 +68,10 @@ namespace UnityEngine
     {
         static readonly List<Coroutine> running = new List<Coroutine>();
 
-        /// <summary>Runs the routine to its first yield now, as Unity does.</summary>
+        /// <summary>
+        /// Runs the routine to its first yield now, as Unity does; it is scheduled at that yield, so a
+        /// routine it started meanwhile resumes before it when both wait until the same time.
+        /// </summary>
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (!owner.gameObject.activeInHierarchy)
@@ -77,8 +80,11 @@ namespace UnityEngine
                 return null;
             }
             Coroutine co = new Coroutine { owner = owner, routine = routine };
-            running.Add(co);
             Step(co);
+            if (!co.done)
+            {
+                running.Add(co);
+            }
             return co;
         }
 

@@ -1,0 +1,368 @@
+// Hub jobs H7-H12 on the MAINUI scene: aim game, speed game, my toys, the small panels and their back
+// states, achievements, alerts and tips; then the rules they rest on (toy costs, achievement tiers,
+// the speed game's settlement).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using State = UIBackState.MyUiState;
+
+namespace Tests
+{
+    public class HubPanelTests
+    {
+        static MagicDataMgr Hub
+        {
+            get { return MagicDataMgr.instance; }
+        }
+
+        static void Back(State expected)
+        {
+            Host.Program.Command("key Escape");
+            Assert.Equal(expected, Hub.backState);
+        }
+
+        [Fact]
+        public void AimGameFiresOnTheSliderAngleWinsOrFailsPaysAndStartsANewRound()
+        {
+            World.Fresh("MAINUI");
+            Hub.ShowHideSpeedPanel(true);
+            Hub.funKaoYanLiPanel.ShowKaoYanLiPanel(true);
+            FunKaoYanLiMgr game = Hub.funKaoYanLiPanel.funKaoYanlmgr;
+            TestKaoyanli shot = game.kaoYanLiAnimMgr;
+            Assert.Equal(State.funkaoyanliPanel, Hub.backState);
+
+            Assert.True(Engine.RunUntil(() => game.guangSliderMgr.isFire, 10f));
+            game.Fire();
+            Engine.RunSeconds(1.5f);
+            Assert.True(shot.successObj.activeSelf);
+            Host.Program.Command("press AimAdCoins");
+            Assert.Equal(40, WUtil.GetCoin());
+            Assert.False(shot.successObj.activeSelf);
+
+            Assert.True(Engine.RunUntil(() => !game.guangSliderMgr.isFire, 10f));
+            game.Fire();
+            Engine.RunSeconds(1.5f);
+            Assert.True(shot.failObj.activeSelf);
+            Assert.False(shot.successObj.activeSelf);
+            Host.Program.Command("press AimAgain");
+            Assert.Equal(40, WUtil.GetCoin());
+            Assert.Equal(Vector3.zero, shot.transform.localPosition);
+
+            Assert.True(Engine.RunUntil(() => game.guangSliderMgr.isFire, 10f));
+            game.Fire();
+            Engine.RunSeconds(1.5f);
+            Host.Program.Command("press AimCoins");
+            Assert.Equal(60, WUtil.GetCoin());
+            Back(State.funpanel);
+            Assert.False(Hub.funKaoYanLiPanel.funKaoYanLiObj.activeSelf);
+        }
+
+        // Shakes on alternate frames until the round ends.
+        static void PlayRound(SPeedGunPanel speed, int shakes)
+        {
+            speed.StartEnterGame();
+            Assert.Equal("3", speed.countTxt.text);
+            Engine.RunSeconds(4.1f);
+            Assert.True(speed.phoneMgr.firstSpeed);
+            for (int i = 0; i < shakes * 2; i++)
+            {
+                Input.SetAcceleration(i % 2 == 0 ? new Vector3(2f, 0f, 0f) : Vector3.zero);
+                Engine.Frame();
+            }
+            Engine.RunSeconds(11f);
+            Assert.False(speed.phoneMgr.firstSpeed);
+            Assert.True(speed.showAgainObj.activeSelf);
+        }
+
+        [Fact]
+        public void SpeedGameCountsDownScoresShakesKeepsTheBestPaysAndUnlocksTheMovieByAd()
+        {
+            World.Fresh("MAINUI");
+            SPeedGunPanel speed = Hub.speedPanel;
+            Hub.ShowHideSpeedPanel(true);
+            speed.ShowSpeedPanel(true);
+            Assert.Equal(State.funspeedPanel, Hub.backState);
+            speed.StartEnterGame();
+            Assert.True(speed.xinshouObj.activeSelf);
+
+            PlayRound(speed, 20);
+            int best = WUtil.GetMyScore();
+            Assert.True(best > 1000);
+            Assert.Equal(best.ToString(), speed.zhanjiValue.text);
+            int coin = int.Parse(speed.coinValue.text);
+            Assert.InRange(coin, 1, 15);
+            speed.GetAddCoin(false);
+            Assert.Equal(coin, WUtil.GetCoin());
+
+            PlayRound(speed, 2);
+            Assert.Equal(best, WUtil.GetMyScore());
+            Assert.NotEqual(best.ToString(), speed.curZhanjiValue.text);
+
+            Back(State.funpanel);
+            Assert.True(speed.lockObk.activeSelf);
+            speed.PlayMovie();
+            Engine.RunSeconds(0.1f);
+            Assert.True(WUtil.GetMovideUnlock());
+            Assert.False(speed.lockObk.activeSelf);
+            Assert.Equal(coin, WUtil.GetCoin());
+        }
+
+        [Fact]
+        public void TopsDesksAndLaunchersAreBoughtConfirmedEquippedAndShown()
+        {
+            World.Fresh("MAINUI");
+            ToyMgr toys = Hub.myToyMgr.toyMgr;
+            ToyBtnState own = toys.toyBtnState;
+            Hub.ShowHideMyToyMgr(true);
+            Assert.Equal(State.myToyState, Hub.backState);
+            Hub.AddCoin(1000);
+
+            toys.EnimintToyModel(4);
+            Assert.Equal("400", Hub.confirmJifenPanel.coinText.text);
+            Hub.confirmJifenPanel.Confirm();
+            Assert.Equal(600, WUtil.GetCoin());
+            Assert.False(own.toyLocks[4].activeSelf);
+            Assert.Equal("恭喜，你获得了" + toys.toyNames[4], Hub.tipMsgMgr.msgTxt.text);
+            toys.EnimintToyModel(4);
+            Engine.RunSeconds(3f);
+            Assert.True(own.toyUses[4].activeSelf);
+            Assert.Same(toys.toyModels[4], toys.curToyMaterila.material);
+
+            Hub.myToyMgr.ShowPaperState(1);
+            toys.ChangeDeskModel(2);
+            Hub.confirmJifenPanel.Confirm();
+            toys.ChangeDeskModel(2);
+            Assert.True(toys.deskModels[2].activeSelf);
+            Assert.False(toys.deskModels[0].activeSelf);
+
+            Hub.myToyMgr.ShowPaperState(2);
+            toys.ChangeGunModel(3);
+            Hub.confirmJifenPanel.Confirm();
+            toys.ChangeGunModel(3);
+            Assert.True(toys.showRotateGunObjs[3].activeSelf);
+            Assert.True(own.gunUses[3].activeSelf);
+            Assert.Equal(100, WUtil.GetCoin());
+        }
+
+        [Fact]
+        public void HubPanelsOpenAndCloseWithTheirBackStates()
+        {
+            World.Fresh("MAINUI");
+            Hub.ShowHideVideoPanel(true);
+            Assert.Equal(State.videoSate, Hub.backState);
+            Hub.videoPanel.BtnPaper(2);
+            Assert.True(Hub.videoPanel.videoList[2].activeSelf);
+            Assert.False(Hub.videoPanel.videoList[0].activeSelf);
+            Hub.videoPanel.PlayVideoUrl("https://v.example/2");
+            Back(State.mainState);
+            Assert.False(Hub.videoPanel.gameObject.activeSelf);
+
+            Hub.ShowHideMyToyMgr(true);
+            Hub.ShowHideToyShopPanel(true);
+            Assert.Equal(State.shopState, Hub.backState);
+            Hub.toyShopPanel.OpenTaoBaoUrl("https://shop.example/tops");
+            Assert.Contains(Engine.Log, l => l.Contains("https://shop.example/tops"));
+            Back(State.myToyState);
+            Assert.False(Hub.toyShopPanel.gameObject.activeSelf);
+            Back(State.mainState);
+
+            Hub.acitivityPanel.ShowAcitivityPanel(true);
+            Hub.acitivityPanel.ShowRankInfo(true);
+            Hub.detailRulePanel.ShowDetailRulePanel(true);
+            Assert.Equal(State.DetailRulePanel1, Hub.backState);
+            Back(State.RankPanel);
+            Assert.False(Hub.detailRulePanel.gameObject.activeSelf);
+            Back(State.AcitivityPanel);
+            Back(State.mainState);
+
+            Hub.luckyPanel.ShowLuckypanel(true);
+            Assert.Equal(State.luckyPanel, Hub.backState);
+            Back(State.mainState);
+            Assert.False(Hub.luckyPanel.gameObject.activeSelf);
+
+            Hub.ShowHidewallPaperPanel(true);
+            Hub.wallPaperPanel.SetPreiviewWallPaper(true);
+            Assert.Equal(State.wallPaperPreviewSate, Hub.backState);
+            Back(State.wallPaperState);
+            Assert.False(Hub.wallPaperPanel.previewObj.activeSelf);
+            Back(State.mainState);
+            Assert.False(Hub.wallPaperPanel.gameObject.activeSelf);
+
+            Hub.ShowHeadPanel(true);
+            Assert.False(Hub.headPanel.gameObject.activeSelf);
+            Assert.True(Hub.loginpanel.gameObject.activeSelf);
+            Environment.SetEnvironmentVariable("SIGNIN_USER", "7:Ann");
+            LoginSdkMgr.loginMgr.LoginByQQ();
+            Engine.RunSeconds(0.1f);
+            Hub.ShowHeadPanel(true);
+            Assert.Equal(State.headPanel, Hub.backState);
+            Assert.Equal("Ann", Hub.headPanel.nameTxt.text);
+            Back(State.mainState);
+            Assert.False(Hub.headPanel.gameObject.activeSelf);
+        }
+
+        static UIAchievement Card(int i)
+        {
+            return Hub.achievePanel.stack.StackPanels[0].GetChild(i).GetComponent<UIAchievement>();
+        }
+
+        [Fact]
+        public void AchievementCardsShowProgressAndAClaimPaysAndPassesTheTier()
+        {
+            World.Fresh("MAINUI");
+            Environment.SetEnvironmentVariable("STUB_SERVER", "http://127.0.0.1:9");
+            AchievementInfromation info = Hub.achievePanel.achievements[0];
+            int count = info.achivementCount + info.addNum;
+            PlayerPrefs.SetInt(info.Key, count);
+            Hub.achievePanel.ShowAcievepanel(true);
+            Assert.Equal(State.achievePanel, Hub.backState);
+            UIAchievement card = Card(0);
+            Assert.Equal(count + " / " + info.achivementCount, card.TextProgress.text);
+            Assert.True(card.ActivationIcon.activeSelf);
+            Assert.False(Card(1).ActivationIcon.activeSelf);
+            Assert.True(Hub.achievePanel.redPoint.activeSelf);
+
+            card.GetReward();
+            card.GetReward();
+            Assert.Equal(2 * info.RewardCoin, WUtil.GetCoin());
+            Assert.Equal(2, PlayerPrefs.GetInt(info.Key + "_progress"));
+            Assert.Equal(count + " / " + (count + info.addNum), card.TextProgress.text);
+            Assert.False(card.ActivationIcon.activeSelf);
+            Assert.False(Hub.achievePanel.redPoint.activeSelf);
+            card.GetReward();
+            Assert.Equal(2 * info.RewardCoin, WUtil.GetCoin());
+        }
+
+        static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+        }
+
+        [Fact]
+        public void AlertsAndTipsShowTheirTextAndHideAgain()
+        {
+            World.Fresh("MAINUI");
+            TipMsgMgr tip = Hub.tipMsgMgr;
+            Hub.ShowTipMsg("first");
+            Assert.True(tip.gameObject.activeSelf);
+            Engine.RunSeconds(0.6f);
+            Hub.ShowTipMsg("second");
+            Assert.Equal("second", tip.msgTxt.text);
+            Engine.RunSeconds(0.6f);
+            Assert.True(tip.gameObject.activeSelf);
+            Engine.RunSeconds(0.5f);
+            Assert.False(tip.gameObject.activeSelf);
+
+            AlertText.Instance.ShowTextAlert("alert", 2f);
+            GameObject box = Field<GameObject>(AlertText.Instance, "GameObjectParent");
+            Assert.True(box.activeSelf);
+            Assert.Equal("alert", Field<Text>(AlertText.Instance, "TextAlert").text);
+            Engine.RunSeconds(1.9f);
+            Assert.True(box.activeSelf);
+            Engine.RunSeconds(0.2f);
+            Assert.False(box.activeSelf);
+        }
+
+        [Fact]
+        public void ToyCostsAreAHundredTimesTheIndexAndShortCoinsOfferTheAdReward()
+        {
+            World.Fresh("MAINUI");
+            ToyMgr toys = Hub.myToyMgr.toyMgr;
+            Hub.ShowHideMyToyMgr(true);
+            Hub.AddCoin(199);
+            toys.ChangeDeskModel(2);
+            Assert.False(Hub.confirmJifenPanel.gameObject.activeSelf);
+            Assert.Equal(WUtil.coinValue.ToString(), Hub.confimRewaPanel.coinText.text);
+            Assert.True(Hub.confimRewaPanel.adObj.activeSelf);
+            Hub.confimRewaPanel.GetAdCoin();
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(299, WUtil.GetCoin());
+            toys.ChangeGunModel(3);
+            Assert.False(Hub.confirmJifenPanel.gameObject.activeSelf);
+            Hub.confimRewaPanel.Close();
+
+            Hub.AddCoin(1);
+            toys.ChangeGunModel(3);
+            Assert.Equal("300", Hub.confirmJifenPanel.coinText.text);
+            Hub.confirmJifenPanel.Close();
+            Assert.Equal(300, WUtil.GetCoin());
+            Assert.Equal("0", toys.toyBtnState.GetGUnData()[3]);
+            toys.ChangeGunModel(3);
+            Hub.confirmJifenPanel.Confirm();
+            Assert.Equal(0, WUtil.GetCoin());
+
+            toys.ChangeGunModel(0);
+            toys.ChangeGunModel(3);
+            Assert.False(Hub.confirmJifenPanel.gameObject.activeSelf);
+            Assert.Equal(3, PlayerPrefs.GetInt("fasheqiui"));
+            toys.Init();
+            Assert.False(toys.toyBtnState.gunLocks[3].activeSelf);
+            Assert.True(toys.toyBtnState.gunLocks[1].activeSelf);
+        }
+
+        [Fact]
+        public void AchievementTargetsGrowPerTierAndClaimsNeedTheNetworkAndATarget()
+        {
+            World.Fresh("MAINUI");
+            AchievePanel panel = Hub.achievePanel;
+            int[,] set = { { 10, 5, 3, 24 }, { 10, 0, 3, 16 } };
+            for (int i = 0; i < 2; i++)
+            {
+                AchievementInfromation info = panel.achievements[i];
+                info.achivementCount = set[i, 0];
+                info.addNum = set[i, 1];
+                PlayerPrefs.SetInt(info.Key + "_progress", set[i, 2]);
+                PlayerPrefs.SetInt(info.Key, set[i, 3]);
+            }
+            panel.ShowAcievepanel(true);
+            Assert.Equal("24 / 25", Card(0).TextProgress.text);
+            Assert.False(Card(0).ActivationIcon.activeSelf);
+            Assert.Equal("16 / 16", Card(1).TextProgress.text);
+            Assert.True(Card(1).ActivationIcon.activeSelf);
+            Assert.True(panel.redPoint.activeSelf);
+
+            Card(1).GetReward();
+            Assert.Equal("需要网络连接!", Field<Text>(AlertText.Instance, "TextAlert").text);
+            Assert.Equal(0, WUtil.GetCoin());
+            Assert.Equal(3, PlayerPrefs.GetInt(panel.achievements[1].Key + "_progress"));
+            Environment.SetEnvironmentVariable("STUB_SERVER", "http://127.0.0.1:9");
+            Card(0).GetReward();
+            Assert.Equal(0, WUtil.GetCoin());
+            Card(1).GetReward();
+            Assert.Equal(panel.achievements[1].RewardCoin, WUtil.GetCoin());
+            Assert.Equal("16 / 20", Card(1).TextProgress.text);
+            Assert.False(panel.redPoint.activeSelf);
+        }
+
+        [Fact]
+        public void SpeedRoundPaysByItsBestSpeedAndTheAdsStateChoosesThePayout()
+        {
+            World.Fresh("MAINUI");
+            SPeedGunPanel speed = Hub.speedPanel;
+            Hub.ShowHideSpeedPanel(true);
+            WUtil.SetMyScore(3000);
+            foreach (var (score, coin) in new[] { (100, 1), (9000, 15), (2600, 8) })
+            {
+                speed.phoneMgr.maxCount = score;
+                speed.AgainShowModel();
+                Assert.Equal(coin.ToString(), speed.coinValue.text);
+                Assert.Equal(0, speed.phoneMgr.maxCount);
+            }
+            Assert.Equal(9000, WUtil.GetMyScore());
+
+            Hub.isAdOpen = true;
+            speed.GetAddCoin(false);
+            speed.GetAddCoin(false);
+            Assert.Equal(16, WUtil.GetCoin());
+            Assert.Single(Engine.Log.FindAll(l => l.Contains("interstitial")));
+            speed.GetAddCoin(true);
+            Engine.RunSeconds(0.1f);
+            Assert.Equal(32, WUtil.GetCoin());
+            Hub.isAdOpen = false;
+            speed.GetAddCoin(false);
+            Assert.Equal(40, WUtil.GetCoin());
+        }
+    }
+}
