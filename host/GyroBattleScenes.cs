@@ -48,7 +48,7 @@ namespace Host
 
             // Coins: spawned while a round is played, collected into collectCoinCount.
             CoinManager coins = MenuPart<CoinManager>(null, "CoinManager");
-            coins.coinSpawnInteval = 10f;
+            coins.coinSpawnInteval = 4f;
             coins.collectCoinCount = ScriptableObject.CreateInstance<IntVariable>();
             GameObject coin = Engine.NewAsset("Coin");
             coin.AddComponent<SphereCollider>().isTrigger = true;
@@ -69,6 +69,9 @@ namespace Host
             gm.gyroDatabase.gyroList.ForEach(g => g.gyroStats.RigidbodyDrag = 1f);
             gm.defaultSettings = GameSettingsAsset(100, GameSettings.GyroBrain.Player, GameSettings.GyroBrain.WeakAI, GameSettings.GyroBrain.StrongAI);
             gm.pickupDatabase = BattlePickups(canvas.gameObject);
+            PickupHud hud = MenuPart<PickupHud>(canvas, "PickupHud");
+            hud.gyros = gm.gyroRuntimeList;
+            hud.text = hud.gameObject.AddComponent<Text>();
 
             // Wiring of the scene: camera, coins, the first-play help page and the result panel.
             gm.gameStartEvent.AddListener(cameraManager.LowerCamera);
@@ -184,7 +187,11 @@ namespace Host
                 tips.gameObject.SetActive(true);
                 BattleShow(tips, "Frozen! Tap to break free");
             });
-            BattleListen(listeners, frozen.playerFrozenEndEvent, () => tips.gameObject.SetActive(false));
+            BattleListen(listeners, frozen.playerFrozenEndEvent, () =>
+            {
+                BattleShow(tips, "Free again");
+                tips.gameObject.SetActive(false);
+            });
             db.pickupList.Add(frost);
 
             DelayBubble delay = BattlePickup<DelayBubble>("DelayBubble", 1f);
@@ -283,6 +290,41 @@ namespace Host
         public void Release()
         {
             value.Value = Vector2.zero;
+        }
+    }
+
+    /// <summary>
+    /// Stands in for the battle HUD (its script is not part of src/): names the pickup each gyro is using
+    /// by its PickupType name, which is meant for UI display; printed for the host when it changes.
+    /// </summary>
+    public class PickupHud : MonoBehaviour
+    {
+        public GyroRuntimeList gyros;
+        public Text text;
+
+        void Update()
+        {
+            string shown = "";
+            foreach (GyroController gyro in gyros.Items)
+            {
+                if (!gyro)
+                {
+                    continue;
+                }
+                foreach (Transform child in gyro.transform)
+                {
+                    Pickup pickup = child.GetComponent<Pickup>();
+                    if (pickup && pickup.started && pickup.active)
+                    {
+                        shown += gyro.name + " uses " + pickup.GetPickupName() + ". ";
+                    }
+                }
+            }
+            if (shown != text.text)
+            {
+                text.text = shown;
+                Debug.Log(shown == "" ? "No pickup in use." : shown);
+            }
         }
     }
 }

@@ -185,7 +185,7 @@ namespace Tests
             GameManager gm = Battle(GameSettings.GyroBrain.Player, GameSettings.GyroBrain.Idle);
             List<GyroController> gyros = Play(gm);
             IntVariable count = World.Find<CoinManager>().collectCoinCount;
-            Engine.RunSeconds(9.9f);
+            Engine.RunSeconds(3.9f);
             Assert.Null(World.Find<CollectableCoin>());
             Engine.RunSeconds(0.2f);
             CollectableCoin coin = World.Find<CollectableCoin>();

@@ -153,6 +153,24 @@ namespace Tests
         }
 
         [Fact]
+        public void WithoutTheServerRequestsEndAsWithoutNetworkAndTheHubGoesOn()
+        {
+            World.Fresh("MAINUI");
+            Environment.SetEnvironmentVariable("SIGNIN_USER", "u1:Ann");
+            LoginSdkMgr.loginMgr.LoginByQQ();
+            Engine.RunSeconds(0.2f);
+            Hub.AddCoin(7);
+            Press("ActivityButton");
+            Assert.Equal(7, WUtil.GetCoin());
+            Assert.Equal(4, Logged("Cannot resolve destination host"));
+            Assert.Equal(0, MedalActivity.MedalCount);
+            Assert.True(Hub.acitivityPanel.mainObj.activeSelf);
+            SceneManager.LoadScene("MAINUI");
+            Engine.RunSeconds(1f);
+            Assert.True(LoginSdkMgr.loginMgr.IsYouke());
+        }
+
+        [Fact]
         public void N2_ASignedInCoinChangeTakesTheServersTotalsAndAWrongSecretChangesNothing()
         {
             Start();
