@@ -24,7 +24,7 @@ namespace Host
             Engine.RegisterResource("PlayerArrow/Arrow", Engine.NewAsset("Arrow"));
             Vector2Variable pad = ScriptableObject.CreateInstance<Vector2Variable>();
             Engine.RegisterResource("Input/PadInputValue", pad);
-            for (int i = 1; i <= 3; i++)
+            for (int i = 1; i <= 3; i++) // the ids of the stage database's three stages
             {
                 Engine.RegisterResource("Stages/Stage_" + i, BattleGround(Engine.NewAsset("Stage_" + i)));
             }
@@ -59,7 +59,8 @@ namespace Host
             collectable.activeParticles = Engine.NewAsset("CoinParticles").AddComponent<ParticleSystem>();
             coins.coinPrefab = coin;
 
-            // Game manager: three gyros (player, weak and strong AI), gyros drag on the plain floor.
+            // Game manager: by default the player against a weak and a strong AI. The gyros' rigidbody drag
+            // stands in for the floor's friction, which the plain physics lacks.
             GameManager gm = MenuPart<GameManager>(null, "GameManager");
             gm.m_GyroPrefab = BattleGyro();
             gm.currentRound = ScriptableObject.CreateInstance<IntVariable>();
@@ -86,8 +87,11 @@ namespace Host
             gm.roundStartEvent.AddListener(() => BattleShow(result, "Round " + gm.currentRound.Value));
             gm.roundEndEvent.AddListener(() => BattleShow(result, "Round " + gm.currentRound.Value + ": " + (RoundResult)gm.roundResult.Value + ", coins " + coins.collectCoinCount.Value));
             gm.gameCanContinueEvent.AddListener(gm.NextRound);
-            gm.gameOverEvent.AddListener(() => over.SetActive(true));
-            gm.gameOverEvent.AddListener(() => BattleShow(result, "Game over: " + (RoundResult)gm.roundResult.Value));
+            gm.gameOverEvent.AddListener(() =>
+            {
+                over.SetActive(true);
+                BattleShow(result, "Game over: " + (RoundResult)gm.roundResult.Value);
+            });
         }
 
         // The training ground: the player's gyro in a ring of bowling pins. The help page's tap spawns the
@@ -148,6 +152,7 @@ namespace Host
             return gyro;
         }
 
+        // A gyro's body (layer Gyro) with its direction rotator, arrow holder and foot (layer GyroFoot).
         static Rigidbody BattleGyroBody(GameObject go)
         {
             go.layer = Layers.Gyro;

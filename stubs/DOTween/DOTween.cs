@@ -144,18 +144,11 @@ namespace DG.Tweening
             }
             return !done;
         }
-
-        internal void Finish()
-        {
-            elapsed = float.MaxValue;
-            loops = Math.Max(loops, 1);
-            Step(0f);
-        }
     }
 
     public static class DOTween
     {
-        internal static List<Tween> running = new List<Tween>();
+        internal static readonly List<Tween> running = new List<Tween>();
 
         static DOTween()
         {
@@ -176,19 +169,14 @@ namespace DG.Tweening
             running.RemoveAll(t => t.killed);
         }
 
-        // complete: each tween first jumps to its end and runs its OnComplete.
+        // The callers pass complete = false: the tweens stop where they are.
         public static void KillAll(bool complete)
         {
-            Tween[] now = running.ToArray();
-            running.Clear();
-            foreach (Tween t in now)
+            foreach (Tween t in running)
             {
                 t.killed = true;
-                if (complete)
-                {
-                    t.Finish();
-                }
             }
+            running.Clear();
         }
     }
 

@@ -103,7 +103,7 @@ namespace DG.Tweening
             return new Tween(target, duration, t =>
             {
                 Vector2 start = target.anchoredPosition;
-                return p => target.anchoredPosition = new Vector2(Tween.Lerp(start.x, endValue.x, p), Tween.Lerp(start.y, endValue.y, p));
+                return p => target.anchoredPosition = Lerp(start, endValue, p);
             });
         }
 

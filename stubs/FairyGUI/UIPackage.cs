@@ -10,14 +10,9 @@ using System.Xml.Linq;
 
 namespace FairyGUI.Utils
 {
+    // The game's ConstructFromXML reads nothing from it.
     public class XML
     {
-        internal readonly XElement element;
-
-        internal XML(XElement element)
-        {
-            this.element = element;
-        }
     }
 }
 
@@ -119,7 +114,7 @@ namespace FairyGUI
                         com.AddChild(Build(child, childKind, null, pkgName));
                     }
                 }
-                com.ConstructFromXML(new FairyGUI.Utils.XML(e));
+                com.ConstructFromXML(new FairyGUI.Utils.XML());
             }
             return obj;
         }

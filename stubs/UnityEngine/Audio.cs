@@ -14,17 +14,12 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
 
-        /// <summary>True between Play and Stop (there is no clip length to run out).</summary>
-        public bool isPlaying { get; private set; }
-
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
 
         public void PlayOneShot(AudioClip clip)

@@ -43,15 +43,6 @@ namespace UnityEngine
     {
         // May be set from another thread (a web request's answer).
         internal volatile bool done;
-
-        public bool isDone
-        {
-            get { return done; }
-        }
-
-        public float progress { get; internal set; }
-
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public sealed class Coroutine : YieldInstruction
@@ -110,7 +101,7 @@ namespace UnityEngine
         {
             foreach (Coroutine co in running)
             {
-                if (!co.done && co.waitFor is AsyncOperation op && !op.isDone)
+                if (!co.done && co.waitFor is AsyncOperation op && !op.done)
                 {
                     return true;
                 }
@@ -127,7 +118,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if ((co.waitFor is Coroutine inner && !inner.done) || (co.waitFor is AsyncOperation op && !op.isDone))
+                if ((co.waitFor is Coroutine inner && !inner.done) || (co.waitFor is AsyncOperation op && !op.done))
                 {
                     continue;
                 }

@@ -285,21 +285,19 @@ namespace UnityEngine
         /// <summary>An active scene object by name.</summary>
         public static GameObject Find(string name)
         {
-            foreach (GameObject go in Engine.SceneObjects())
-            {
-                if (go.objName == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
+            return FirstActive(go => go.objName == name);
         }
 
         public static GameObject FindGameObjectWithTag(string tag)
         {
+            return FirstActive(go => go.tag == tag);
+        }
+
+        static GameObject FirstActive(Func<GameObject, bool> match)
+        {
             foreach (GameObject go in Engine.SceneObjects())
             {
-                if (go.tag == tag && go.activeInHierarchy)
+                if (match(go) && go.activeInHierarchy)
                 {
                     return go;
                 }

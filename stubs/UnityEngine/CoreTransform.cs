@@ -154,18 +154,18 @@ namespace UnityEngine
 
         public Vector3 forward
         {
-            get { return rotation * new Vector3(0f, 0f, 1f); }
+            get { return rotation * Vector3.forward; }
             set { rotation = Quaternion.LookRotation(value); }
         }
 
         public Vector3 right
         {
-            get { return rotation * new Vector3(1f, 0f, 0f); }
+            get { return rotation * Vector3.right; }
         }
 
         public Vector3 up
         {
-            get { return rotation * new Vector3(0f, 1f, 0f); }
+            get { return rotation * Vector3.up; }
         }
 
         public Vector3 TransformPoint(Vector3 p)

@@ -58,11 +58,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in scene.Concat(assets))
             {
-                go.destroyed = true;
-                foreach (Component c in go.components)
-                {
-                    c.destroyed = true;
-                }
+                MarkDestroyed(go);
             }
             scene.Clear();
             assets.Clear();
@@ -87,13 +83,9 @@ namespace UnityEngine
         /// <summary>One fixed frame of 1/60 s.</summary>
         public static void Frame()
         {
-            if (pendingScene != null && (pendingLoad == null || pendingLoad.allowSceneActivation))
+            if (pendingScene != null)
             {
                 LoadPendingScene();
-            }
-            else if (pendingScene != null)
-            {
-                pendingLoad.progress = 0.9f;
             }
             foreach (MonoBehaviour mb in Behaviours())
             {
@@ -272,10 +264,27 @@ namespace UnityEngine
                 mb.awoken = true;
                 Send(mb, "Awake");
             }
-            if (mb.enabled && !mb.onEnabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+            if (mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy)
+            {
+                Enable(mb);
+            }
+        }
+
+        static void Enable(MonoBehaviour mb)
+        {
+            if (!mb.onEnabled)
             {
                 mb.onEnabled = true;
                 Send(mb, "OnEnable");
+            }
+        }
+
+        static void Disable(MonoBehaviour mb)
+        {
+            if (mb.onEnabled)
+            {
+                mb.onEnabled = false;
+                Send(mb, "OnDisable");
             }
         }
 
@@ -302,11 +311,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     Coroutines.StopAll(mb);
-                    if (mb.onEnabled)
-                    {
-                        mb.onEnabled = false;
-                        Send(mb, "OnDisable");
-                    }
+                    Disable(mb);
                 }
             }
             foreach (Transform child in go.transform.children.ToArray())
@@ -341,15 +346,13 @@ namespace UnityEngine
             {
                 return;
             }
-            if (mb.enabled && !mb.onEnabled)
+            if (mb.enabled)
             {
-                mb.onEnabled = true;
-                Send(mb, "OnEnable");
+                Enable(mb);
             }
-            else if (!mb.enabled && mb.onEnabled)
+            else
             {
-                mb.onEnabled = false;
-                Send(mb, "OnDisable");
+                Disable(mb);
             }
         }
 
@@ -556,11 +559,7 @@ namespace UnityEngine
                 go.transform.Detach();
                 foreach (GameObject g in tree)
                 {
-                    g.destroyed = true;
-                    foreach (Component c in g.components)
-                    {
-                        c.destroyed = true;
-                    }
+                    MarkDestroyed(g);
                 }
                 scene.RemoveAll(g => g.destroyed);
                 assets.RemoveAll(g => g.destroyed);
@@ -571,10 +570,9 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb && mb.onEnabled)
+                if (c is MonoBehaviour mb)
                 {
-                    mb.onEnabled = false;
-                    Send(mb, "OnDisable");
+                    Disable(mb);
                 }
                 EndBehaviour(c);
                 c.gameObject.components.Remove(c);
@@ -583,6 +581,15 @@ namespace UnityEngine
             else
             {
                 obj.destroyed = true;
+            }
+        }
+
+        static void MarkDestroyed(GameObject go)
+        {
+            go.destroyed = true;
+            foreach (Component c in go.components)
+            {
+                c.destroyed = true;
             }
         }
 
@@ -654,7 +661,6 @@ namespace UnityEngine
             }
             if (load != null)
             {
-                load.progress = 1f;
                 load.done = true;
             }
         }

@@ -12,7 +12,7 @@ namespace UnityEngine.Events
     /// <summary>Base of every UnityEvent: keeps the listeners in the order they were added.</summary>
     public abstract class UnityEventBase
     {
-        private List<Delegate> calls = new List<Delegate>();
+        private readonly List<Delegate> calls = new List<Delegate>();
 
         protected void Add(Delegate call)
         {
@@ -36,11 +36,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            Remove(call);
         }
 
         public void Invoke()
@@ -78,11 +73,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0, T1> call)
         {
             Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0, T1> call)
-        {
-            Remove(call);
         }
 
         public void Invoke(T0 arg0, T1 arg1)

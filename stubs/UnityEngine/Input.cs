@@ -25,7 +25,7 @@ namespace UnityEngine
     public struct Touch
     {
         public TouchPhase phase { get; internal set; }
-        public Vector2 position { get; internal set; }
+        internal Vector2 position;
         public Vector2 deltaPosition { get; internal set; }
     }
 

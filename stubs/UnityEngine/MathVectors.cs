@@ -227,17 +227,12 @@ namespace UnityEngine
 
         public static Quaternion LookRotation(Vector3 forward)
         {
-            return LookRotation(forward, Vector3.up);
-        }
-
-        internal static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
-        {
             Vector3 f = forward.normalized;
             if (f.sqrMagnitude == 0f)
             {
                 return identity;
             }
-            Vector3 r = Vector3.Cross(upwards, f).normalized;
+            Vector3 r = Vector3.Cross(Vector3.up, f).normalized;
             if (r.sqrMagnitude == 0f)
             {
                 // Looking along the up direction: any right axis will do.

@@ -57,7 +57,7 @@ namespace UnityEngine
             Values[key] = value;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
+        public static float GetFloat(string key, float defaultValue)
         {
             return Get(key, defaultValue);
         }

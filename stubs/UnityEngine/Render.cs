@@ -2,7 +2,6 @@
 // renderers, Light, ParticleSystem, Animator); Unity is not available here. They keep the state
 // the scripts set and draw nothing.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -77,47 +76,33 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private bool looping = true;
-        private float length = 5f;
-
         public MainModule main
         {
-            get { return new MainModule(this); }
+            get { return default(MainModule); }
         }
 
-        /// <summary>The system's main settings, as a view onto the system (set them on a copy).</summary>
+        /// <summary>The system's main settings: every system loops and lasts five seconds.</summary>
         public struct MainModule
         {
-            private readonly ParticleSystem system;
-
-            internal MainModule(ParticleSystem system)
-            {
-                this.system = system;
-            }
-
             public bool loop
             {
-                get { return system.looping; }
-                set { system.looping = value; }
+                get { return true; }
             }
 
             public float duration
             {
-                get { return system.length; }
-                set { system.length = value; }
+                get { return 5f; }
             }
         }
     }
 
     /// <summary>
-    /// Keeps the parameters and the state last played. Each state is taken to last one second,
-    /// so its normalized time grows by one per second of Time.time since it started playing
-    /// (the default state starts when the Animator is made).
+    /// Keeps when the state last played started (parameters are read by nothing here). Each state is
+    /// taken to last one second, so its normalized time grows by one per second of Time.time since it
+    /// started playing (the default state starts when the Animator is made).
     /// </summary>
     public class Animator : Behaviour
     {
-        private readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
-        private int state;
         private float stateStart = Time.time;
         private float startTime;
 
@@ -133,52 +118,40 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value)
         {
-            SetInteger(StringToHash(name), value);
         }
 
         public void SetInteger(int id, int value)
         {
-            parameters[id] = value;
         }
 
         public void SetTrigger(int id)
         {
-            parameters[id] = true;
         }
 
-        public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+        public void Play(string stateName, int layer, float normalizedTime)
         {
-            Play(StringToHash(stateName), layer, normalizedTime);
+            Play(0, layer, normalizedTime);
         }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
-            state = stateNameHash;
             stateStart = Time.time;
             startTime = normalizedTime;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(state, startTime + Time.time - stateStart);
+            return new AnimatorStateInfo(startTime + Time.time - stateStart);
         }
     }
 
     public struct AnimatorStateInfo
     {
-        private readonly int state;
-
-        internal AnimatorStateInfo(int state, float normalizedTime)
+        internal AnimatorStateInfo(float normalizedTime)
         {
-            this.state = state;
             this.normalizedTime = normalizedTime;
         }
 
         public float normalizedTime { get; }
-
-        public bool IsName(string name)
-        {
-            return Animator.StringToHash(name) == state;
-        }
     }
 }

@@ -38,7 +38,7 @@ namespace UnityEngine.UI
         {
         }
 
-        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
         public bool interactable { get; set; } = true;
 
         /// <summary>The button's target graphic: the Image on the same object.</summary>
