@@ -70,9 +70,6 @@ namespace Host
             gm.gyroDatabase.gyroList.ForEach(g => g.gyroStats.RigidbodyDrag = 1f);
             gm.defaultSettings = GameSettingsAsset(100, GameSettings.GyroBrain.Player, GameSettings.GyroBrain.WeakAI, GameSettings.GyroBrain.StrongAI);
             gm.pickupDatabase = BattlePickups(canvas.gameObject);
-            PickupHud hud = MenuPart<PickupHud>(canvas, "PickupHud");
-            hud.gyros = gm.gyroRuntimeList;
-            hud.text = hud.gameObject.AddComponent<Text>();
 
             // Wiring of the scene: camera, coins, the first-play help page and the result panel.
             gm.gameStartEvent.AddListener(cameraManager.LowerCamera);
@@ -295,41 +292,6 @@ namespace Host
         public void Release()
         {
             value.Value = Vector2.zero;
-        }
-    }
-
-    /// <summary>
-    /// Stands in for the battle HUD (its script is not part of src/): names the pickup each gyro is using
-    /// by its PickupType name, which is meant for UI display; printed for the host when it changes.
-    /// </summary>
-    public class PickupHud : MonoBehaviour
-    {
-        public GyroRuntimeList gyros;
-        public Text text;
-
-        void Update()
-        {
-            string shown = "";
-            foreach (GyroController gyro in gyros.Items)
-            {
-                if (!gyro)
-                {
-                    continue;
-                }
-                foreach (Transform child in gyro.transform)
-                {
-                    Pickup pickup = child.GetComponent<Pickup>();
-                    if (pickup && pickup.started && pickup.active)
-                    {
-                        shown += gyro.name + " uses " + pickup.GetPickupName() + ". ";
-                    }
-                }
-            }
-            if (shown != text.text)
-            {
-                text.text = shown;
-                Debug.Log(shown == "" ? "No pickup in use." : shown);
-            }
         }
     }
 }
