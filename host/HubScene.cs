@@ -62,6 +62,7 @@ namespace Host
             mgr.tipMsgMgr = HubNew<TipMsgMgr>(canvas, "TipMsg", false);
             HubOn<Animator>(mgr.tipMsgMgr.gameObject);
             mgr.tipMsgMgr.amator = mgr.tipMsgMgr.GetComponent<Animator>();
+            mgr.tipMsgMgr.amator.AddClipEvent("uitip", "HideMgs");
             AlertText alert = HubNew<AlertText>(canvas, "AlertText");
             GameObject alertBox = HubObj(alert.gameObject, "Alert", false);
             HubSet(alert, "GameObjectParent", alertBox);

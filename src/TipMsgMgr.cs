@@ -13,9 +13,6 @@ public class TipMsgMgr : MonoBehaviour
         msgTxt.text = msg;
         gameObject.SetActive(true);
         amator.Play("uitip", 0, 0);
-        // HideMgs is the uitip clip's end event; replaying restarts the clip (the stand-in plays a state in 1 s).
-        CancelInvoke();
-        Invoke("HideMgs", 1f);
     }
 
     void HideMgs()

@@ -99,12 +99,39 @@ namespace UnityEngine
     /// <summary>
     /// Keeps when the state last played started (parameters are read by nothing here). Each state is
     /// taken to last one second, so its normalized time grows by one per second of Time.time since it
-    /// started playing (the default state starts when the Animator is made).
+    /// started playing (the default state starts when the Animator is made). A clip's end event, which
+    /// the clip asset holds (the scene sets it with AddClipEvent), is sent to the object's scripts when
+    /// that state has played to its end while the object is active.
     /// </summary>
     public class Animator : Behaviour
     {
         private float stateStart = Time.time;
         private float startTime;
+        private readonly System.Collections.Generic.Dictionary<int, string> endEvents = new System.Collections.Generic.Dictionary<int, string>();
+        private string pendingEvent;
+
+        public void AddClipEvent(string stateName, string function)
+        {
+            if (endEvents.Count == 0)
+            {
+                Engine.Updating += SendEndEvent;
+            }
+            endEvents[StringToHash(stateName)] = function;
+        }
+
+        void SendEndEvent()
+        {
+            if (!this)
+            {
+                Engine.Updating -= SendEndEvent;
+            }
+            else if (pendingEvent != null && GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f && gameObject.activeInHierarchy)
+            {
+                string function = pendingEvent;
+                pendingEvent = null;
+                Engine.Send(gameObject, function);
+            }
+        }
 
         public static int StringToHash(string name)
         {
@@ -130,13 +157,14 @@ namespace UnityEngine
 
         public void Play(string stateName, int layer, float normalizedTime)
         {
-            Play(0, layer, normalizedTime);
+            Play(StringToHash(stateName), layer, normalizedTime);
         }
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
             stateStart = Time.time;
             startTime = normalizedTime;
+            endEvents.TryGetValue(stateNameHash, out pendingEvent);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
