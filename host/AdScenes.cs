@@ -17,15 +17,15 @@ namespace Host
         {
             GameObject canvas = new GameObject("Canvas");
             Example example = canvas.AddComponent<Example>();
-            example.ServerState = AdLabel(canvas, "ServerState");
-            example.RewardedVideoState = AdLabel(canvas, "RewardedVideoState");
-            example.InterstitialState = AdLabel(canvas, "InterstitialState");
-            example.FullscreenVideoState = AdLabel(canvas, "FullscreenVideoState");
-            example.ServerStatus = AdLabel(canvas, "ServerStatus");
-            example.ServerResponse = AdLabel(canvas, "ServerResponse");
-            example.miaosuTx = AdLabel(canvas, "miaosuTx");
-            example.BannerPositionToggle = AdChild(canvas, "BannerPositionToggle").AddComponent<Toggle>();
-            AdChild(canvas, "Version").AddComponent<Fancy.VersionTextLoader>();
+            example.ServerState = Part<Text>(canvas, "ServerState");
+            example.RewardedVideoState = Part<Text>(canvas, "RewardedVideoState");
+            example.InterstitialState = Part<Text>(canvas, "InterstitialState");
+            example.FullscreenVideoState = Part<Text>(canvas, "FullscreenVideoState");
+            example.ServerStatus = Part<Text>(canvas, "ServerStatus");
+            example.ServerResponse = Part<Text>(canvas, "ServerResponse");
+            example.miaosuTx = Part<Text>(canvas, "miaosuTx");
+            example.BannerPositionToggle = Child(canvas, "BannerPositionToggle").AddComponent<Toggle>();
+            Child(canvas, "Version").AddComponent<Fancy.VersionTextLoader>();
             GameObject reporter = new GameObject("Reporter");
             reporter.AddComponent<Reporter>();
             reporter.AddComponent<ReporterGUI>();
@@ -41,18 +41,6 @@ namespace Host
 
         static void AdEmpty()
         {
-        }
-
-        static GameObject AdChild(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go;
-        }
-
-        static Text AdLabel(GameObject parent, string name)
-        {
-            return AdChild(parent, name).AddComponent<Text>();
         }
     }
 }

@@ -2,7 +2,7 @@
 // pickup and game settings assets, spawn points, the stage bounds, the touch input (and the on-screen
 // pad), the main camera, the coin manager and the result panels. `Training`: a player's gyro among
 // bowling pins, the guide pages and a help page. Shared shapes (gyros, stages, game settings, UI
-// prefabs, MenuNode/MenuPart/MenuButton) come from GyroMenuScene.cs.
+// prefabs) come from GyroMenuScene.cs, the object helpers from Scenes.cs.
 using System;
 using System.Reflection;
 using Fancy;
@@ -28,9 +28,9 @@ namespace Host
             {
                 Engine.RegisterResource("Stages/Stage_" + i, BattleGround(Engine.NewAsset("Stage_" + i)));
             }
-            Transform canvas = MenuNode(null, "Canvas").transform;
+            Transform canvas = Child(null, "Canvas").transform;
             CameraManager cameraManager = BattleCamera().gameObject.AddComponent<CameraManager>();
-            cameraManager.highAnchor = MenuNode(null, "CameraHighAnchor").transform;
+            cameraManager.highAnchor = Child(null, "CameraHighAnchor").transform;
             cameraManager.highAnchor.position = new Vector3(0f, 20f, -12f);
             cameraManager.highAnchor.rotation = Quaternion.Euler(55f, 0f, 0f);
             GameObject input = BattleInput();
@@ -40,14 +40,14 @@ namespace Host
             BattlePoints(Tags.Respawn, new Vector3(-4f, 0f, 0f), new Vector3(4f, 0f, 0f), new Vector3(0f, 0f, 4f), new Vector3(0f, 0f, -4f));
             BattlePoints(Tags.PickupSpawn, new Vector3(0f, 0.5f, 0f), new Vector3(-3f, 0.5f, 3f), new Vector3(3f, 0.5f, -3f));
             BattlePoints(Tags.CoinSpawn, new Vector3(2f, 0.5f, 2f), new Vector3(-2f, 0.5f, -2f), new Vector3(5f, 0.5f, 0f));
-            GameObject bounds = MenuNode(null, "StageBounds");
+            GameObject bounds = Child(null, "StageBounds");
             BoxCollider box = bounds.AddComponent<BoxCollider>();
             box.isTrigger = true;
             box.size = new Vector3(16f, 4f, 16f);
             bounds.AddComponent<StageBounds>();
 
             // Coins: spawned while a round is played, collected into collectCoinCount.
-            CoinManager coins = MenuPart<CoinManager>(null, "CoinManager");
+            CoinManager coins = Part<CoinManager>(null, "CoinManager");
             coins.coinSpawnInteval = 4f;
             coins.collectCoinCount = ScriptableObject.CreateInstance<IntVariable>();
             GameObject coin = Engine.NewAsset("Coin");
@@ -61,7 +61,7 @@ namespace Host
 
             // Game manager: by default the player against a weak and a strong AI. The gyros' rigidbody drag
             // stands in for the floor's friction, which the plain physics lacks.
-            GameManager gm = MenuPart<GameManager>(null, "GameManager");
+            GameManager gm = Part<GameManager>(null, "GameManager");
             gm.m_GyroPrefab = BattleGyro();
             gm.currentRound = ScriptableObject.CreateInstance<IntVariable>();
             gm.roundResult = ScriptableObject.CreateInstance<IntVariable>();
@@ -77,10 +77,10 @@ namespace Host
             gm.playStartEvent.AddListener(coins.StartSpawning);
             gm.roundEndEvent.AddListener(coins.StopSpawning);
             gm.userFirstPlayEvent.AddListener(() => HelpPage.Show(canvas, () => gm.enabled = true));
-            Text result = MenuPart<Text>(canvas, "RoundResult");
-            GameObject over = MenuNode(canvas, "GameOverPanel", false);
-            MenuButton(over.transform, "PlayAgainButton", gm.PlayAgain);
-            MenuButton(over.transform, "MainMenuButton", gm.GoToMainMenu);
+            Text result = Part<Text>(canvas, "RoundResult");
+            GameObject over = Child(canvas, "GameOverPanel", false);
+            AddButton(over.transform, "PlayAgainButton", gm.PlayAgain);
+            AddButton(over.transform, "MainMenuButton", gm.GoToMainMenu);
             gm.roundStartEvent.AddListener(() => BattleShow(result, "Round " + gm.currentRound.Value));
             gm.roundEndEvent.AddListener(() => BattleShow(result, "Round " + gm.currentRound.Value + ": " + (RoundResult)gm.roundResult.Value + ", coins " + coins.collectCoinCount.Value));
             gm.gameCanContinueEvent.AddListener(gm.NextRound);
@@ -96,12 +96,12 @@ namespace Host
         static void Training()
         {
             Engine.RegisterResource("PlayerArrow/Arrow", Engine.NewAsset("Arrow"));
-            BattleGround(MenuNode(null, "Ground"));
+            BattleGround(Child(null, "Ground"));
             Transform cam = BattleCamera().transform;
             cam.position = new Vector3(0f, 12f, -8f);
             cam.rotation = Quaternion.Euler(55f, 0f, 0f);
             BattleInput();
-            GameObject gyro = MenuNode(null, "TrainingGyro");
+            GameObject gyro = Child(null, "TrainingGyro");
             BattleGyroBody(gyro).drag = 1f;
             gyro.AddComponent<PlayerController>();
 
@@ -110,26 +110,26 @@ namespace Host
             pin.layer = Layers.Obstacle;
             pin.AddComponent<BoxCollider>().size = new Vector3(0.4f, 1f, 0.4f);
             pin.AddComponent<TrainingGyroHit>().gyroHitEvent = hit;
-            BowlingSpawner bowling = MenuPart<BowlingSpawner>(null, "BowlingSpawner");
+            BowlingSpawner bowling = Part<BowlingSpawner>(null, "BowlingSpawner");
             bowling.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
             bowling.bowlingPrefab = pin;
             bowling.xOffset = bowling.yOffset = 6f;
             bowling.cornerPadding = 1f;
 
-            Transform canvas = MenuNode(null, "Canvas").transform;
-            TrainingPanel panel = MenuPart<TrainingPanel>(canvas, "TrainingPanel");
-            panel.touchScreen = MenuButton(canvas, "TouchScreen", panel.HandleScreenTouch).gameObject;
-            panel.touchTips = MenuNode(canvas, "TouchTips");
+            Transform canvas = Child(null, "Canvas").transform;
+            TrainingPanel panel = Part<TrainingPanel>(canvas, "TrainingPanel");
+            panel.touchScreen = AddButton(canvas, "TouchScreen", panel.HandleScreenTouch).gameObject;
+            panel.touchTips = Child(canvas, "TouchTips");
             panel.pages = new PopupAnimation[3];
             for (int i = 0; i < 3; i++)
             {
-                panel.pages[i] = MenuPart<PopupAnimation>(canvas, "GuidePage" + i);
+                panel.pages[i] = Part<PopupAnimation>(canvas, "GuidePage" + i);
                 panel.pages[i].gameObject.SetActive(false);
             }
             BattleListen(panel.gameObject, hit, panel.ShowOverTips);
 
-            HelpPage help = MenuPart<HelpPage>(canvas, "HelpPage");
-            help.touchTips = MenuPart<Image>(help.transform, "TouchTips");
+            HelpPage help = Part<HelpPage>(canvas, "HelpPage");
+            help.touchTips = Part<Image>(help.transform, "TouchTips");
             UnityEvent next = help.touchTips.gameObject.AddComponent<TouchToContinue>().continueEvent;
             next.AddListener(bowling.Reset);
             next.AddListener(panel.ShowNewPhase);
@@ -141,8 +141,8 @@ namespace Host
             GameObject go = Engine.NewAsset("Gyro");
             BattleGyroBody(go);
             GyroController gyro = go.AddComponent<GyroController>();
-            gyro.monsterAnchor = MenuNode(go.transform, "MonsterAnchor").transform;
-            gyro.particleRoot = MenuNode(go.transform, "ParticleRoot").transform;
+            gyro.monsterAnchor = Child(go.transform, "MonsterAnchor").transform;
+            gyro.particleRoot = Child(go.transform, "ParticleRoot").transform;
             gyro.dieSound = new AudioClip();
             go.AddComponent<CollisionProcessor>().hitSound = new AudioClip();
             go.AddComponent<CollisionProperty>().bounceScale.ConstantValue = 6f;
@@ -155,17 +155,17 @@ namespace Host
             go.layer = Layers.Gyro;
             Rigidbody body = go.AddComponent<Rigidbody>();
             go.AddComponent<SphereCollider>().center = new Vector3(0f, 0.6f, 0f);
-            GameObject direction = MenuNode(go.transform, "Direction");
+            GameObject direction = Child(go.transform, "Direction");
             direction.AddComponent<RotateLocalEulerAngles>();
-            GameObject foot = MenuNode(go.transform, "Foot");
+            GameObject foot = Child(go.transform, "Foot");
             foot.layer = Layers.GyroFoot;
             foot.transform.localPosition = new Vector3(0f, 0.05f, 0f);
             SphereCollider footCollider = foot.AddComponent<SphereCollider>();
             footCollider.radius = 0.1f;
             footCollider.isTrigger = true;
             GyroMovement movement = go.AddComponent<GyroMovement>();
-            BattleSet(typeof(GyroMovement), movement, "foot", foot.transform);
-            BattleSet(typeof(GyroMovement), movement, "arrowHolder", MenuNode(direction.transform, "ArrowHolder").transform);
+            SetField(movement, "foot", foot.transform);
+            SetField(movement, "arrowHolder", Child(direction.transform, "ArrowHolder").transform);
             return body;
         }
 
@@ -182,7 +182,7 @@ namespace Host
             frozen.playerFrozenStartEvent = ScriptableObject.CreateInstance<GameEvent>();
             frozen.playerFrozenEndEvent = ScriptableObject.CreateInstance<GameEvent>();
             frost.novaPrefab.frozenEffectPrefab = frozen;
-            Text tips = MenuPart<Text>(listeners.transform, "UnfreezeTips");
+            Text tips = Part<Text>(listeners.transform, "UnfreezeTips");
             tips.gameObject.SetActive(false);
             BattleListen(listeners, frozen.playerFrozenStartEvent, () =>
             {
@@ -211,13 +211,13 @@ namespace Host
             go.layer = Layers.Item;
             go.AddComponent<SphereCollider>().isTrigger = true;
             PickupSpawnEffect effect = go.AddComponent<PickupSpawnEffect>();
-            effect.lightCircle = MenuNode(go.transform, "LightCircle").transform;
-            effect.itemShape = MenuNode(go.transform, "ItemShape").transform;
+            effect.lightCircle = Child(go.transform, "LightCircle").transform;
+            effect.itemShape = Child(go.transform, "ItemShape").transform;
             T pickup = go.AddComponent<T>();
             pickup.duration = duration;
             PickupType type = ScriptableObject.CreateInstance<PickupType>();
             type.pickupName = name;
-            BattleSet(typeof(Pickup), pickup, "pickupType", type);
+            SetField(pickup, "pickupType", type);
             return pickup;
         }
 
@@ -232,14 +232,14 @@ namespace Host
 
         static Camera BattleCamera()
         {
-            Camera camera = MenuPart<Camera>(null, "Main Camera");
+            Camera camera = Part<Camera>(null, "Main Camera");
             camera.tag = "MainCamera";
             return camera;
         }
 
         static GameObject BattleInput()
         {
-            GameObject input = MenuNode(null, "Input");
+            GameObject input = Child(null, "Input");
             input.tag = Tags.Input;
             input.AddComponent<TouchInput>();
             return input;
@@ -247,11 +247,11 @@ namespace Host
 
         static void BattlePoints(string tag, params Vector3[] points)
         {
-            GameObject root = MenuNode(null, tag);
+            GameObject root = Child(null, tag);
             root.tag = tag;
             for (int i = 0; i < points.Length; i++)
             {
-                MenuNode(root.transform, tag + i).transform.localPosition = points[i];
+                Child(root.transform, tag + i).transform.localPosition = points[i];
             }
         }
 
@@ -267,12 +267,6 @@ namespace Host
         {
             text.text = message;
             Debug.Log(message);
-        }
-
-        // A private [SerializeField] the scene file sets.
-        static void BattleSet(Type type, object target, string field, object value)
-        {
-            type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
         }
     }
 

@@ -14,139 +14,135 @@ namespace Host
     {
         static readonly bool mainUiScene = Add("MAINUI", MainUi);
 
-        // The hub components made by this builder (HubFill walks them).
-        static List<Component> hubMade;
-
         static void MainUi()
         {
-            hubMade = new List<Component>();
             // First, so its Awake (instance) comes before the others' (MyAdMgr reads it in Awake).
-            MagicDataMgr mgr = HubNew<MagicDataMgr>(null, "MagicDataMgr");
-            HubOn<UIBackState>(mgr.gameObject);
-            mgr.audioSource = HubOn<AudioSource>(mgr.gameObject);
+            MagicDataMgr mgr = Part<MagicDataMgr>(null, "MagicDataMgr");
+            On<UIBackState>(mgr.gameObject);
+            mgr.audioSource = On<AudioSource>(mgr.gameObject);
             mgr.sounds = HubArt<AudioClip>(2);
-            GameObject camera = HubObj(null, "Main Camera");
+            GameObject camera = Child(null, "Main Camera");
             camera.tag = "MainCamera";
-            HubOn<Camera>(camera);
-            HubOn<Animator>(camera);
-            HubNew<LoginSdkMgr>(null, "LoginSdkMgr");
-            HubNew<NetworkMgr>(null, "NetworkMgr");
-            AdState ads = HubNew<AdState>(null, "AdMgr");
-            HubOn<MyAdMgr>(ads.gameObject);
+            On<Camera>(camera);
+            On<Animator>(camera);
+            Part<LoginSdkMgr>(null, "LoginSdkMgr");
+            Part<NetworkMgr>(null, "NetworkMgr");
+            AdState ads = Part<AdState>(null, "AdMgr");
+            On<MyAdMgr>(ads.gameObject);
 
-            GameObject canvas = HubObj(null, "Canvas");
+            GameObject canvas = Child(null, "Canvas");
             GameObject main = HubMainUi(canvas, mgr);
-            GameObject top = HubObj(canvas, "TopUI");
+            GameObject top = Child(canvas, "TopUI");
             ToyMgr toyMgr = HubToyScene();
-            mgr.settingPanel = HubObj(canvas, "SettingPanel", false);
+            mgr.settingPanel = Child(canvas, "SettingPanel", false);
             mgr.signPanel = HubSignPanel(canvas, main);
             mgr.videoPanel = HubVideoPanel(canvas);
-            mgr.toyShopPanel = HubNew<ToyShopMgr>(canvas, "ToyShopPanel", false);
+            mgr.toyShopPanel = Part<ToyShopMgr>(canvas, "ToyShopPanel", false);
             mgr.headPanel = HubHeadPanel(canvas, main);
-            mgr.wallPaperPanel = HubNew<WallPaperPanel>(canvas, "WallPaperPanel", false);
-            mgr.wallPaperPanel.previewObj = HubObj(mgr.wallPaperPanel.gameObject, "Preview", false);
+            mgr.wallPaperPanel = Part<WallPaperPanel>(canvas, "WallPaperPanel", false);
+            mgr.wallPaperPanel.previewObj = Child(mgr.wallPaperPanel.gameObject, "Preview", false);
             mgr.myToyMgr = HubMyToyPanel(canvas, toyMgr);
             mgr.speedPanel = HubFunPanel(canvas, main, top, camera, toyMgr, mgr);
             mgr.rewadCoinPanel = HubRewardCoinPanel(canvas);
             mgr.achievePanel = HubAchievePanel(canvas, main);
-            mgr.luckyPanel = HubNew<LuckyPanel>(canvas, "LuckyPanel", false);
-            mgr.detailRulePanel = HubNew<DetailRulePanel>(canvas, "DetailRulePanel", false);
+            mgr.luckyPanel = Part<LuckyPanel>(canvas, "LuckyPanel", false);
+            mgr.detailRulePanel = Part<DetailRulePanel>(canvas, "DetailRulePanel", false);
             mgr.mailPanel = HubMailPanel(canvas, main);
             mgr.rewardPanel = HubRewardPanel(canvas);
             mgr.acitivityPanel = HubActivityPanel(canvas);
-            mgr.confimRewaPanel = HubNew<ConfirmRewardPanel>(canvas, "ConfirmRewardPanel", false);
-            mgr.confirmJifenPanel = HubNew<ConfirmJifenPanel>(canvas, "ConfirmJifenPanel", false);
-            HubButton(mgr.confimRewaPanel.gameObject, "AdCoinOfferButton", mgr.confimRewaPanel.GetAdCoin);
-            HubButton(mgr.confirmJifenPanel.gameObject, "ConfirmButton", mgr.confirmJifenPanel.Confirm);
+            mgr.confimRewaPanel = Part<ConfirmRewardPanel>(canvas, "ConfirmRewardPanel", false);
+            mgr.confirmJifenPanel = Part<ConfirmJifenPanel>(canvas, "ConfirmJifenPanel", false);
+            AddButton(mgr.confimRewaPanel.gameObject, "AdCoinOfferButton", mgr.confimRewaPanel.GetAdCoin);
+            AddButton(mgr.confirmJifenPanel.gameObject, "ConfirmButton", mgr.confirmJifenPanel.Confirm);
             mgr.loginpanel = HubLoginPanel(canvas, main);
-            mgr.tipMsgMgr = HubNew<TipMsgMgr>(canvas, "TipMsg", false);
-            HubOn<Animator>(mgr.tipMsgMgr.gameObject);
+            mgr.tipMsgMgr = Part<TipMsgMgr>(canvas, "TipMsg", false);
+            On<Animator>(mgr.tipMsgMgr.gameObject);
             mgr.tipMsgMgr.amator = mgr.tipMsgMgr.GetComponent<Animator>();
             mgr.tipMsgMgr.amator.AddClipEvent("uitip", "HideMgs");
-            AlertText alert = HubNew<AlertText>(canvas, "AlertText");
-            GameObject alertBox = HubObj(alert.gameObject, "Alert", false);
-            HubSet(alert, "GameObjectParent", alertBox);
-            HubSet(alert, "TextAlert", HubNew<Text>(alertBox, "Text"));
+            AlertText alert = Part<AlertText>(canvas, "AlertText");
+            GameObject alertBox = Child(alert.gameObject, "Alert", false);
+            SetField(alert, "GameObjectParent", alertBox);
+            SetField(alert, "TextAlert", Part<Text>(alertBox, "Text"));
             // The prize progress starts in state 0: its three state objects hidden.
-            CompetitionProgress progress = HubNew<CompetitionProgress>(canvas, "CompetitionProgress");
+            CompetitionProgress progress = Part<CompetitionProgress>(canvas, "CompetitionProgress");
             GameObject[] states = HubObjs(progress.gameObject, "State", 3, false);
             progress.GameObjectState1 = states[0];
             progress.GameObjectState2 = states[1];
             progress.GameObjectState3 = states[2];
             // On the activity page: the weekly medals are counted when it first opens, once last week's rank is in.
-            MedalActivity medals = HubNew<MedalActivity>(mgr.acitivityPanel.mainObj, "MedalActivity");
+            MedalActivity medals = Part<MedalActivity>(mgr.acitivityPanel.mainObj, "MedalActivity");
             medals.GameObjectMedalUI = HubObjs(medals.gameObject, "Medal", 10, false);
 
-            mgr.coinTexts = new[] { main.transform.Find("Coin").GetComponent<Text>(), HubNew<Text>(top, "Coin"), HubNew<Text>(mgr.speedPanel.gameObject, "Coin") };
+            mgr.coinTexts = new[] { main.transform.Find("Coin").GetComponent<Text>(), Part<Text>(top, "Coin"), Part<Text>(mgr.speedPanel.gameObject, "Coin") };
             mgr.pointTexts = new[] { main.transform.Find("Point").GetComponent<Text>() };
             // Shown only while the ad service is on: the ad coins button and the speed game's double coins.
             ads.hideObjs = new[] { main.transform.Find("AdCoinButton").gameObject, mgr.speedPanel.showAgainObj.transform.Find("DoubleCoins").gameObject };
             // Buttons opening panels whose scripts sleep while hidden: lucky, achievements, the two rule pages.
-            HubButton(main, "LuckyButton", () => mgr.luckyPanel.ShowLuckypanel(true));
-            HubButton(main, "AchieveButton", () => mgr.achievePanel.ShowAcievepanel(true));
-            HubButton(mgr.acitivityPanel.rankObj, "RuleButton", () => mgr.detailRulePanel.ShowDetailRulePanel(true));
-            HubButton(mgr.rewardPanel.gameObject, "RuleButtonOther", () => mgr.detailRulePanel.ShowDetailRulePanelOther(true));
+            AddButton(main, "LuckyButton", () => mgr.luckyPanel.ShowLuckypanel(true));
+            AddButton(main, "AchieveButton", () => mgr.achievePanel.ShowAcievepanel(true));
+            AddButton(mgr.acitivityPanel.rankObj, "RuleButton", () => mgr.detailRulePanel.ShowDetailRulePanel(true));
+            AddButton(mgr.rewardPanel.gameObject, "RuleButtonOther", () => mgr.detailRulePanel.ShowDetailRulePanelOther(true));
             // Mail, the activity and its rank page, the prize page (from the profile): each back state of H2.
             // Mail and activity first ask for last week's rank (the activity also this week's list and the prize).
-            HubButton(main, "MailButton", () =>
+            AddButton(main, "MailButton", () =>
             {
                 NetworkMgr.netMgr.UpdateLastWeekRankUI();
                 mgr.mailPanel.ShowMailPanel(true);
             });
-            HubButton(main, "ActivityButton", () =>
+            AddButton(main, "ActivityButton", () =>
             {
                 NetworkMgr.netMgr.UpdateLastWeekRankUI();
                 NetworkMgr.netMgr.UpdateRankListUI();
                 NetworkMgr.netMgr.SendRewardInfo();
                 mgr.acitivityPanel.ShowAcitivityPanel(true);
             });
-            HubButton(mgr.acitivityPanel.mainObj, "RankButton", () => mgr.acitivityPanel.ShowRankInfo(true));
-            HubButton(mgr.headPanel.gameObject, "PrizeButton", () => mgr.rewardPanel.ShowRewardPanel(true));
+            AddButton(mgr.acitivityPanel.mainObj, "RankButton", () => mgr.acitivityPanel.ShowRankInfo(true));
+            AddButton(mgr.headPanel.gameObject, "PrizeButton", () => mgr.rewardPanel.ShowRewardPanel(true));
             HubFill();
         }
 
         // The main screen: coins, points, the head, red dots, the login state and the ad coins button.
         static GameObject HubMainUi(GameObject canvas, MagicDataMgr mgr)
         {
-            GameObject main = HubObj(canvas, "MainUI");
-            HubNew<Text>(main, "Coin");
-            HubNew<Text>(main, "Point");
-            HubNew<Image>(main, "MainHead");
-            HubObj(main, "AdCoinButton");
+            GameObject main = Child(canvas, "MainUI");
+            Part<Text>(main, "Coin");
+            Part<Text>(main, "Point");
+            Part<Image>(main, "MainHead");
+            Child(main, "AdCoinButton");
             foreach (string dot in new[] { "SignRedPoint", "MailRedPoint", "AchieveRedPoint" })
             {
-                HubObj(main, dot, false);
+                Child(main, dot, false);
             }
-            HubObj(main, "NotLoggedIn");
-            HubNew<Text>(HubObj(main, "LoggedIn", false), "UserName");
+            Child(main, "NotLoggedIn");
+            Part<Text>(Child(main, "LoggedIn", false), "UserName");
             return main;
         }
 
         // The seven-day sign-in (Jungle_DailyCheck on an always active object: its red dot is set at start).
         static GameObject HubSignPanel(GameObject canvas, GameObject main)
         {
-            GameObject panel = HubObj(canvas, "SignPanel", false);
-            Jungle_DailyCheck check = HubNew<Jungle_DailyCheck>(canvas, "DailyCheck");
+            GameObject panel = Child(canvas, "SignPanel", false);
+            Jungle_DailyCheck check = Part<Jungle_DailyCheck>(canvas, "DailyCheck");
             check.signImgs = HubMany<Image>(panel, "Day", 7);
             check.signSprites = HubArt<Sprite>(2);
             check.qiandaoAnims = new GameObject[7];
             for (int i = 0; i < 7; i++)
             {
-                check.qiandaoAnims[i] = HubObj(check.signImgs[i].gameObject, "SignAnim", false);
+                check.qiandaoAnims[i] = Child(check.signImgs[i].gameObject, "SignAnim", false);
             }
             check.redPoint = main.transform.Find("SignRedPoint").gameObject;
             for (int i = 0; i < 7; i++)
             {
                 int day = i;
-                HubButton(check.signImgs[i].gameObject, "SignButton" + i, () => check.OnBtnGetRewordClick(day));
+                AddButton(check.signImgs[i].gameObject, "SignButton" + i, () => check.OnBtnGetRewordClick(day));
             }
-            HubNew<RewardItemCheck>(check.signImgs[6].gameObject, "TopDays");
+            Part<RewardItemCheck>(check.signImgs[6].gameObject, "TopDays");
             return panel;
         }
 
         static VideoPlayMgr HubVideoPanel(GameObject canvas)
         {
-            VideoPlayMgr video = HubNew<VideoPlayMgr>(canvas, "VideoPanel", false);
+            VideoPlayMgr video = Part<VideoPlayMgr>(canvas, "VideoPanel", false);
             video.btnSpris = HubArt<Sprite>(2);
             video.btnImgs = HubMany<Image>(video.gameObject, "Tab", 3);
             video.videoList = HubObjs(video.gameObject, "List", 3);
@@ -155,47 +151,47 @@ namespace Host
 
         static HeadPanel HubHeadPanel(GameObject canvas, GameObject main)
         {
-            HeadPanel head = HubNew<HeadPanel>(canvas, "HeadPanel", false);
+            HeadPanel head = Part<HeadPanel>(canvas, "HeadPanel", false);
             head.touxiangSprs = HubArt<Sprite>(6);
             head.MainHead = main.transform.Find("MainHead").GetComponent<Image>();
-            head.headParent = HubObj(head.gameObject, "ChangeHead", false);
+            head.headParent = Child(head.gameObject, "ChangeHead", false);
             head.headObjs = HubObjs(head.headParent, "Head", 6);
             return head;
         }
 
         static LoginPanel HubLoginPanel(GameObject canvas, GameObject main)
         {
-            LoginPanel login = HubNew<LoginPanel>(canvas, "LoginPanel", false);
+            LoginPanel login = Part<LoginPanel>(canvas, "LoginPanel", false);
             login.weiDengluObj = main.transform.Find("NotLoggedIn").gameObject;
             login.dengluObj = main.transform.Find("LoggedIn").gameObject;
             login.userName = login.dengluObj.GetComponentInChildren<Text>();
-            login.waitingLoging = HubObj(login.gameObject, "Waiting", false);
+            login.waitingLoging = Child(login.gameObject, "Waiting", false);
             return login;
         }
 
         // The toys' 3D scene (ToyMgr): the player's top, desks and launchers; the aim game uses it too.
         static ToyMgr HubToyScene()
         {
-            ToyMgr toy = HubNew<ToyMgr>(null, "ToyScene");
-            toy.allModel = HubObj(toy.gameObject, "AllModel", false);
-            GameObject myToy = HubObj(toy.allModel, "MyToy");
-            toy.curToyMaterila = HubNew<SkinnedMeshRenderer>(myToy, "ToyMesh");
+            ToyMgr toy = Part<ToyMgr>(null, "ToyScene");
+            toy.allModel = Child(toy.gameObject, "AllModel", false);
+            GameObject myToy = Child(toy.allModel, "MyToy");
+            toy.curToyMaterila = Part<SkinnedMeshRenderer>(myToy, "ToyMesh");
             toy.toyModels = HubArt<Material>(15);
             toy.toyNames = HubNames("Top", 15);
-            toy.deskModels = HubObjs(HubObj(toy.allModel, "Desks"), "Desk", 5);
+            toy.deskModels = HubObjs(Child(toy.allModel, "Desks"), "Desk", 5);
             toy.deskNames = HubNames("Desk", 5);
-            toy.fasheqiModels = HubObjs(HubObj(toy.allModel, "Guns"), "Gun", 5, false);
+            toy.fasheqiModels = HubObjs(Child(toy.allModel, "Guns"), "Gun", 5, false);
             foreach (GameObject gun in toy.fasheqiModels)
             {
-                HubOn<Animator>(gun);
+                On<Animator>(gun);
             }
             toy.gunNames = HubNames("Launcher", 5);
-            toy.showGunObjs = HubObj(toy.allModel, "ShowGun", false);
+            toy.showGunObjs = Child(toy.allModel, "ShowGun", false);
             toy.showRotateGunObjs = HubObjs(toy.showGunObjs, "Gun", 5);
-            toy.fireAnim = HubNew<Animator>(toy.allModel, "FireAnim", false);
+            toy.fireAnim = Part<Animator>(toy.allModel, "FireAnim", false);
             foreach (string effect in new[] { "fireEffect1", "fireEffect2", "deskEffect" })
             {
-                typeof(ToyMgr).GetField(effect).SetValue(toy, HubObj(toy.allModel, effect, false));
+                typeof(ToyMgr).GetField(effect).SetValue(toy, Child(toy.allModel, effect, false));
             }
             return toy;
         }
@@ -203,12 +199,12 @@ namespace Host
         // My toys: tabs for tops, desks and launchers; each button has a lock and an in-use mark.
         static MyToyMgr HubMyToyPanel(GameObject canvas, ToyMgr toy)
         {
-            MyToyMgr my = HubNew<MyToyMgr>(canvas, "MyToyPanel", false);
+            MyToyMgr my = Part<MyToyMgr>(canvas, "MyToyPanel", false);
             my.toyMgr = toy;
             my.pages = HubObjs(my.gameObject, "Page", 3);
             my.tabImgs = HubMany<Image>(my.gameObject, "Tab", 3);
             my.tabSprites = HubArt<Sprite>(2);
-            ToyBtnState state = toy.toyBtnState = HubOn<ToyBtnState>(my.gameObject);
+            ToyBtnState state = toy.toyBtnState = On<ToyBtnState>(my.gameObject);
             GameObject[] buttons = HubObjs(my.pages[0], "Top", 15);
             state.toyLocks = HubEach(buttons, "Lock");
             state.toyUses = HubEach(buttons, "InUse");
@@ -224,22 +220,22 @@ namespace Host
         // The fun panel (SPeedGunPanel): its menu, the speed game, the spinner and the aim game.
         static SPeedGunPanel HubFunPanel(GameObject canvas, GameObject main, GameObject top, GameObject camera, ToyMgr toy, MagicDataMgr mgr)
         {
-            SPeedGunPanel fun = HubNew<SPeedGunPanel>(canvas, "FunPanel", false);
+            SPeedGunPanel fun = Part<SPeedGunPanel>(canvas, "FunPanel", false);
             fun.mainUIObj = main;
             fun.topUiObj = top;
-            fun.mainObj = HubObj(fun.gameObject, "FunMain");
-            fun.lockObk = HubObj(fun.mainObj, "MovieLock");
-            fun.dituImg = HubNew<Image>(fun.gameObject, "Map");
+            fun.mainObj = Child(fun.gameObject, "FunMain");
+            fun.lockObk = Child(fun.mainObj, "MovieLock");
+            fun.dituImg = Part<Image>(fun.gameObject, "Map");
             fun.camAnim = camera.GetComponent<Animator>();
-            fun.speedObj = HubObj(fun.gameObject, "SpeedGame", false);
-            fun.phoneMgr = HubOn<ShakePhone>(fun.speedObj);
-            fun.speedModelObj = HubObj(fun.gameObject, "SpeedModel", false);
+            fun.speedObj = Child(fun.gameObject, "SpeedGame", false);
+            fun.phoneMgr = On<ShakePhone>(fun.speedObj);
+            fun.speedModelObj = Child(fun.gameObject, "SpeedModel", false);
             foreach (string hidden in new[] { "daojiShiObj", "showAgainObj", "tipObj", "xinshouObj", "otherObj" })
             {
-                typeof(SPeedGunPanel).GetField(hidden).SetValue(fun, HubObj(fun.speedObj, hidden, false));
+                typeof(SPeedGunPanel).GetField(hidden).SetValue(fun, Child(fun.speedObj, hidden, false));
             }
-            HubObj(fun.showAgainObj, "DoubleCoins");
-            fun.countTxt = HubNew<Text>(fun.daojiShiObj, "Count");
+            Child(fun.showAgainObj, "DoubleCoins");
+            fun.countTxt = Part<Text>(fun.daojiShiObj, "Count");
             mgr.funJiayPanel = HubJieYa(fun);
             mgr.funKaoYanLiPanel = HubKaoYanLi(fun, toy);
             return fun;
@@ -248,45 +244,45 @@ namespace Host
         // The spinner game (FunJieYaPanel, SpinnerControl) and its toy collection (FunJieYaAllToys).
         static FunJieYaPanel HubJieYa(SPeedGunPanel fun)
         {
-            FunJieYaPanel panel = HubNew<FunJieYaPanel>(fun.gameObject, "FunJieYa");
+            FunJieYaPanel panel = Part<FunJieYaPanel>(fun.gameObject, "FunJieYa");
             panel.funHideobj = fun.mainObj;
-            panel.funJieYaObj = HubObj(panel.gameObject, "JieYaView", false);
-            panel.otherMOdel = HubObj(panel.gameObject, "TrainerModel");
-            panel.ligghtObj = HubObj(panel.gameObject, "Light");
-            SpinnerControl spinner = HubNew<SpinnerControl>(panel.gameObject, "Spinner", false);
+            panel.funJieYaObj = Child(panel.gameObject, "JieYaView", false);
+            panel.otherMOdel = Child(panel.gameObject, "TrainerModel");
+            panel.ligghtObj = Child(panel.gameObject, "Light");
+            SpinnerControl spinner = Part<SpinnerControl>(panel.gameObject, "Spinner", false);
             panel.jieModel = spinner.gameObject;
-            HubOn<Rigidbody2D>(spinner.gameObject).angularDrag = 0.5f;
+            On<Rigidbody2D>(spinner.gameObject).angularDrag = 0.5f;
             spinner.speedCoef = 1f;
             spinner.maxSpins = 5;
-            spinner.rotateSpiner = HubOn<RotateSpinner>(spinner.gameObject);
-            GameObject model = HubObj(spinner.gameObject, "Model");
+            spinner.rotateSpiner = On<RotateSpinner>(spinner.gameObject);
+            GameObject model = Child(spinner.gameObject, "Model");
             spinner.rotateSpiner.target = model.transform;
-            HubOn<SoundController>(spinner.gameObject).FidgetSound = HubOn<AudioSource>(spinner.gameObject);
+            On<SoundController>(spinner.gameObject).FidgetSound = On<AudioSource>(spinner.gameObject);
             GameObject view = panel.funJieYaObj;
-            spinner.EndSpinningButton = HubObj(view, "EndSpinningButton", false);
-            HubButton(spinner.EndSpinningButton, "RestartAdButton", () => spinner.ReStartGame(true));
-            HubButton(spinner.EndSpinningButton, "RestartButton", () => spinner.ReStartGame(false));
-            HubButton(view, "ChangeModelButton", panel.ChangeModel);
-            spinner.finishText = HubObj(view, "FinishText", false);
-            spinner.swipeLeftText = HubNew<Text>(view, "SwipesLeft").gameObject;
-            spinner.effectObj = HubObj(spinner.gameObject, "Effect", false);
+            spinner.EndSpinningButton = Child(view, "EndSpinningButton", false);
+            AddButton(spinner.EndSpinningButton, "RestartAdButton", () => spinner.ReStartGame(true));
+            AddButton(spinner.EndSpinningButton, "RestartButton", () => spinner.ReStartGame(false));
+            AddButton(view, "ChangeModelButton", panel.ChangeModel);
+            spinner.finishText = Child(view, "FinishText", false);
+            spinner.swipeLeftText = Part<Text>(view, "SwipesLeft").gameObject;
+            spinner.effectObj = Child(spinner.gameObject, "Effect", false);
 
-            FunJieYaAllToys all = HubNew<FunJieYaAllToys>(view, "AllToys", false);
+            FunJieYaAllToys all = Part<FunJieYaAllToys>(view, "AllToys", false);
             panel.ChangeYaModel = all.gameObject;
             panel.funJieYaAllToys = all;
             all.parenets = new Transform[3];
             for (int i = 0; i < 3; i++)
             {
-                all.parenets[i] = HubObj(all.gameObject, "Row" + i).transform;
+                all.parenets[i] = Child(all.gameObject, "Row" + i).transform;
             }
             GameObject cell = Engine.NewAsset("ToyCell");
-            HubOn<Image>(cell);
-            HubOn<Button>(cell);
-            HubNew<Image>(cell, "image");
-            HubNew<Image>(cell, "Button");
-            GameObject coin = HubObj(cell, "coin");
-            HubNew<Text>(coin, "Text");
-            HubNew<Button>(coin, "btn");
+            On<Image>(cell);
+            On<Button>(cell);
+            Part<Image>(cell, "image");
+            Part<Image>(cell, "Button");
+            GameObject coin = Child(cell, "coin");
+            Part<Text>(coin, "Text");
+            Part<Button>(coin, "btn");
             all.childPrefab = cell;
             all.toyImgs = HubArt<Sprite>(25);
             all.shiyongStateImgs = HubArt<Sprite>(3);
@@ -304,53 +300,53 @@ namespace Host
         // The aim game: FunKaoYanLiPanel, FunKaoYanLiMgr, the slider (Test_Slider) and the shot (TestKaoyanli).
         static FunKaoYanLiPanel HubKaoYanLi(SPeedGunPanel fun, ToyMgr toy)
         {
-            FunKaoYanLiPanel panel = HubNew<FunKaoYanLiPanel>(fun.gameObject, "FunKaoYanLi");
+            FunKaoYanLiPanel panel = Part<FunKaoYanLiPanel>(fun.gameObject, "FunKaoYanLi");
             panel.funHideobj = fun.mainObj;
-            panel.funKaoYanLiObj = HubObj(panel.gameObject, "KaoYanLiView", false);
-            FunKaoYanLiMgr game = panel.funKaoYanlmgr = HubOn<FunKaoYanLiMgr>(panel.funKaoYanLiObj);
+            panel.funKaoYanLiObj = Child(panel.gameObject, "KaoYanLiView", false);
+            FunKaoYanLiMgr game = panel.funKaoYanlmgr = On<FunKaoYanLiMgr>(panel.funKaoYanLiObj);
             game.toyModels = HubArt<Material>(15);
-            game.modelObj = HubObj(panel.funKaoYanLiObj, "Model", false);
+            game.modelObj = Child(panel.funKaoYanLiObj, "Model", false);
             game.myTuoluoObj = toy.curToyMaterila.transform.parent.gameObject;
             game.myDeskObj = toy.allModel.transform.Find("Desks").gameObject;
-            game.guangSliderMgr = HubNew<Test_Slider>(panel.funKaoYanLiObj, "Slider");
+            game.guangSliderMgr = Part<Test_Slider>(panel.funKaoYanLiObj, "Slider");
             game.guangSliderMgr.yanseObjs = HubObjs(game.guangSliderMgr.gameObject, "Zone", 5, false);
-            TestKaoyanli shot = game.kaoYanLiAnimMgr = HubNew<TestKaoyanli>(game.modelObj, "Shooter");
+            TestKaoyanli shot = game.kaoYanLiAnimMgr = Part<TestKaoyanli>(game.modelObj, "Shooter");
             shot.targetPoss = new Vector3[5];
             for (int i = 0; i < 5; i++)
             {
                 shot.targetPoss[i] = new Vector3(i - 2, 0f, 5f);
             }
-            shot.successObj = HubObj(panel.funKaoYanLiObj, "Success", false);
-            shot.failObj = HubObj(panel.funKaoYanLiObj, "Fail", false);
-            shot.effectHuohua = HubObj(shot.gameObject, "Sparks", false);
+            shot.successObj = Child(panel.funKaoYanLiObj, "Success", false);
+            shot.failObj = Child(panel.funKaoYanLiObj, "Fail", false);
+            shot.effectHuohua = Child(shot.gameObject, "Sparks", false);
             // The result panels' buttons close their panel and settle the round (a new one starts).
-            HubButton(shot.successObj, "AimAdCoins", () => game.SuccessGame(true), true);
-            HubButton(shot.successObj, "AimCoins", () => game.SuccessGame(false), true);
-            HubButton(shot.failObj, "AimAgain", game.FailAgainGame, true);
+            AddButton(shot.successObj, "AimAdCoins", () => game.SuccessGame(true), true);
+            AddButton(shot.successObj, "AimCoins", () => game.SuccessGame(false), true);
+            AddButton(shot.failObj, "AimAgain", game.FailAgainGame, true);
             return panel;
         }
 
         // Ad coins: 5 a day with a countdown (CountTime on an always active object keeps counting).
         static RewardCoinPanel HubRewardCoinPanel(GameObject canvas)
         {
-            RewardCoinPanel panel = HubNew<RewardCoinPanel>(canvas, "RewardCoinPanel", false);
-            panel.countThisTime = HubNew<CountTime>(canvas, "RewardCoinCountTime");
-            panel.numText = HubNew<Text>(panel.gameObject, "Num");
-            panel.daojishiObj = HubObj(panel.gameObject, "Countdown", false);
-            HubButton(panel.gameObject, "GetAdCoinButton", panel.BtnCoin);
-            panel.timeText = HubNew<Text>(panel.daojishiObj, "Time");
+            RewardCoinPanel panel = Part<RewardCoinPanel>(canvas, "RewardCoinPanel", false);
+            panel.countThisTime = Part<CountTime>(canvas, "RewardCoinCountTime");
+            panel.numText = Part<Text>(panel.gameObject, "Num");
+            panel.daojishiObj = Child(panel.gameObject, "Countdown", false);
+            AddButton(panel.gameObject, "GetAdCoinButton", panel.BtnCoin);
+            panel.timeText = Part<Text>(panel.daojishiObj, "Time");
             return panel;
         }
 
         // Achievements: a few entries counting saved values, cards made from the stack's template.
         static AchievePanel HubAchievePanel(GameObject canvas, GameObject main)
         {
-            AchievePanel panel = HubNew<AchievePanel>(canvas, "AchievePanel", false);
+            AchievePanel panel = Part<AchievePanel>(canvas, "AchievePanel", false);
             panel.redPoint = main.transform.Find("AchieveRedPoint").gameObject;
-            panel.stack = HubNew<AchievenmentStack>(panel.gameObject, "Stack");
-            panel.stack.StackPanels = new[] { (RectTransform)HubObj(panel.stack.gameObject, "Content").AddComponent(typeof(RectTransform)) };
+            panel.stack = Part<AchievenmentStack>(panel.gameObject, "Stack");
+            panel.stack.StackPanels = new[] { (RectTransform)Child(panel.stack.gameObject, "Content").AddComponent(typeof(RectTransform)) };
             GameObject card = Engine.NewAsset("AchievementCard");
-            HubOn<UIAchievement>(card);
+            On<UIAchievement>(card);
             panel.stack.AchievementTemplate = card;
             panel.achievements = new[]
             {
@@ -368,9 +364,9 @@ namespace Host
 
         static MailPanel HubMailPanel(GameObject canvas, GameObject main)
         {
-            MailPanel mail = HubNew<MailPanel>(canvas, "MailPanel", false);
+            MailPanel mail = Part<MailPanel>(canvas, "MailPanel", false);
             mail.redPoint = main.transform.Find("MailRedPoint").gameObject;
-            mail.detailParent = HubObj(mail.gameObject, "Detail", false);
+            mail.detailParent = Child(mail.gameObject, "Detail", false);
             mail.typeObjs = HubObjs(mail.detailParent, "Type", 3, false);
             mail.contentObjs = HubObjs(mail.detailParent, "Content", 3, false);
             return mail;
@@ -379,27 +375,27 @@ namespace Host
         // The prize winner's address form (AddAddress shares the reward panel's input fields).
         static RewardPanel HubRewardPanel(GameObject canvas)
         {
-            RewardPanel reward = HubNew<RewardPanel>(canvas, "RewardPanel", false);
-            reward.befroreAdress = HubObj(reward.gameObject, "Form");
-            reward.afterAdress = HubObj(reward.gameObject, "Sent", false);
-            AddAddress form = HubOn<AddAddress>(reward.befroreAdress);
+            RewardPanel reward = Part<RewardPanel>(canvas, "RewardPanel", false);
+            reward.befroreAdress = Child(reward.gameObject, "Form");
+            reward.afterAdress = Child(reward.gameObject, "Sent", false);
+            AddAddress form = On<AddAddress>(reward.befroreAdress);
             form.rewardPanel = reward;
-            form.inputName = reward.inputName = HubNew<InputField>(reward.befroreAdress, "Name");
-            form.inputTEL = reward.inputTel = HubNew<InputField>(reward.befroreAdress, "Tel");
-            form.inputAddress = reward.inputAddress = HubNew<InputField>(reward.befroreAdress, "Address");
+            form.inputName = reward.inputName = Part<InputField>(reward.befroreAdress, "Name");
+            form.inputTEL = reward.inputTel = Part<InputField>(reward.befroreAdress, "Tel");
+            form.inputAddress = reward.inputAddress = Part<InputField>(reward.befroreAdress, "Address");
             return reward;
         }
 
         // The weekly activity: main page and rank page with its rows (RankInfoItem prefab).
         static AcitivityPanel HubActivityPanel(GameObject canvas)
         {
-            AcitivityPanel act = HubNew<AcitivityPanel>(canvas, "AcitivityPanel", false);
-            act.mainObj = HubObj(act.gameObject, "Main");
-            act.rankObj = HubObj(act.gameObject, "Rank", false);
-            act.parent = HubObj(act.rankObj, "List").transform;
+            AcitivityPanel act = Part<AcitivityPanel>(canvas, "AcitivityPanel", false);
+            act.mainObj = Child(act.gameObject, "Main");
+            act.rankObj = Child(act.gameObject, "Rank", false);
+            act.parent = Child(act.rankObj, "List").transform;
             act.rawImgs = HubMany<RawImage>(act.mainObj, "Winner", 2);
             GameObject row = Engine.NewAsset("RankItem");
-            RankInfoItem item = HubOn<RankInfoItem>(row);
+            RankInfoItem item = On<RankInfoItem>(row);
             item.rankSps = HubArt<Sprite>(3);
             item.pointDiSps = HubArt<Sprite>(2);
             item.diSps = HubArt<Sprite>(2);
@@ -409,47 +405,12 @@ namespace Host
 
         // ---- helpers ----
 
-        // A new object under parent (a root when parent is null).
-        static GameObject HubObj(GameObject parent, string name, bool active = true)
-        {
-            GameObject go = new GameObject(name);
-            if (parent != null)
-            {
-                go.transform.SetParent(parent.transform);
-            }
-            go.SetActive(active);
-            return go;
-        }
-
-        // A button under parent whose click (hides parent when it closes it, then) does click.
-        static void HubButton(GameObject parent, string name, UnityEngine.Events.UnityAction click, bool closes = false)
-        {
-            Button button = HubNew<Button>(parent, name);
-            if (closes)
-            {
-                button.onClick.AddListener(() => parent.SetActive(false));
-            }
-            button.onClick.AddListener(click);
-        }
-
-        static T HubOn<T>(GameObject go) where T : Component
-        {
-            T c = go.AddComponent<T>();
-            hubMade.Add(c);
-            return c;
-        }
-
-        static T HubNew<T>(GameObject parent, string name, bool active = true) where T : Component
-        {
-            return HubOn<T>(HubObj(parent, name, active));
-        }
-
         static GameObject[] HubObjs(GameObject parent, string name, int n, bool active = true)
         {
             GameObject[] objs = new GameObject[n];
             for (int i = 0; i < n; i++)
             {
-                objs[i] = HubObj(parent, name + i, active);
+                objs[i] = Child(parent, name + i, active);
             }
             return objs;
         }
@@ -459,7 +420,7 @@ namespace Host
             T[] many = new T[n];
             for (int i = 0; i < n; i++)
             {
-                many[i] = HubNew<T>(parent, name + i);
+                many[i] = Part<T>(parent, name + i);
             }
             return many;
         }
@@ -467,7 +428,7 @@ namespace Host
         // A hidden child of that name under each object.
         static GameObject[] HubEach(GameObject[] parents, string name)
         {
-            return Array.ConvertAll(parents, p => HubObj(p, name, false));
+            return Array.ConvertAll(parents, p => Child(p, name, false));
         }
 
         static T[] HubArt<T>(int n) where T : UnityEngine.Object, new()
@@ -490,16 +451,10 @@ namespace Host
             return names;
         }
 
-        // A private [SerializeField] reference, as the inspector sets it.
-        static void HubSet(object target, string field, object value)
-        {
-            target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-        }
-
         // Blank placeholders for the still null engine references (and array entries) of the hub's components.
         static void HubFill()
         {
-            foreach (Component c in hubMade.ToArray())
+            foreach (Component c in made.ToArray())
             {
                 for (Type t = c.GetType(); t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
                 {
@@ -533,15 +488,15 @@ namespace Host
             }
             if (type == typeof(GameObject))
             {
-                return HubObj(owner, name);
+                return Child(owner, name);
             }
             if (type == typeof(Transform))
             {
-                return HubObj(owner, name).transform;
+                return Child(owner, name).transform;
             }
             if (typeof(Component).IsAssignableFrom(type))
             {
-                return HubObj(owner, name).AddComponent(type);
+                return Child(owner, name).AddComponent(type);
             }
             if (type.GetConstructor(Type.EmptyTypes) == null)
             {

@@ -5,7 +5,10 @@
 //     static readonly bool menu = Add("Menu", Menu);
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -22,6 +25,9 @@ namespace Host
             get { return builders; }
         }
 
+        // The components made by the builder that runs (HubFill walks the hub's).
+        static List<Component> made;
+
         static bool Add(string name, Action build)
         {
             builders ??= new Dictionary<string, Action>();
@@ -34,7 +40,11 @@ namespace Host
         {
             foreach (KeyValuePair<string, Action> kv in Builders)
             {
-                Engine.SceneBuilders[kv.Key] = kv.Value;
+                Engine.SceneBuilders[kv.Key] = () =>
+                {
+                    made = new List<Component>();
+                    kv.Value();
+                };
             }
         }
 
@@ -47,6 +57,60 @@ namespace Host
             GameObject screen = new GameObject("LoadingScreen");
             screen.transform.SetParent(root.transform);
             loadingScene.hide = screen;
+        }
+
+        // ---- helpers of every builder ----
+
+        // A new object under parent (a GameObject or a Transform; a root when parent is null).
+        static GameObject Child(UnityEngine.Object parent, string name, bool active = true)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+            {
+                go.transform.SetParent(parent as Transform ?? ((GameObject)parent).transform);
+            }
+            go.SetActive(active);
+            return go;
+        }
+
+        static T On<T>(GameObject go) where T : Component
+        {
+            T c = go.AddComponent<T>();
+            made.Add(c);
+            return c;
+        }
+
+        static T Part<T>(UnityEngine.Object parent, string name, bool active = true) where T : Component
+        {
+            return On<T>(Child(parent, name, active));
+        }
+
+        // A uGUI button (with its Image) under parent whose click (hides parent when it closes it, then) does click.
+        static Button AddButton(UnityEngine.Object parent, string name, UnityAction click, bool closes = false)
+        {
+            Button button = Part<Button>(parent, name);
+            button.gameObject.AddComponent<Image>();
+            if (closes)
+            {
+                button.onClick.AddListener(() => (parent as GameObject ?? ((Component)parent).gameObject).SetActive(false));
+            }
+            if (click != null)
+            {
+                button.onClick.AddListener(click);
+            }
+            return button;
+        }
+
+        // A private [SerializeField] reference (declared here or in a base class), as the inspector sets it.
+        static void SetField(object target, string field, object value)
+        {
+            const BindingFlags all = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+            Type type = target.GetType();
+            while (type.GetField(field, all) == null)
+            {
+                type = type.BaseType;
+            }
+            type.GetField(field, all).SetValue(target, value);
         }
     }
 }

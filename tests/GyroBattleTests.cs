@@ -42,11 +42,6 @@ namespace Tests
             Engine.Frame();
         }
 
-        static string Text(string name)
-        {
-            return GameObject.Find(name).GetComponent<Text>().text;
-        }
-
         [Fact]
         public void MatchRunsRoundsUntilOneSideWinsTwiceThenPlaysAgainOrGoesToTheMenu()
         {
@@ -63,7 +58,7 @@ namespace Tests
                 losers.ForEach(g => g.transform.position = Out);
                 Engine.RunFrames(2);
                 Assert.All(gyros, g => Assert.Equal(!losers.Contains(g), g.IsAlive()));
-                Assert.True(Engine.RunUntil(() => Text("RoundResult") == want[round], 8f), Text("RoundResult"));
+                Assert.True(Engine.RunUntil(() => World.Text("RoundResult") == want[round], 8f), World.Text("RoundResult"));
                 Assert.Equal(round + 1, gm.currentRound.Value);
             }
             Assert.NotNull(GameObject.Find("GameOverPanel"));
@@ -157,7 +152,7 @@ namespace Tests
             Assert.NotNull(frozen);
             Assert.Null(gyros[2].GetComponentInChildren<FrozenEffect>());
             Assert.False(gyros[0].movement.enabled || gyros[0].GetComponent<PlayerController>().enabled);
-            Assert.Equal("Frozen! Tap to break free", Text("UnfreezeTips"));
+            Assert.Equal("Frozen! Tap to break free", World.Text("UnfreezeTips"));
             for (int i = 0; i < 5; i++)
             {
                 Touch(TouchPhase.Began);

@@ -18,16 +18,6 @@ namespace Tests
             Host.Program.Command(command);
         }
 
-        static bool Active(string name)
-        {
-            return GameObject.Find(name) != null;
-        }
-
-        static string Shown(string name)
-        {
-            return GameObject.Find(name).GetComponent<Text>().text;
-        }
-
         static int Coins
         {
             get { return UserData.Instance.GetCoins(); }
@@ -58,18 +48,18 @@ namespace Tests
             LoginData.Instance.Save();
             Host.Program.Start("Menu");
             Engine.RunSeconds(4f);
-            Assert.False(Active("DailyBonusPanel"));
+            Assert.False(World.Active("DailyBonusPanel"));
 
             Engine.RunSeconds(2.5f);
-            Assert.True(Active("DailyBonusPanel"));
+            Assert.True(World.Active("DailyBonusPanel"));
             Assert.Equal(3, LoginData.Instance.ContinuousLoginDays);
             Assert.Equal(60, Coins);
-            Assert.Equal("60", Shown("CoinNumber"));
+            Assert.Equal("60", World.Text("CoinNumber"));
             Assert.Equal(3, GameObject.Find("Cells").transform.Cast<Transform>().Count(c => c.GetComponent<DailyBonusCell>().gainedMark.activeSelf));
 
             Host.Program.Start("Menu");
             Engine.RunSeconds(6f);
-            Assert.False(Active("DailyBonusPanel"));
+            Assert.False(World.Active("DailyBonusPanel"));
             Assert.Equal(60, Coins);
         }
 
@@ -82,8 +72,8 @@ namespace Tests
             Do("press BuyGyroButton");
             Assert.Equal(100, Coins);
             Assert.True(UserData.Instance.CanEquipGyro("2"));
-            Assert.True(Active("GetNewGyroPanel"));
-            Assert.Equal("100", Shown("CoinNumber"));
+            Assert.True(World.Active("GetNewGyroPanel"));
+            Assert.Equal("100", World.Text("CoinNumber"));
             Engine.RunSeconds(2f);
             Do("touch");
 
@@ -91,11 +81,11 @@ namespace Tests
             Do("press BuyGyroButton");
             Assert.Equal(100, Coins);
             Assert.False(UserData.Instance.CanEquipGyro("3"));
-            Assert.True(Active("GetDailyCoinsDialog(Clone)"));
+            Assert.True(World.Active("GetDailyCoinsDialog(Clone)"));
 
             Do("drag GyroPan -300");
             Do("press SelectGyroButton");
-            Assert.True(Active("MainPanel"));
+            Assert.True(World.Active("MainPanel"));
             Reload();
             Assert.Equal("2", UserData.Instance.GetEquippedGyroId());
         }
@@ -117,11 +107,11 @@ namespace Tests
             Do("press BuyStageButton");
             Assert.Equal(100, Coins);
             Assert.True(UserData.Instance.CanSelectStage("2"));
-            Assert.Equal("100", Shown("CoinNumber"));
+            Assert.Equal("100", World.Text("CoinNumber"));
             Do("press NextStageButton");
             Do("press BuyStageButton");
             Assert.Equal(100, Coins);
-            Assert.True(Active("GetDailyCoinsDialog(Clone)"));
+            Assert.True(World.Active("GetDailyCoinsDialog(Clone)"));
 
             Do("press PreviousStageButton");
             Do("press SelectStageButton");
@@ -139,8 +129,8 @@ namespace Tests
         {
             Menu(0);
             Do("press StoreButton");
-            Assert.True(Active("StorePanel"));
-            Assert.False(Active("LoadingUI(Clone)"));
+            Assert.True(World.Active("StorePanel"));
+            Assert.False(World.Active("LoadingUI(Clone)"));
             Do("press CoinPack1");
             PaymentMessage message = World.Find<PaymentMessage>();
             Assert.Same(message.resultFailure, message.result.sprite);
@@ -150,8 +140,8 @@ namespace Tests
 
             Do("press AdPack");
             Assert.Equal(60, Coins);
-            Assert.Equal("+60", Shown("Number"));
-            Assert.Equal("60", Shown("CoinNumber"));
+            Assert.Equal("+60", World.Text("Number"));
+            Assert.Equal("60", World.Text("CoinNumber"));
             // The day's last rewarded ad (of 50) hides the ad pack.
             for (int i = 2; i < LoginData.kMaxRewardAdsPerDay; i++)
             {
@@ -159,12 +149,12 @@ namespace Tests
             }
             Do("press AdPack");
             Assert.Equal(120, Coins);
-            Assert.False(Active("AdPack"));
+            Assert.False(World.Active("AdPack"));
 
             World.Find<StorePanel>().RestorePurchased();
-            Assert.True(Active("LoadingUI(Clone)"));
+            Assert.True(World.Active("LoadingUI(Clone)"));
             Engine.RunFrames(2);
-            Assert.False(Active("LoadingUI(Clone)"));
+            Assert.False(World.Active("LoadingUI(Clone)"));
 
             // Paid, as only a test may answer: the no-ads unlock is saved and its button goes.
             var finished = (Action<string, bool, string>)typeof(IAPStore)
@@ -172,7 +162,7 @@ namespace Tests
             finished("no_ads", true, null);
             Engine.RunFrames(2);
             Assert.False(World.Find<StorePanel>().noAdsLoader.unlockButton);
-            Assert.True(Active("Unlocked"));
+            Assert.True(World.Active("Unlocked"));
             Assert.Equal(120, Coins);
             Reload();
             Assert.True(UserData.Instance.IsNoAdsUnlocked());
@@ -188,8 +178,8 @@ namespace Tests
                 Do("press WatchAdButton");
             }
             Assert.Equal(500, Coins);
-            Assert.Equal("500", Shown("CoinNumber"));
-            Assert.Equal("5/5", Shown("RemainTimes"));
+            Assert.Equal("500", World.Text("CoinNumber"));
+            Assert.Equal("5/5", World.Text("RemainTimes"));
             Assert.False(World.Find<GetDailyCoinsDialog>().watchAdButton.interactable);
 
             // The next day's bonus starts the count again.
@@ -198,7 +188,7 @@ namespace Tests
             Host.Program.Start("Menu");
             Do("touch");
             Do("press GetCoinsButton");
-            Assert.Equal("0/5", Shown("RemainTimes"));
+            Assert.Equal("0/5", World.Text("RemainTimes"));
             Do("press WatchAdButton");
             Assert.Equal(500 + 40 + 100, Coins);
         }

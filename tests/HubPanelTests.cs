@@ -12,26 +12,21 @@ namespace Tests
 {
     public class HubPanelTests
     {
-        static MagicDataMgr Hub
-        {
-            get { return MagicDataMgr.instance; }
-        }
-
         static void Back(State expected)
         {
             Host.Program.Command("key Escape");
-            Assert.Equal(expected, Hub.backState);
+            Assert.Equal(expected, World.Hub.backState);
         }
 
         [Fact]
         public void AimGameFiresOnTheSliderAngleWinsOrFailsPaysAndStartsANewRound()
         {
             World.Fresh("MAINUI");
-            Hub.ShowHideSpeedPanel(true);
-            Hub.funKaoYanLiPanel.ShowKaoYanLiPanel(true);
-            FunKaoYanLiMgr game = Hub.funKaoYanLiPanel.funKaoYanlmgr;
+            World.Hub.ShowHideSpeedPanel(true);
+            World.Hub.funKaoYanLiPanel.ShowKaoYanLiPanel(true);
+            FunKaoYanLiMgr game = World.Hub.funKaoYanLiPanel.funKaoYanlmgr;
             TestKaoyanli shot = game.kaoYanLiAnimMgr;
-            Assert.Equal(State.funkaoyanliPanel, Hub.backState);
+            Assert.Equal(State.funkaoyanliPanel, World.Hub.backState);
 
             Assert.True(Engine.RunUntil(() => game.guangSliderMgr.isFire, 10f));
             game.Fire();
@@ -56,7 +51,7 @@ namespace Tests
             Host.Program.Command("press AimCoins");
             Assert.Equal(60, WUtil.GetCoin());
             Back(State.funpanel);
-            Assert.False(Hub.funKaoYanLiPanel.funKaoYanLiObj.activeSelf);
+            Assert.False(World.Hub.funKaoYanLiPanel.funKaoYanLiObj.activeSelf);
         }
 
         // Shakes on alternate frames until the round ends.
@@ -80,10 +75,10 @@ namespace Tests
         public void SpeedGameCountsDownScoresShakesKeepsTheBestPaysAndUnlocksTheMovieByAd()
         {
             World.Fresh("MAINUI");
-            SPeedGunPanel speed = Hub.speedPanel;
-            Hub.ShowHideSpeedPanel(true);
+            SPeedGunPanel speed = World.Hub.speedPanel;
+            World.Hub.ShowHideSpeedPanel(true);
             speed.ShowSpeedPanel(true);
-            Assert.Equal(State.funspeedPanel, Hub.backState);
+            Assert.Equal(State.funspeedPanel, World.Hub.backState);
             speed.StartEnterGame();
             Assert.True(speed.xinshouObj.activeSelf);
 
@@ -113,33 +108,33 @@ namespace Tests
         public void TopsDesksAndLaunchersAreBoughtConfirmedEquippedAndShown()
         {
             World.Fresh("MAINUI");
-            ToyMgr toys = Hub.myToyMgr.toyMgr;
+            ToyMgr toys = World.Hub.myToyMgr.toyMgr;
             ToyBtnState own = toys.toyBtnState;
-            Hub.ShowHideMyToyMgr(true);
-            Assert.Equal(State.myToyState, Hub.backState);
-            Hub.AddCoin(1000);
+            World.Hub.ShowHideMyToyMgr(true);
+            Assert.Equal(State.myToyState, World.Hub.backState);
+            World.Hub.AddCoin(1000);
 
             toys.EnimintToyModel(4);
-            Assert.Equal("400", Hub.confirmJifenPanel.coinText.text);
-            Hub.confirmJifenPanel.Confirm();
+            Assert.Equal("400", World.Hub.confirmJifenPanel.coinText.text);
+            World.Hub.confirmJifenPanel.Confirm();
             Assert.Equal(600, WUtil.GetCoin());
             Assert.False(own.toyLocks[4].activeSelf);
-            Assert.Equal("恭喜，你获得了" + toys.toyNames[4], Hub.tipMsgMgr.msgTxt.text);
+            Assert.Equal("恭喜，你获得了" + toys.toyNames[4], World.Hub.tipMsgMgr.msgTxt.text);
             toys.EnimintToyModel(4);
             Engine.RunSeconds(3f);
             Assert.True(own.toyUses[4].activeSelf);
             Assert.Same(toys.toyModels[4], toys.curToyMaterila.material);
 
-            Hub.myToyMgr.ShowPaperState(1);
+            World.Hub.myToyMgr.ShowPaperState(1);
             toys.ChangeDeskModel(2);
-            Hub.confirmJifenPanel.Confirm();
+            World.Hub.confirmJifenPanel.Confirm();
             toys.ChangeDeskModel(2);
             Assert.True(toys.deskModels[2].activeSelf);
             Assert.False(toys.deskModels[0].activeSelf);
 
-            Hub.myToyMgr.ShowPaperState(2);
+            World.Hub.myToyMgr.ShowPaperState(2);
             toys.ChangeGunModel(3);
-            Hub.confirmJifenPanel.Confirm();
+            World.Hub.confirmJifenPanel.Confirm();
             toys.ChangeGunModel(3);
             Assert.True(toys.showRotateGunObjs[3].activeSelf);
             Assert.True(own.gunUses[3].activeSelf);
@@ -150,62 +145,62 @@ namespace Tests
         public void HubPanelsOpenAndCloseWithTheirBackStates()
         {
             World.Fresh("MAINUI");
-            Hub.ShowHideVideoPanel(true);
-            Assert.Equal(State.videoSate, Hub.backState);
-            Hub.videoPanel.BtnPaper(2);
-            Assert.True(Hub.videoPanel.videoList[2].activeSelf);
-            Assert.False(Hub.videoPanel.videoList[0].activeSelf);
-            Hub.videoPanel.PlayVideoUrl("https://v.example/2");
+            World.Hub.ShowHideVideoPanel(true);
+            Assert.Equal(State.videoSate, World.Hub.backState);
+            World.Hub.videoPanel.BtnPaper(2);
+            Assert.True(World.Hub.videoPanel.videoList[2].activeSelf);
+            Assert.False(World.Hub.videoPanel.videoList[0].activeSelf);
+            World.Hub.videoPanel.PlayVideoUrl("https://v.example/2");
             Back(State.mainState);
-            Assert.False(Hub.videoPanel.gameObject.activeSelf);
+            Assert.False(World.Hub.videoPanel.gameObject.activeSelf);
 
-            Hub.ShowHideMyToyMgr(true);
-            Hub.ShowHideToyShopPanel(true);
-            Assert.Equal(State.shopState, Hub.backState);
-            Hub.toyShopPanel.OpenTaoBaoUrl("https://shop.example/tops");
+            World.Hub.ShowHideMyToyMgr(true);
+            World.Hub.ShowHideToyShopPanel(true);
+            Assert.Equal(State.shopState, World.Hub.backState);
+            World.Hub.toyShopPanel.OpenTaoBaoUrl("https://shop.example/tops");
             Assert.Contains(Engine.Log, l => l.Contains("https://shop.example/tops"));
             Back(State.myToyState);
-            Assert.False(Hub.toyShopPanel.gameObject.activeSelf);
+            Assert.False(World.Hub.toyShopPanel.gameObject.activeSelf);
             Back(State.mainState);
 
-            Hub.acitivityPanel.ShowAcitivityPanel(true);
-            Hub.acitivityPanel.ShowRankInfo(true);
-            Hub.detailRulePanel.ShowDetailRulePanel(true);
-            Assert.Equal(State.DetailRulePanel1, Hub.backState);
+            World.Hub.acitivityPanel.ShowAcitivityPanel(true);
+            World.Hub.acitivityPanel.ShowRankInfo(true);
+            World.Hub.detailRulePanel.ShowDetailRulePanel(true);
+            Assert.Equal(State.DetailRulePanel1, World.Hub.backState);
             Back(State.RankPanel);
-            Assert.False(Hub.detailRulePanel.gameObject.activeSelf);
+            Assert.False(World.Hub.detailRulePanel.gameObject.activeSelf);
             Back(State.AcitivityPanel);
             Back(State.mainState);
 
-            Hub.luckyPanel.ShowLuckypanel(true);
-            Assert.Equal(State.luckyPanel, Hub.backState);
+            World.Hub.luckyPanel.ShowLuckypanel(true);
+            Assert.Equal(State.luckyPanel, World.Hub.backState);
             Back(State.mainState);
-            Assert.False(Hub.luckyPanel.gameObject.activeSelf);
+            Assert.False(World.Hub.luckyPanel.gameObject.activeSelf);
 
-            Hub.ShowHidewallPaperPanel(true);
-            Hub.wallPaperPanel.SetPreiviewWallPaper(true);
-            Assert.Equal(State.wallPaperPreviewSate, Hub.backState);
+            World.Hub.ShowHidewallPaperPanel(true);
+            World.Hub.wallPaperPanel.SetPreiviewWallPaper(true);
+            Assert.Equal(State.wallPaperPreviewSate, World.Hub.backState);
             Back(State.wallPaperState);
-            Assert.False(Hub.wallPaperPanel.previewObj.activeSelf);
+            Assert.False(World.Hub.wallPaperPanel.previewObj.activeSelf);
             Back(State.mainState);
-            Assert.False(Hub.wallPaperPanel.gameObject.activeSelf);
+            Assert.False(World.Hub.wallPaperPanel.gameObject.activeSelf);
 
-            Hub.ShowHeadPanel(true);
-            Assert.False(Hub.headPanel.gameObject.activeSelf);
-            Assert.True(Hub.loginpanel.gameObject.activeSelf);
+            World.Hub.ShowHeadPanel(true);
+            Assert.False(World.Hub.headPanel.gameObject.activeSelf);
+            Assert.True(World.Hub.loginpanel.gameObject.activeSelf);
             Environment.SetEnvironmentVariable("SIGNIN_USER", "7:Ann");
             LoginSdkMgr.loginMgr.LoginByQQ();
             Engine.RunSeconds(0.1f);
-            Hub.ShowHeadPanel(true);
-            Assert.Equal(State.headPanel, Hub.backState);
-            Assert.Equal("Ann", Hub.headPanel.nameTxt.text);
+            World.Hub.ShowHeadPanel(true);
+            Assert.Equal(State.headPanel, World.Hub.backState);
+            Assert.Equal("Ann", World.Hub.headPanel.nameTxt.text);
             Back(State.mainState);
-            Assert.False(Hub.headPanel.gameObject.activeSelf);
+            Assert.False(World.Hub.headPanel.gameObject.activeSelf);
         }
 
         static UIAchievement Card(int i)
         {
-            return Hub.achievePanel.stack.StackPanels[0].GetChild(i).GetComponent<UIAchievement>();
+            return World.Hub.achievePanel.stack.StackPanels[0].GetChild(i).GetComponent<UIAchievement>();
         }
 
         [Fact]
@@ -213,16 +208,16 @@ namespace Tests
         {
             World.Fresh("MAINUI");
             Environment.SetEnvironmentVariable("STUB_SERVER", "http://127.0.0.1:9");
-            AchievementInfromation info = Hub.achievePanel.achievements[0];
+            AchievementInfromation info = World.Hub.achievePanel.achievements[0];
             int count = info.achivementCount + info.addNum;
             PlayerPrefs.SetInt(info.Key, count);
-            Hub.achievePanel.ShowAcievepanel(true);
-            Assert.Equal(State.achievePanel, Hub.backState);
+            World.Hub.achievePanel.ShowAcievepanel(true);
+            Assert.Equal(State.achievePanel, World.Hub.backState);
             UIAchievement card = Card(0);
             Assert.Equal(count + " / " + info.achivementCount, card.TextProgress.text);
             Assert.True(card.ActivationIcon.activeSelf);
             Assert.False(Card(1).ActivationIcon.activeSelf);
-            Assert.True(Hub.achievePanel.redPoint.activeSelf);
+            Assert.True(World.Hub.achievePanel.redPoint.activeSelf);
 
             card.GetReward();
             card.GetReward();
@@ -230,7 +225,7 @@ namespace Tests
             Assert.Equal(2, PlayerPrefs.GetInt(info.Key + "_progress"));
             Assert.Equal(count + " / " + (count + info.addNum), card.TextProgress.text);
             Assert.False(card.ActivationIcon.activeSelf);
-            Assert.False(Hub.achievePanel.redPoint.activeSelf);
+            Assert.False(World.Hub.achievePanel.redPoint.activeSelf);
             card.GetReward();
             Assert.Equal(2 * info.RewardCoin, WUtil.GetCoin());
         }
@@ -244,11 +239,11 @@ namespace Tests
         public void AlertsAndTipsShowTheirTextAndHideAgain()
         {
             World.Fresh("MAINUI");
-            TipMsgMgr tip = Hub.tipMsgMgr;
-            Hub.ShowTipMsg("first");
+            TipMsgMgr tip = World.Hub.tipMsgMgr;
+            World.Hub.ShowTipMsg("first");
             Assert.True(tip.gameObject.activeSelf);
             Engine.RunSeconds(0.6f);
-            Hub.ShowTipMsg("second");
+            World.Hub.ShowTipMsg("second");
             Assert.Equal("second", tip.msgTxt.text);
             Engine.RunSeconds(0.6f);
             Assert.True(tip.gameObject.activeSelf);
@@ -269,33 +264,33 @@ namespace Tests
         public void ToyCostsAreAHundredTimesTheIndexAndShortCoinsOfferTheAdReward()
         {
             World.Fresh("MAINUI");
-            ToyMgr toys = Hub.myToyMgr.toyMgr;
-            Hub.ShowHideMyToyMgr(true);
-            Hub.AddCoin(199);
+            ToyMgr toys = World.Hub.myToyMgr.toyMgr;
+            World.Hub.ShowHideMyToyMgr(true);
+            World.Hub.AddCoin(199);
             toys.ChangeDeskModel(2);
-            Assert.False(Hub.confirmJifenPanel.gameObject.activeSelf);
-            Assert.Equal(WUtil.coinValue.ToString(), Hub.confimRewaPanel.coinText.text);
-            Assert.True(Hub.confimRewaPanel.adObj.activeSelf);
-            Hub.confimRewaPanel.GetAdCoin();
+            Assert.False(World.Hub.confirmJifenPanel.gameObject.activeSelf);
+            Assert.Equal(WUtil.coinValue.ToString(), World.Hub.confimRewaPanel.coinText.text);
+            Assert.True(World.Hub.confimRewaPanel.adObj.activeSelf);
+            World.Hub.confimRewaPanel.GetAdCoin();
             Engine.RunSeconds(0.1f);
             Assert.Equal(299, WUtil.GetCoin());
             toys.ChangeGunModel(3);
-            Assert.False(Hub.confirmJifenPanel.gameObject.activeSelf);
-            Hub.confimRewaPanel.Close();
+            Assert.False(World.Hub.confirmJifenPanel.gameObject.activeSelf);
+            World.Hub.confimRewaPanel.Close();
 
-            Hub.AddCoin(1);
+            World.Hub.AddCoin(1);
             toys.ChangeGunModel(3);
-            Assert.Equal("300", Hub.confirmJifenPanel.coinText.text);
-            Hub.confirmJifenPanel.Close();
+            Assert.Equal("300", World.Hub.confirmJifenPanel.coinText.text);
+            World.Hub.confirmJifenPanel.Close();
             Assert.Equal(300, WUtil.GetCoin());
             Assert.Equal("0", toys.toyBtnState.GetGUnData()[3]);
             toys.ChangeGunModel(3);
-            Hub.confirmJifenPanel.Confirm();
+            World.Hub.confirmJifenPanel.Confirm();
             Assert.Equal(0, WUtil.GetCoin());
 
             toys.ChangeGunModel(0);
             toys.ChangeGunModel(3);
-            Assert.False(Hub.confirmJifenPanel.gameObject.activeSelf);
+            Assert.False(World.Hub.confirmJifenPanel.gameObject.activeSelf);
             Assert.Equal(3, PlayerPrefs.GetInt("fasheqiui"));
             toys.Init();
             Assert.False(toys.toyBtnState.gunLocks[3].activeSelf);
@@ -306,7 +301,7 @@ namespace Tests
         public void AchievementTargetsGrowPerTierAndClaimsNeedTheNetworkAndATarget()
         {
             World.Fresh("MAINUI");
-            AchievePanel panel = Hub.achievePanel;
+            AchievePanel panel = World.Hub.achievePanel;
             int[,] set = { { 10, 5, 3, 24 }, { 10, 0, 3, 16 } };
             for (int i = 0; i < 2; i++)
             {
@@ -340,8 +335,8 @@ namespace Tests
         public void SpeedRoundPaysByItsBestSpeedAndTheAdsStateChoosesThePayout()
         {
             World.Fresh("MAINUI");
-            SPeedGunPanel speed = Hub.speedPanel;
-            Hub.ShowHideSpeedPanel(true);
+            SPeedGunPanel speed = World.Hub.speedPanel;
+            World.Hub.ShowHideSpeedPanel(true);
             WUtil.SetMyScore(3000);
             foreach (var (score, coin) in new[] { (100, 1), (9000, 15), (2600, 8) })
             {
@@ -352,7 +347,7 @@ namespace Tests
             }
             Assert.Equal(9000, WUtil.GetMyScore());
 
-            Hub.isAdOpen = true;
+            World.Hub.isAdOpen = true;
             speed.GetAddCoin(false);
             speed.GetAddCoin(false);
             Assert.Equal(16, WUtil.GetCoin());
@@ -360,7 +355,7 @@ namespace Tests
             speed.GetAddCoin(true);
             Engine.RunSeconds(0.1f);
             Assert.Equal(32, WUtil.GetCoin());
-            Hub.isAdOpen = false;
+            World.Hub.isAdOpen = false;
             speed.GetAddCoin(false);
             Assert.Equal(40, WUtil.GetCoin());
         }

@@ -11,11 +11,6 @@ namespace Tests
 {
     public class HubTests
     {
-        static MagicDataMgr M
-        {
-            get { return MagicDataMgr.instance; }
-        }
-
         static int Coin
         {
             get { return WUtil.GetCoin(); }
@@ -40,12 +35,12 @@ namespace Tests
             Assert.False(World.Find<LoadingScene>().hide.activeSelf);
             Assert.True(LoginSdkMgr.loginMgr.IsYouke());
             AdState ads = World.Find<AdState>();
-            Assert.True(M.isAdOpen);
+            Assert.True(World.Hub.isAdOpen);
             Assert.All(ads.hideObjs, o => Assert.True(o.activeSelf));
 
             Environment.SetEnvironmentVariable("ADS_OFF", "1");
             Host.Program.Start("Loading");
-            Assert.False(M.isAdOpen);
+            Assert.False(World.Hub.isAdOpen);
             Assert.All(World.Find<AdState>().hideObjs, o => Assert.False(o.activeSelf));
         }
 
@@ -56,49 +51,49 @@ namespace Tests
             void Back(Action open, State shown, Func<GameObject> panel, State after)
             {
                 open();
-                Assert.Equal(shown, M.backState);
+                Assert.Equal(shown, World.Hub.backState);
                 Host.Program.Command("key Escape");
-                Assert.Equal(after, M.backState);
+                Assert.Equal(after, World.Hub.backState);
                 Assert.False(panel().activeSelf, shown + " stays open");
             }
-            Back(() => M.ShowSettingPanel(true), State.settingState, () => M.settingPanel, State.mainState);
-            Back(() => M.ShowHideSignPanel(true), State.signState, () => M.signPanel, State.mainState);
-            Back(() => M.ShowHideVideoPanel(true), State.videoSate, () => M.videoPanel.gameObject, State.mainState);
-            M.ShowHideMyToyMgr(true);
-            Back(() => M.ShowHideToyShopPanel(true), State.shopState, () => M.toyShopPanel.gameObject, State.myToyState);
-            Back(() => { }, State.myToyState, () => M.myToyMgr.gameObject, State.mainState);
-            Assert.False(M.myToyMgr.toyMgr.allModel.activeSelf);
-            M.ShowHidewallPaperPanel(true);
-            Back(() => M.wallPaperPanel.SetPreiviewWallPaper(true), State.wallPaperPreviewSate, () => M.wallPaperPanel.previewObj, State.wallPaperState);
-            Back(() => { }, State.wallPaperState, () => M.wallPaperPanel.gameObject, State.mainState);
-            Back(() => M.ShowRewardCoinPanel(true), State.lingqucoin, () => M.rewadCoinPanel.gameObject, State.mainState);
+            Back(() => World.Hub.ShowSettingPanel(true), State.settingState, () => World.Hub.settingPanel, State.mainState);
+            Back(() => World.Hub.ShowHideSignPanel(true), State.signState, () => World.Hub.signPanel, State.mainState);
+            Back(() => World.Hub.ShowHideVideoPanel(true), State.videoSate, () => World.Hub.videoPanel.gameObject, State.mainState);
+            World.Hub.ShowHideMyToyMgr(true);
+            Back(() => World.Hub.ShowHideToyShopPanel(true), State.shopState, () => World.Hub.toyShopPanel.gameObject, State.myToyState);
+            Back(() => { }, State.myToyState, () => World.Hub.myToyMgr.gameObject, State.mainState);
+            Assert.False(World.Hub.myToyMgr.toyMgr.allModel.activeSelf);
+            World.Hub.ShowHidewallPaperPanel(true);
+            Back(() => World.Hub.wallPaperPanel.SetPreiviewWallPaper(true), State.wallPaperPreviewSate, () => World.Hub.wallPaperPanel.previewObj, State.wallPaperState);
+            Back(() => { }, State.wallPaperState, () => World.Hub.wallPaperPanel.gameObject, State.mainState);
+            Back(() => World.Hub.ShowRewardCoinPanel(true), State.lingqucoin, () => World.Hub.rewadCoinPanel.gameObject, State.mainState);
 
-            M.ShowHideSpeedPanel(true);
-            Back(() => M.speedPanel.ShowSpeedPanel(true), State.funspeedPanel, () => M.speedPanel.speedObj, State.funpanel);
-            Back(() => M.funKaoYanLiPanel.ShowKaoYanLiPanel(true), State.funkaoyanliPanel, () => M.funKaoYanLiPanel.funKaoYanLiObj, State.funpanel);
-            M.funJiayPanel.ShowJieYaPanel(true);
+            World.Hub.ShowHideSpeedPanel(true);
+            Back(() => World.Hub.speedPanel.ShowSpeedPanel(true), State.funspeedPanel, () => World.Hub.speedPanel.speedObj, State.funpanel);
+            Back(() => World.Hub.funKaoYanLiPanel.ShowKaoYanLiPanel(true), State.funkaoyanliPanel, () => World.Hub.funKaoYanLiPanel.funKaoYanLiObj, State.funpanel);
+            World.Hub.funJiayPanel.ShowJieYaPanel(true);
             SpinnerControl.angularVelocity = 0; // a static: an earlier test's spin would keep the list shut
-            Back(M.funJiayPanel.ChangeModel, State.funjieyeAllToyPanel, () => M.funJiayPanel.ChangeYaModel, State.funJiayePanel);
-            Back(() => { }, State.funJiayePanel, () => M.funJiayPanel.funJieYaObj, State.funpanel);
-            Back(() => { }, State.funpanel, () => M.speedPanel.gameObject, State.mainState);
-            Assert.True(M.speedPanel.mainUIObj.activeSelf);
+            Back(World.Hub.funJiayPanel.ChangeModel, State.funjieyeAllToyPanel, () => World.Hub.funJiayPanel.ChangeYaModel, State.funJiayePanel);
+            Back(() => { }, State.funJiayePanel, () => World.Hub.funJiayPanel.funJieYaObj, State.funpanel);
+            Back(() => { }, State.funpanel, () => World.Hub.speedPanel.gameObject, State.mainState);
+            Assert.True(World.Hub.speedPanel.mainUIObj.activeSelf);
 
-            Back(() => M.achievePanel.ShowAcievepanel(true), State.achievePanel, () => M.achievePanel.gameObject, State.mainState);
-            Back(() => M.luckyPanel.ShowLuckypanel(true), State.luckyPanel, () => M.luckyPanel.gameObject, State.mainState);
-            Back(() => M.mailPanel.ShowMailPanel(true), State.mailPanel, () => M.mailPanel.gameObject, State.mainState);
-            M.acitivityPanel.ShowAcitivityPanel(true);
-            M.acitivityPanel.ShowRankInfo(true);
-            Back(() => M.detailRulePanel.ShowDetailRulePanel(true), State.DetailRulePanel1, () => M.detailRulePanel.gameObject, State.RankPanel);
-            Back(() => { }, State.RankPanel, () => M.acitivityPanel.rankObj, State.AcitivityPanel);
-            Back(() => { }, State.AcitivityPanel, () => M.acitivityPanel.gameObject, State.mainState);
+            Back(() => World.Hub.achievePanel.ShowAcievepanel(true), State.achievePanel, () => World.Hub.achievePanel.gameObject, State.mainState);
+            Back(() => World.Hub.luckyPanel.ShowLuckypanel(true), State.luckyPanel, () => World.Hub.luckyPanel.gameObject, State.mainState);
+            Back(() => World.Hub.mailPanel.ShowMailPanel(true), State.mailPanel, () => World.Hub.mailPanel.gameObject, State.mainState);
+            World.Hub.acitivityPanel.ShowAcitivityPanel(true);
+            World.Hub.acitivityPanel.ShowRankInfo(true);
+            Back(() => World.Hub.detailRulePanel.ShowDetailRulePanel(true), State.DetailRulePanel1, () => World.Hub.detailRulePanel.gameObject, State.RankPanel);
+            Back(() => { }, State.RankPanel, () => World.Hub.acitivityPanel.rankObj, State.AcitivityPanel);
+            Back(() => { }, State.AcitivityPanel, () => World.Hub.acitivityPanel.gameObject, State.mainState);
             // The profile is a signed-in player's; the prize page and its rules open from it.
-            M.headPanel.gameObject.SetActive(true);
-            M.backState = State.headPanel;
-            Back(() => M.rewardPanel.ShowRewardPanel(true), State.RewardPanel, () => M.rewardPanel.gameObject, State.headPanel);
-            M.rewardPanel.ShowRewardPanel(true);
-            Back(() => M.detailRulePanel.ShowDetailRulePanelOther(true), State.DetailRulePanel2, () => M.detailRulePanel.gameObject, State.RewardPanel);
+            World.Hub.headPanel.gameObject.SetActive(true);
+            World.Hub.backState = State.headPanel;
+            Back(() => World.Hub.rewardPanel.ShowRewardPanel(true), State.RewardPanel, () => World.Hub.rewardPanel.gameObject, State.headPanel);
+            World.Hub.rewardPanel.ShowRewardPanel(true);
+            Back(() => World.Hub.detailRulePanel.ShowDetailRulePanelOther(true), State.DetailRulePanel2, () => World.Hub.detailRulePanel.gameObject, State.RewardPanel);
             Host.Program.Command("key Escape");
-            Back(() => { }, State.headPanel, () => M.headPanel.gameObject, State.mainState);
+            Back(() => { }, State.headPanel, () => World.Hub.headPanel.gameObject, State.mainState);
         }
 
         [Fact]
@@ -107,13 +102,13 @@ namespace Tests
             World.Fresh("MAINUI");
             Jungle_DailyCheck check = World.Find<Jungle_DailyCheck>();
             Assert.True(check.redPoint.activeSelf);
-            M.ShowHideSignPanel(true);
+            World.Hub.ShowHideSignPanel(true);
             Host.Program.Command("press SignButton1");
             Assert.Equal(0, Coin);
             Host.Program.Command("press SignButton0");
             Assert.Equal(30, Coin);
-            Assert.Equal("30", M.confimRewaPanel.coinText.text);
-            Assert.True(M.confimRewaPanel.receivedObj.activeSelf);
+            Assert.Equal("30", World.Hub.confimRewaPanel.coinText.text);
+            Assert.True(World.Hub.confimRewaPanel.receivedObj.activeSelf);
             Assert.False(check.redPoint.activeSelf);
             check.OnBtnGetRewordClick(1);
             Assert.Equal(30, Coin);
@@ -129,7 +124,7 @@ namespace Tests
                 Assert.Equal(pays[day - 1], Coin - before);
                 check.OnBtnGetRewordClick(day % 7);
                 Assert.Equal(pays[day - 1], Coin - before);
-                Assert.Equal(day >= 6, M.myToyMgr.toyMgr.toyBtnState.GetToyData()[13] == "1" && !M.myToyMgr.toyMgr.toyBtnState.toyLocks[13].activeSelf);
+                Assert.Equal(day >= 6, World.Hub.myToyMgr.toyMgr.toyBtnState.GetToyData()[13] == "1" && !World.Hub.myToyMgr.toyMgr.toyBtnState.toyLocks[13].activeSelf);
             }
             Assert.Equal(1, check.GetSignNum());
         }
@@ -138,8 +133,8 @@ namespace Tests
         public void AdCoinsPayAHundredFiveTimesADayWithAMinuteCountdown()
         {
             World.Fresh("MAINUI");
-            RewardCoinPanel panel = M.rewadCoinPanel;
-            M.ShowRewardCoinPanel(true);
+            RewardCoinPanel panel = World.Hub.rewadCoinPanel;
+            World.Hub.ShowRewardCoinPanel(true);
             Host.Program.Command("press GetAdCoinButton");
             Assert.Equal(100, Coin);
             Assert.Equal("1/5", panel.numText.text);
@@ -159,22 +154,22 @@ namespace Tests
             // Today's count stays at a restart; the next day it starts again.
             PlayerPrefs.Save();
             Host.Program.Start("MAINUI");
-            M.rewadCoinPanel.BtnCoin();
+            World.Hub.rewadCoinPanel.BtnCoin();
             Engine.RunFrames(2);
-            Assert.Equal(("5/5", 500), (M.rewadCoinPanel.numText.text, Coin));
+            Assert.Equal(("5/5", 500), (World.Hub.rewadCoinPanel.numText.text, Coin));
             NextDay("rewardcoinData");
-            Assert.Equal("0/5", M.rewadCoinPanel.numText.text);
-            M.rewadCoinPanel.BtnCoin();
+            Assert.Equal("0/5", World.Hub.rewadCoinPanel.numText.text);
+            World.Hub.rewadCoinPanel.BtnCoin();
             Engine.RunFrames(2);
-            Assert.Equal(("1/5", 600), (M.rewadCoinPanel.numText.text, Coin));
+            Assert.Equal(("1/5", 600), (World.Hub.rewadCoinPanel.numText.text, Coin));
         }
 
         [Fact]
         public void SwipesSpinTheSpinnerUntilItStopsOrSwipesRunOutAndRestartPays()
         {
             World.Fresh("MAINUI");
-            M.ShowHideSpeedPanel(true);
-            M.funJiayPanel.ShowJieYaPanel(true);
+            World.Hub.ShowHideSpeedPanel(true);
+            World.Hub.funJiayPanel.ShowJieYaPanel(true);
             Engine.RunFrames(1);
             SpinnerControl spinner = World.Find<SpinnerControl>();
             Host.Program.Command("swipe 100 500 900 500");
@@ -206,18 +201,18 @@ namespace Tests
         public void ToysAreBoughtUnlockedByAdOrPutInUseAndKeptInPlayerPrefs()
         {
             World.Fresh("MAINUI");
-            M.ShowHideSpeedPanel(true);
-            M.funJiayPanel.ShowJieYaPanel(true);
+            World.Hub.ShowHideSpeedPanel(true);
+            World.Hub.funJiayPanel.ShowJieYaPanel(true);
             SpinnerControl.angularVelocity = 0;
-            M.funJiayPanel.ChangeModel();
-            FunJieYaAllToys toys = M.funJiayPanel.funJieYaAllToys;
+            World.Hub.funJiayPanel.ChangeModel();
+            FunJieYaAllToys toys = World.Hub.funJiayPanel.funJieYaAllToys;
             toys.CoinBtnToy(2);
-            Assert.True(M.confimRewaPanel.adObj.activeSelf);
-            Assert.False(M.confirmJifenPanel.gameObject.activeSelf);
+            Assert.True(World.Hub.confimRewaPanel.adObj.activeSelf);
+            Assert.False(World.Hub.confirmJifenPanel.gameObject.activeSelf);
             Host.Program.Command("press AdCoinOfferButton");
             Assert.Equal(100, Coin);
             toys.CoinBtnToy(2);
-            Assert.Equal("30", M.confirmJifenPanel.coinText.text);
+            Assert.Equal("30", World.Hub.confirmJifenPanel.coinText.text);
             Host.Program.Command("press ConfirmButton");
             Assert.Equal(70, Coin);
             Assert.StartsWith("2,0,1,3,3,0", toys.GetJieYaToys());
@@ -237,36 +232,36 @@ namespace Tests
 
             PlayerPrefs.Save();
             Host.Program.Start("MAINUI");
-            M.ShowHideSpeedPanel(true);
+            World.Hub.ShowHideSpeedPanel(true);
             Engine.RunFrames(1);
-            Assert.StartsWith("1,2,1,3,3,0", M.funJiayPanel.funJieYaAllToys.GetJieYaToys());
-            Assert.True(M.funJiayPanel.funJieYaAllToys.toyModels[1].activeSelf);
+            Assert.StartsWith("1,2,1,3,3,0", World.Hub.funJiayPanel.funJieYaAllToys.GetJieYaToys());
+            Assert.True(World.Hub.funJiayPanel.funJieYaAllToys.toyModels[1].activeSelf);
         }
 
         [Fact]
         public void SetAdCoinPaysByInterstitialOrWatchedVideoAndAFlagPaysTheMovieOnce()
         {
             World.Fresh("MAINUI");
-            M.SetAdCoin(20);
+            World.Hub.SetAdCoin(20);
             Assert.Equal(20, Coin);
-            M.SetAdCoin(40, false);
+            World.Hub.SetAdCoin(40, false);
             Assert.Equal(20, Coin);
             Engine.RunFrames(2);
             Assert.Equal(60, Coin);
 
-            M.isAdPlayMovieUnlock = true;
-            M.SetAdCoin(50, false);
+            World.Hub.isAdPlayMovieUnlock = true;
+            World.Hub.SetAdCoin(50, false);
             Engine.RunFrames(2);
             Assert.Equal(60, Coin);
             Assert.True(WUtil.GetMovideUnlock());
-            Assert.False(M.speedPanel.lockObk.activeSelf);
-            Assert.False(M.isAdPlayMovieUnlock);
-            M.SetAdCoin(50, false);
+            Assert.False(World.Hub.speedPanel.lockObk.activeSelf);
+            Assert.False(World.Hub.isAdPlayMovieUnlock);
+            World.Hub.SetAdCoin(50, false);
             Engine.RunFrames(2);
             Assert.Equal(110, Coin);
 
             Environment.SetEnvironmentVariable("ADS_OFF", "1");
-            M.SetAdCoin(50, false);
+            World.Hub.SetAdCoin(50, false);
             Engine.RunFrames(2);
             Assert.Equal(110, Coin);
         }

@@ -20,11 +20,6 @@ namespace Tests
         GameServer server;
         int days;
 
-        static MagicDataMgr Hub
-        {
-            get { return MagicDataMgr.instance; }
-        }
-
         // MAINUI, then the server on a free port and STUB_SERVER (World.Fresh cleared it); the app's
         // static caches start empty as in a new run. With user, that QQ account signs in. Client and
         // server share the secret key.
@@ -45,7 +40,7 @@ namespace Tests
             NetworkMgr.netMgr.SecretKey = key;
             // A first request (the time) warms the connection, so later answers come within a frame or two.
             bool warm = false;
-            NetworkTime.GetCurrretTime((ok, time) => warm = ok, Hub);
+            NetworkTime.GetCurrretTime((ok, time) => warm = ok, World.Hub);
             Assert.True(Engine.RunUntil(() => warm, 20f));
             if (user != null)
             {
@@ -125,7 +120,7 @@ namespace Tests
             Assert.Equal(0, WUtil.GetFirstLogin());
 
             Environment.SetEnvironmentVariable("SIGNIN_USER", "u7:Ann");
-            Hub.ShowLoginPanel(true);
+            World.Hub.ShowLoginPanel(true);
             login.LoginByWeChat();
             Engine.RunSeconds(0.2f);
             Assert.False(login.IsYouke());
@@ -133,23 +128,23 @@ namespace Tests
             Assert.Equal("u7", login.info.userid);
             Assert.Equal("wechat", login.info.channel);
             Assert.Equal(22, WUtil.GetFirstLogin());
-            Assert.False(Hub.loginpanel.gameObject.activeSelf);
-            Assert.True(Hub.loginpanel.dengluObj.activeSelf);
-            Assert.Equal("Ann", Hub.loginpanel.userName.text);
+            Assert.False(World.Hub.loginpanel.gameObject.activeSelf);
+            Assert.True(World.Hub.loginpanel.dengluObj.activeSelf);
+            Assert.Equal("Ann", World.Hub.loginpanel.userName.text);
 
             SceneManager.LoadScene("MAINUI");
             Engine.RunSeconds(1f);
             login = LoginSdkMgr.loginMgr;
             Assert.False(login.IsYouke());
             Assert.Equal("Ann", login.info.name);
-            Hub.ShowHeadPanel(true);
-            Assert.Equal("Ann", Hub.headPanel.nameTxt.text);
+            World.Hub.ShowHeadPanel(true);
+            Assert.Equal("Ann", World.Hub.headPanel.nameTxt.text);
 
             login.CancelAuth();
             Assert.True(login.IsYouke());
             Assert.Null(login.info);
             Assert.Equal(0, WUtil.GetFirstLogin());
-            Assert.True(Hub.loginpanel.gameObject.activeSelf);
+            Assert.True(World.Hub.loginpanel.gameObject.activeSelf);
         }
 
         [Fact]
@@ -159,12 +154,12 @@ namespace Tests
             Environment.SetEnvironmentVariable("SIGNIN_USER", "u1:Ann");
             LoginSdkMgr.loginMgr.LoginByQQ();
             Engine.RunSeconds(0.2f);
-            Hub.AddCoin(7);
+            World.Hub.AddCoin(7);
             Press("ActivityButton");
             Assert.Equal(7, WUtil.GetCoin());
             Assert.Equal(4, Logged("Cannot resolve destination host"));
             Assert.Equal(0, MedalActivity.MedalCount);
-            Assert.True(Hub.acitivityPanel.mainObj.activeSelf);
+            Assert.True(World.Hub.acitivityPanel.mainObj.activeSelf);
             SceneManager.LoadScene("MAINUI");
             Engine.RunSeconds(1f);
             Assert.True(LoginSdkMgr.loginMgr.IsYouke());
@@ -174,7 +169,7 @@ namespace Tests
         public void N2_ASignedInCoinChangeTakesTheServersTotalsAndAWrongSecretChangesNothing()
         {
             Start();
-            Hub.AddCoin(100);
+            World.Hub.AddCoin(100);
             Engine.RunSeconds(0.5f);
             Assert.Equal(100, WUtil.GetCoin());
             Assert.Equal(0, Logged(Synced));
@@ -182,17 +177,17 @@ namespace Tests
             Environment.SetEnvironmentVariable("SIGNIN_USER", "u1:Ann");
             LoginSdkMgr.loginMgr.LoginByQQ();
             Engine.RunSeconds(0.2f);
-            Answers(() => Hub.AddCoin(25), Synced);
+            Answers(() => World.Hub.AddCoin(25), Synced);
             Assert.Equal(25, WUtil.GetCoin());
-            Assert.Equal("25", Hub.coinTexts[0].text);
-            Answers(() => Hub.AddCoin(-5), Synced);
+            Assert.Equal("25", World.Hub.coinTexts[0].text);
+            Answers(() => World.Hub.AddCoin(-5), Synced);
             Assert.Equal(20, WUtil.GetCoin());
 
             NetworkMgr.netMgr.SecretKey = "not the server's";
-            Answers(() => Hub.AddCoin(10), Synced);
+            Answers(() => World.Hub.AddCoin(10), Synced);
             Assert.Equal(30, WUtil.GetCoin());
             NetworkMgr.netMgr.SecretKey = "";
-            Answers(() => Hub.AddCoin(0), Synced);
+            Answers(() => World.Hub.AddCoin(0), Synced);
             Assert.Equal(20, WUtil.GetCoin());
         }
 
@@ -216,11 +211,11 @@ namespace Tests
             new GameObject("MyTestTT").AddComponent<MyTestTT>().NM = NetworkMgr.netMgr;
             Until(() => Logged(Synced) == had + 12);
             Post("ann", 300000);
-            Answers(() => Hub.AddCoin(1), Synced);
+            Answers(() => World.Hub.AddCoin(1), Synced);
 
             Activity();
             Activity();
-            RankInfoItem[] rows = Hub.acitivityPanel.parent.Cast<Transform>().Select(t => t.GetComponent<RankInfoItem>()).Where(r => r).ToArray();
+            RankInfoItem[] rows = World.Hub.acitivityPanel.parent.Cast<Transform>().Select(t => t.GetComponent<RankInfoItem>()).Where(r => r).ToArray();
             Assert.Equal(14, rows.Length);
             Assert.Equal(new[] { "ANN" }.Concat(Enumerable.Repeat("100000", 12)).Append("Me"), rows.Select((r, i) => i == 0 || i == 13 ? r.nameTxt.text : r.pointTxt.text));
             Assert.Equal(6, rows.Count(r => r.nameTxt.text == "活动已下架"));
@@ -231,7 +226,7 @@ namespace Tests
             }
             Assert.Equal("4", rows[3].rankTxt.text);
             Assert.False(rows[3].rankImg.gameObject.activeSelf);
-            Assert.Equal("14", Hub.acitivityPanel.myRankText.text);
+            Assert.Equal("14", World.Hub.acitivityPanel.myRankText.text);
             Assert.Equal("14", CompetitionProgress.Instance.CurrentWeek.text);
         }
 
@@ -248,9 +243,9 @@ namespace Tests
                 NetworkMgr.netMgr.UpdateRankListUI();
                 NetworkMgr.netMgr.UpdateLastWeekRankUI();
             }, "OnRankList", "OnLastWeekRank");
-            Assert.Equal("2+", Hub.acitivityPanel.myRankText.text);
+            Assert.Equal("2+", World.Hub.acitivityPanel.myRankText.text);
             Assert.Equal("4+", CompetitionProgress.Instance.TextLaskWeek.text);
-            Assert.Equal(5, Hub.mailPanel.GetMyRank());
+            Assert.Equal(5, World.Hub.mailPanel.GetMyRank());
 
             Environment.SetEnvironmentVariable("SIGNIN_USER", "me:Me");
             LoginSdkMgr.loginMgr.LoginByQQ();
@@ -259,7 +254,7 @@ namespace Tests
             NetworkMgr.netMgr.UpdateLastWeekRankUI();
             Assert.Equal("2+", CompetitionProgress.Instance.CurrentWeek.text);
             Assert.Equal("2", CompetitionProgress.Instance.TextLaskWeek.text);
-            Assert.Equal(2, Hub.mailPanel.GetMyRank());
+            Assert.Equal(2, World.Hub.mailPanel.GetMyRank());
             Assert.False(RewardPanel.isLastWeekFirstReward);
         }
 
@@ -271,24 +266,24 @@ namespace Tests
             Activity();
             Assert.True(RewardPanel.isLastWeekFirstReward);
             Assert.Equal("1", CompetitionProgress.Instance.TextLaskWeek.text);
-            Assert.Equal("恭喜BOB获得Gold top", Hub.acitivityPanel.winnerText.text);
-            Until(() => Hub.acitivityPanel.rawImgs.All(r => r.texture is Texture2D));
+            Assert.Equal("恭喜BOB获得Gold top", World.Hub.acitivityPanel.winnerText.text);
+            Until(() => World.Hub.acitivityPanel.rawImgs.All(r => r.texture is Texture2D));
             CompetitionProgress.Instance.SetUIState(2);
             Assert.True(CompetitionProgress.Instance.GameObjectState3.activeSelf);
             Assert.True(MedalActivity.MedalCount < 10);
 
-            Hub.acitivityPanel.ShowAcitivityPanel(false);
+            World.Hub.acitivityPanel.ShowAcitivityPanel(false);
             Press("MailButton", "OnLastWeekRank");
-            Hub.mailPanel.ShowMailContent(true);
-            Assert.True(Hub.mailPanel.typeObjs[2].activeSelf);
-            Assert.False(Hub.mailPanel.otherRankImg.activeSelf);
+            World.Hub.mailPanel.ShowMailContent(true);
+            Assert.True(World.Hub.mailPanel.typeObjs[2].activeSelf);
+            Assert.False(World.Hub.mailPanel.otherRankImg.activeSelf);
         }
 
         [Fact]
         public void MailTypeFollowsTheRankAndAGuestHasNoMail()
         {
             Start("me:Me");
-            MailPanel mail = Hub.mailPanel;
+            MailPanel mail = World.Hub.mailPanel;
             foreach ((int rank, int type, string other) in new[] { (1, 2, "1"), (57, 1, "57"), (100, 1, "100"), (101, 0, "100+") })
             {
                 mail.SetMyRank(rank);
@@ -310,9 +305,9 @@ namespace Tests
         public void N5_TheAddressFormRefusesAnEmptyFieldElseSendsTheAddressAndSwitchesToState1()
         {
             Start("bob:Bob");
-            Hub.ShowHeadPanel(true);
+            World.Hub.ShowHeadPanel(true);
             Press("PrizeButton");
-            RewardPanel reward = Hub.rewardPanel;
+            RewardPanel reward = World.Hub.rewardPanel;
             AddAddress form = reward.befroreAdress.GetComponent<AddAddress>();
             form.inputName.text = "Bob Li";
             form.inputTEL.text = "13800000000";
@@ -344,14 +339,14 @@ namespace Tests
             Assert.Equal(3, MedalActivity.MedalCount);
 
             PlayerPrefs.SetInt("adresssend", 1);
-            Hub.rewardPanel.ShowRewardPanel(true);
+            World.Hub.rewardPanel.ShowRewardPanel(true);
             Engine.RunSeconds(0.1f);
             Assert.Equal(1, PlayerPrefs.GetInt("adresssend"));
             PlayerPrefs.SetString("startInvincibTimeKey", DateTime.Now.AddMinutes(-1).ToString());
             Assert.False(RewardPanel.InRewardWeek);
             SceneManager.LoadScene("MAINUI");
             Engine.RunSeconds(0.1f);
-            Hub.rewardPanel.ShowRewardPanel(true);
+            World.Hub.rewardPanel.ShowRewardPanel(true);
             Engine.RunSeconds(0.1f);
             Assert.Equal(0, PlayerPrefs.GetInt("adresssend"));
         }
@@ -362,14 +357,14 @@ namespace Tests
             Start("cat:Cat");
             LastWeek();
             Activity();
-            MedalActivity medals = Hub.acitivityPanel.GetComponentInChildren<MedalActivity>();
+            MedalActivity medals = World.Hub.acitivityPanel.GetComponentInChildren<MedalActivity>();
             Counted(medals);
             Assert.Equal(3, MedalActivity.MedalCount);
             Assert.Equal(3, medals.GameObjectMedalUI.Count(m => m.activeSelf));
             SceneManager.LoadScene("MAINUI");
             Engine.RunSeconds(1f);
             Activity();
-            Counted(Hub.acitivityPanel.GetComponentInChildren<MedalActivity>());
+            Counted(World.Hub.acitivityPanel.GetComponentInChildren<MedalActivity>());
             Assert.Equal(3, MedalActivity.MedalCount);
 
             CompetitionProgress.Instance.SetUIState(2);
@@ -390,7 +385,7 @@ namespace Tests
             {
                 days += 7;
                 int before = MedalActivity.MedalCount;
-                Hub.mailPanel.SetMyRank(rank);
+                World.Hub.mailPanel.SetMyRank(rank);
                 for (int twice = 0; twice < 2; twice++)
                 {
                     Counted(new GameObject("Medals").AddComponent<MedalActivity>());

@@ -32,6 +32,24 @@ namespace Tests
             return dir;
         }
 
+        /// <summary>The hub's MagicDataMgr.</summary>
+        public static MagicDataMgr Hub
+        {
+            get { return MagicDataMgr.instance; }
+        }
+
+        /// <summary>Whether an active object of that name is in the scene.</summary>
+        public static bool Active(string name)
+        {
+            return GameObject.Find(name) != null;
+        }
+
+        /// <summary>The text of the uGUI Text on the active object of that name.</summary>
+        public static string Text(string name)
+        {
+            return GameObject.Find(name).GetComponent<UnityEngine.UI.Text>().text;
+        }
+
         /// <summary>The active component of that type in the scene.</summary>
         public static T Find<T>() where T : UnityEngine.Object
         {
