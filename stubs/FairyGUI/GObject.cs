@@ -50,7 +50,6 @@ namespace FairyGUI
 
         internal GComponent parent;
         internal bool disposed;
-        private readonly List<GObject> sizeFollowers = new List<GObject>();
 
         public float width { get; private set; }
 
@@ -81,10 +80,9 @@ namespace FairyGUI
             get { return this as GList; }
         }
 
-        // Objects related by size to `target` grow and shrink with it.
+        // Sizes are not followed: only GRoot's and the tip box's own sizes are read.
         public void AddRelation(GObject target, RelationType relationType)
         {
-            target.sizeFollowers.Add(this);
         }
 
         public void MakeFullScreen()
@@ -94,17 +92,8 @@ namespace FairyGUI
 
         internal void SetSize(float w, float h)
         {
-            float dw = w - width;
-            float dh = h - height;
             width = w;
             height = h;
-            foreach (GObject follower in sizeFollowers.ToArray())
-            {
-                if (!follower.disposed)
-                {
-                    follower.SetSize(follower.width + dw, follower.height + dh);
-                }
-            }
         }
 
         internal virtual void Click()

@@ -19,26 +19,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Waits while keepWaiting is true (Unity runs it as an IEnumerator).</summary>
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
-
-        public void Reset()
-        {
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         // May be set from another thread (a web request's answer).

@@ -393,11 +393,6 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, time, repeatRate);
         }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvokes(this);
-        }
     }
 
     public class ScriptableObject : Object

@@ -564,10 +564,6 @@ namespace UnityEngine
                 scene.RemoveAll(g => g.destroyed);
                 assets.RemoveAll(g => g.destroyed);
             }
-            else if (obj is Transform)
-            {
-                Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-            }
             else if (obj is Component c)
             {
                 if (c is MonoBehaviour mb)

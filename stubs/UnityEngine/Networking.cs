@@ -160,8 +160,7 @@ namespace UnityEngine.Networking
     {
     }
 
-    // Makes a texture of the received image's size (a PNG's header gives it); the stand-in keeps
-    // no pixels. It is made on first read, on the main thread.
+    // Makes a texture of a received PNG; the stand-in keeps no pixels. It is made on first read, on the main thread.
     public class DownloadHandlerTexture : DownloadHandler
     {
         Texture2D made;
@@ -174,17 +173,12 @@ namespace UnityEngine.Networking
         {
             get
             {
-                if (made == null && data != null && data.Length >= 24 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+                if (made == null && data != null && data.Length > 3 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
                 {
-                    made = new Texture2D(BigEndian(16), BigEndian(20));
+                    made = new Texture2D();
                 }
                 return made;
             }
-        }
-
-        int BigEndian(int at)
-        {
-            return (data[at] << 24) | (data[at + 1] << 16) | (data[at + 2] << 8) | data[at + 3];
         }
     }
 }

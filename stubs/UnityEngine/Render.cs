@@ -15,10 +15,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        /// <summary>The size is not kept: nothing reads it.</summary>
-        public Texture2D(int width, int height)
-        {
-        }
     }
 
     public class Material : Object

@@ -50,14 +50,7 @@ namespace UnityEngine.UI
 
     public class Slider : MonoBehaviour
     {
-        private float current;
-
-        /// <summary>Kept within the default range 0..1.</summary>
-        public float value
-        {
-            get { return current; }
-            set { current = Math.Clamp(value, 0f, 1f); }
-        }
+        public float value { get; set; }
     }
 
     public class Toggle : MonoBehaviour
