@@ -227,6 +227,11 @@ namespace Host
             BoxCollider floor = go.AddComponent<BoxCollider>();
             floor.center = new Vector3(0f, -0.5f, 0f);
             floor.size = new Vector3(20f, 1f, 20f);
+            // A standing wheel by the floor turning 2 degrees a frame (RotateVector3).
+            GameObject wheel = Child(go.transform, "Wheel");
+            wheel.transform.localPosition = new Vector3(0f, 2f, 12f);
+            wheel.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+            wheel.AddComponent<RotateVector3>().vec = new Vector3(0f, 2f, 0f);
             return go;
         }
 

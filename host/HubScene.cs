@@ -114,6 +114,8 @@ namespace Host
                 Child(main, dot, false);
             }
             Child(main, "NotLoggedIn");
+            MyTest battle = Part<MyTest>(main, "BattleEntry");
+            AddButton(main, "BattleButton", () => battle.LoadBattleLevel("TuoLuo"));
             Part<Text>(Child(main, "LoggedIn", false), "UserName");
             return main;
         }
@@ -188,6 +190,12 @@ namespace Host
             toy.gunNames = HubNames("Launcher", 5);
             toy.showGunObjs = Child(toy.allModel, "ShowGun", false);
             toy.showRotateGunObjs = HubObjs(toy.showGunObjs, "Gun", 5);
+            foreach (GameObject gun in toy.showRotateGunObjs)
+            {
+                RotateGun turn = On<RotateGun>(gun);
+                turn.target = gun.transform;
+                turn.animto = On<Animator>(gun);
+            }
             toy.fireAnim = Part<Animator>(toy.allModel, "FireAnim", false);
             foreach (string effect in new[] { "fireEffect1", "fireEffect2", "deskEffect" })
             {
@@ -310,6 +318,8 @@ namespace Host
             game.myDeskObj = toy.allModel.transform.Find("Desks").gameObject;
             game.guangSliderMgr = Part<Test_Slider>(panel.funKaoYanLiObj, "Slider");
             game.guangSliderMgr.yanseObjs = HubObjs(game.guangSliderMgr.gameObject, "Zone", 5, false);
+            game.guangSliderMgr.moveRay = Child(game.guangSliderMgr.gameObject, "MoveRay").transform;
+            Part<FunYanLiMove>(game.modelObj, "YanLiMove").moveRay = game.guangSliderMgr.moveRay;
             TestKaoyanli shot = game.kaoYanLiAnimMgr = Part<TestKaoyanli>(game.modelObj, "Shooter");
             shot.targetPoss = new Vector3[5];
             for (int i = 0; i < 5; i++)

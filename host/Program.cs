@@ -157,8 +157,8 @@ namespace Host
         }
 
         // Prints the FairyGUI object at that path (as click finds it) with its children, else the
-        // member Type.member of the active component of that type (objects: name, position, the
-        // texts of a FairyGUI panel on them; lists: each item).
+        // member Type.member of the active component of that type (objects: name, position, rotation,
+        // the text of a Text and the texts of a FairyGUI panel on them; lists: each item).
         static void Show(string what)
         {
             FairyGUI.GObject ui = FairyGUI.GRoot.FindPath(what);
@@ -182,8 +182,9 @@ namespace Host
             {
                 GameObject go = v as GameObject ?? (v as Component)?.gameObject;
                 FairyGUI.UIPanel panel = go ? go.GetComponentInChildren<FairyGUI.UIPanel>() : null;
-                Console.WriteLine(!go ? what + " = " + (v ?? "null") : go.name + " at " + go.transform.position
-                    + (go.activeInHierarchy ? "" : " (inactive)") + (v is UnityEngine.UI.Text t ? " \"" + t.text + "\"" : "") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
+                UnityEngine.UI.Text t = go ? go.GetComponent<UnityEngine.UI.Text>() : null;
+                Console.WriteLine(!go ? what + " = " + (v ?? "null") : go.name + " at " + go.transform.position + " turned " + go.transform.eulerAngles
+                    + (go.activeInHierarchy ? "" : " (inactive)") + (t ? " \"" + t.text + "\"" : "") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
             }
         }
 

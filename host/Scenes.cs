@@ -50,6 +50,7 @@ namespace Host
 
         // The first scene: LoadingScene keeps itself and its loading screen across the load of MAINUI;
         // LoginSdkMgr finds it by name ("LoadingScene") and hides the screen once the player is in.
+        // MessengerHelper and Umeng's lifecycle callback keep themselves across every scene.
         static void Loading()
         {
             GameObject root = new GameObject("LoadingScene");
@@ -57,6 +58,8 @@ namespace Host
             GameObject screen = new GameObject("LoadingScreen");
             screen.transform.SetParent(root.transform);
             loadingScene.hide = screen;
+            new GameObject("MessengerHelper").AddComponent<PigeonCoopToolkit.ConsoleSystem.MessengerHelper>();
+            new GameObject("UmengManager").AddComponent<Umeng.UmengAndroidLifeCycleCallBack>();
         }
 
         // ---- helpers of every builder ----

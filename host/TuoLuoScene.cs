@@ -38,6 +38,7 @@ namespace Host
             new GameObject("MagicDataMgr").AddComponent<MagicDataMgr>();
             new GameObject("MyAdMgr").AddComponent<MyAdMgr>();
             new GameObject("VibrationManger").AddComponent<VibrationManger>();
+            new GameObject("MyTest").AddComponent<MyTest>().isOpen = true;
             new GameObject("InputManager").AddComponent<InputManager>();
             GameObject camera = new GameObject("Main Camera");
             camera.tag = "MainCamera";

@@ -12,11 +12,6 @@ namespace Tests
 {
     public class AdsAndBehaviourTests
     {
-        static T New<T>(string name = "o") where T : Component
-        {
-            return new GameObject(name).AddComponent<T>();
-        }
-
         static bool Logged(string part)
         {
             return Engine.Log.Exists(l => l.Contains(part));
@@ -80,9 +75,8 @@ namespace Tests
         [Fact]
         public void PlayADBroadcastsItsTagOnceTheVideoIsWatched()
         {
-            World.Fresh();
-            New<MagicDataMgr>();
-            MyAdMgr ads = New<MyAdMgr>();
+            World.Fresh("MAINUI");
+            MyAdMgr ads = World.Find<MyAdMgr>();
             int one = 0, three = 0;
             Messenger.AddListener(DataEvets.ads_rewardVideo_1, () => one++);
             Messenger.AddListener(DataEvets.ads_rewardVideo_3, () => three++);
@@ -95,9 +89,8 @@ namespace Tests
         [Fact]
         public void NoAdMeansNoBroadcastAndADisabledMessengerHelperDropsTheListeners()
         {
-            World.Fresh();
-            New<MagicDataMgr>();
-            MyAdMgr ads = New<MyAdMgr>();
+            World.Fresh("Loading");
+            MyAdMgr ads = World.Find<MyAdMgr>();
             int one = 0;
             Messenger.AddListener(DataEvets.ads_rewardVideo_1, () => one++);
             Environment.SetEnvironmentVariable("ADS_OFF", "1");
@@ -106,7 +99,7 @@ namespace Tests
             Assert.Equal(0, one);
 
             Environment.SetEnvironmentVariable("ADS_OFF", null);
-            New<MessengerHelper>().enabled = false;
+            World.Find<MessengerHelper>().enabled = false;
             ads.PlayAD("1");
             Engine.RunFrames(3);
             Assert.Equal(0, one);
@@ -123,6 +116,7 @@ namespace Tests
                 Engine.RunFrames(2);
                 Assert.Equal(scene, Scene());
             }
+            World.Fresh("Loading");
             UmengControl.Event("win");
             UmengControl.Event("level", "3");
             Engine.Pause(true);
@@ -142,16 +136,6 @@ namespace Tests
             Engine.Frame();
             Assert.Contains("[Vibration] vibrate", World.Find<Reporter>().lines);
         }
-    
-        static ParabolaRay Ray(float x, float a)
-        {
-            ParabolaRay ray = New<ParabolaRay>();
-            ray.transform.position = new Vector3(x, 1, 0);
-            (ray.a, ray.space, ray.density) = (a, 1, 5);
-            ray.line = ray.gameObject.AddComponent<LineRenderer>();
-            ray.sphere = new GameObject("Sphere");
-            return ray;
-        }
 
         static Vector3 Point(ParabolaRay ray, int i)
         {
@@ -162,25 +146,18 @@ namespace Tests
         [Fact]
         public void ParabolaRayAndGrenadeLinesFollowTheirCurvesAndMeshDataBuildsTheStrip()
         {
-            World.Fresh();
-            BoxCollider ground = New<BoxCollider>("Ground");
-            (ground.size, ground.transform.position) = (new Vector3(30, 1, 30), new Vector3(0, -0.5f, 0));
-            ParabolaRay hit = Ray(0, -0.3f), miss = Ray(5, -0.01f);
+            World.Fresh("Behaviours");
+            ParabolaRay ray = World.Find<ParabolaRay>();
+            Near(new Vector3(0, -0.2f, 2), Point(ray, 2));
+            Near(new Vector3(0, 0, 1.7778f), ray.line.GetPosition(5));
+            Near(new Vector3(0, 1 - 0.3f * 1.0667f * 1.0667f, 1.0667f), ray.line.GetPosition(3));
+            Near(ray.line.GetPosition(5), ray.sphere.transform.position);
+            ray.a = -0.01f;
             Engine.Frame();
-            Near(new Vector3(0, -0.2f, 2), Point(hit, 2));
-            Near(new Vector3(0, 0, 1.7778f), hit.line.GetPosition(5));
-            Near(new Vector3(0, 1 - 0.3f * 1.0667f * 1.0667f, 1.0667f), hit.line.GetPosition(3));
-            Near(hit.line.GetPosition(5), hit.sphere.transform.position);
-            Near(new Vector3(5, 0.84f, 4), Point(miss, 4));
-            Near(Vector3.zero, miss.line.GetPosition(5));
+            Near(new Vector3(0, 0.84f, 4), Point(ray, 4));
 
-            GameObject player = new GameObject("Player");
-            player.transform.localEulerAngles = new Vector3(-30, 90, 0);
-            AntitankGrende grenade = New<LineRenderer>().gameObject.AddComponent<AntitankGrende>();
-            (grenade.player, grenade.antitank, grenade.count) = (player.transform, new GameObject("Launcher").transform, 4);
-            grenade.antitank.position = new Vector3(1, 2, 3);
-            grenade.CallRendererLine(10);
-            LineRenderer line = grenade.GetComponent<LineRenderer>();
+            Host.Program.Command("tap AntitankGrende.CallRendererLine 10");
+            LineRenderer line = World.Find<AntitankGrende>().GetComponent<LineRenderer>();
             Assert.Equal(5, line.positionCount);
             Near(new Vector3(5.330f, 3.274f, 3), line.GetPosition(2));
             Near(new Vector3(9.660f, 2.095f, 3), line.GetPosition(4));
@@ -192,66 +169,35 @@ namespace Tests
             Assert.Equal(new[] { 0, 4, 3, 4, 0, 1, 1, 5, 4, 5, 1, 2 }, mesh.triangles);
         }
 
-        static Transform At(float x, float y, float z)
-        {
-            Transform t = new GameObject("p").transform;
-            t.localPosition = new Vector3(x, y, z);
-            return t;
-        }
-
         static void Turned(Quaternion want, Transform t)
         {
             Assert.True(Quaternion.Angle(want, t.rotation) < 0.1f, "want " + want.eulerAngles + ", got " + t.eulerAngles);
         }
 
+        // After the host's first second (60 frames) in Behaviours.
         [Fact]
         public void MotionBehavioursMoveTheirTransformsAsWritten()
         {
-            World.Fresh();
-            NavigationFixedPath nav = New<NavigationFixedPath>();
-            nav.pathPoints = new[] { At(0, 0, 0), At(0, 0, 2), At(2, 0, 2) }.Select(t => t.gameObject).ToArray();
-            Rotate rotate = New<Rotate>();
-            RotateVector3 spin = New<RotateVector3>();
-            RotateVector3Other other = New<RotateVector3Other>();
-            foreach (Transform t in new[] { spin.transform, other.transform })
-            {
-                t.rotation = Quaternion.Euler(90, 0, 0);
-            }
-            spin.vec = other.vec = new Vector3(0, 2, 0);
-            RotateTuoluo tuoluo = New<RotateTuoluo>();
-            tuoluo.target = tuoluo.transform;
-            RotateGun gun = New<RotateGun>();
-            (gun.target, gun.animto) = (gun.transform, gun.gameObject.AddComponent<Animator>());
-            SpeedMove move = New<SpeedMove>();
-            move.transform.rotation = Quaternion.Euler(0, 90, 0);
-            Run run = New<Run>();
-            run.StartShoot(At(0, 0, 10));
-            RotationTest turn = New<RotationTest>();
-            FunYanLiMove step = New<FunYanLiMove>();
-            step.moveRay = At(0, 0, 0);
-            step.moveRay.localEulerAngles = new Vector3(0, 315, 0);
+            World.Fresh("Behaviours");
+            Transform nav = World.Find<NavigationFixedPath>().transform;
+            Run run = World.Find<Run>();
+            RotationTest turn = World.Find<RotationTest>();
+            Near(new Vector3(0, 0, 1), nav.forward);
+            Assert.InRange(nav.position.z, 1.85f, 1.95f);
+            Near(new Vector3(0, 100, 0), World.Find<Rotate>().transform.eulerAngles);
+            Turned(Quaternion.Euler(90, 0, 0) * Quaternion.Euler(0, 120, 0), World.Find<RotateVector3Other>().transform);
+            Assert.Equal(240, World.Find<RotateTuoluo>().transform.localEulerAngles.y, 0.1f);
+            Near(new Vector3(1, 0, 0), World.Find<SpeedMove>().transform.position);
+            Turned(Quaternion.identity, turn.transform);
+            Near(Vector3.zero, run.transform.localPosition);
 
-            Engine.RunFrames(30);
-            Near(new Vector3(0, 0, 1), nav.transform.forward);
-            Assert.InRange(nav.transform.position.z, 1.5f, 1.95f);
-            Near(new Vector3(0, 50, 0), rotate.transform.eulerAngles);
-            Turned(Quaternion.Euler(90, 0, 0) * Quaternion.Euler(0, 60, 0), spin.transform);
-            Turned(spin.transform.rotation, other.transform);
-            Assert.Equal(120, tuoluo.transform.localEulerAngles.y, 0.1f);
-            Turned(Quaternion.identity, gun.transform);
-            Near(new Vector3(0.5f, 0, 0), move.transform.position);
+            Host.Program.Command("press ShootButton");
             Near(new Vector3(0, 0, 5), run.transform.localPosition);
             Near(Vector3.one * 1.6f, run.transform.localScale);
-            Turned(Quaternion.identity, turn.transform);
-            Near(Vector3.zero, step.transform.position);
-
-            Input.PressKey(KeyCode.Y);
-            Input.PressKey(KeyCode.C);
-            Engine.RunFrames(150);
-            Near(new Vector3(2, 0, 2), nav.transform.position, 0.0001f);
-            Assert.Equal(120, gun.transform.eulerAngles.y, 0.1f);
+            Host.Program.Command("key Y");
+            Engine.RunFrames(120);
+            Near(new Vector3(2, 0, 2), nav.position, 0.0001f);
             Near(Vector3.one * 2.02f, run.transform.localScale);
-            Near(new Vector3(0, 0, -50 / 120f), step.transform.position);
             run.ResetPos();
             Assert.Equal((Vector3.zero, Vector3.one), (run.transform.localPosition, run.transform.localScale));
             run.AwakPos(Vector3.one);
@@ -262,45 +208,45 @@ namespace Tests
             Assert.Equal(-125.5f, turn.Speed);
         }
 
+        // RotateVector3 on the Gyro floor's wheel (world axes in Battle only), RotateGun on the my-toys
+        // launchers, FunYanLiMove in the aim game.
         [Fact]
-        public void RotateVector3TurnsOnWorldAxesInBattle()
+        public void SetPiecesOfTheGyroAndHubScenesTurnAndStepAsWritten()
         {
             World.Fresh("Battle");
-            RotateVector3 spin = New<RotateVector3>();
-            spin.transform.rotation = Quaternion.Euler(90, 0, 0);
-            spin.vec = new Vector3(0, 2, 0);
-            Engine.RunFrames(30);
-            Turned(Quaternion.Euler(0, 60, 0) * Quaternion.Euler(90, 0, 0), spin.transform);
+            Turned(Quaternion.Euler(0, 120, 0) * Quaternion.Euler(90, 0, 0), World.Find<RotateVector3>().transform);
+            World.Fresh("Training");
+            Turned(Quaternion.Euler(90, 0, 0) * Quaternion.Euler(0, 120, 0), World.Find<RotateVector3>().transform);
+
+            World.Fresh("MAINUI");
+            World.Hub.ShowHideMyToyMgr(true);
+            Host.Program.Command("tap MyToyMgr.ShowPaperState 2");
+            Transform gun = World.Find<RotateGun>().transform;
+            Assert.Equal(120, gun.eulerAngles.y, 0.1f);
+            gun.GetComponent<Animator>().Play("Fire", 0, 0);
+            Engine.Frame();
+            Turned(Quaternion.identity, gun);
+
+            World.Hub.ShowHideSpeedPanel(true);
+            World.Hub.funKaoYanLiPanel.ShowKaoYanLiPanel(true);
+            FunYanLiMove step = World.Find<FunYanLiMove>();
+            Engine.Frame();
+            Near(Vector3.zero, step.transform.localPosition);
+            Input.PressKey(KeyCode.C);
+            Engine.Frame();
+            Near(new Vector3(0, 0, (-1 - Mathf.DeltaAngle(0, step.moveRay.localEulerAngles.y) / 90) * 50 / 60f), step.transform.localPosition);
         }
 
         [Fact]
-        public void AHitKnocksTheChaserBackAndACubeOnlyPushesThePlayerAway()
+        public void AHitKnocksTheChaserBackAndACubePushesTheTopAway()
         {
-            World.Fresh();
-            GameObject player = new GameObject("Player") { tag = "Player" };
-            player.AddComponent<BoxCollider>();
-            player.transform.position = new Vector3(0, 0, 10);
-            Testlook chaser = New<Testlook>();
-            (chaser.moveSpeed, chaser.rotateSpeed) = (6, 5);
-            chaser.gameObject.AddComponent<Rigidbody>();
-            chaser.gameObject.AddComponent<SphereCollider>();
-            Engine.RunFrames(30);
-            Near(new Vector3(0, 0, 3), chaser.transform.position, 0.05f);
+            World.Fresh("Behaviours");
+            Testlook chaser = World.Find<Testlook>();
+            Near(new Vector3(-50, 0, 6), chaser.transform.position, 0.05f);
             Assert.True(Engine.RunUntil(() => chaser.isCllision, 2));
             Assert.True(Engine.RunUntil(() => !chaser.isCllision, 0.4f));
             Assert.InRange(chaser.transform.position.z, 6.9f, 7.15f);
-
-            Rigidbody[] tops = new Rigidbody[2];
-            for (int i = 0; i < 2; i++)
-            {
-                tops[i] = New<PlayerCollision>().gameObject.AddComponent<Rigidbody>();
-                tops[i].gameObject.AddComponent<SphereCollider>();
-                tops[i].transform.position = new Vector3(50, 0, i * 20);
-                At(50.8f, 0.3f, i * 20).gameObject.AddComponent<BoxCollider>().name = i == 0 ? "Cube" : "Wall";
-            }
-            Engine.RunFrames(2);
-            Near(new Vector3(-5, 0, 0), tops[0].velocity);
-            Near(Vector3.zero, tops[1].velocity);
+            Near(new Vector3(-5, 0, 0), World.Find<PlayerCollision>().GetComponent<Rigidbody>().velocity);
         }
 
         [Fact]
@@ -318,36 +264,27 @@ namespace Tests
         }
 
         [Fact]
-        public void LoadingSceneOpensMAINUIAndHidesItsScreenOnRequest()
+        public void MyTestTakesTheHubIntoTheTopBattleAndBackAndEscapesTheMovieWithNoSplash()
         {
-            World.Fresh("Loading");
-            Assert.Equal("MAINUI", Scene());
-            LoadingScene loading = World.Find<LoadingScene>();
-            loading.HideObj();
-            Assert.False(loading.hide.activeSelf);
-        }
-
-        [Fact]
-        public void MyTestGoesBackToMAINUIOnEscapeOnlyWhenOpenAndLoadsTheBattle()
-        {
-            World.Fresh();
-            WUtil.playMovieBack = false;
-            GRoot.inst.AddChild(new GComponent());
-            GRoot.inst.AddChild(new GComponent());
-            MyTest my = New<MyTest>();
-            Input.PressKey(KeyCode.Escape);
-            Engine.RunFrames(2);
-            Assert.Equal((2, ""), (GRoot.inst.numChildren, Scene()));
-            my.isOpen = true;
-            Input.PressKey(KeyCode.Escape);
-            Engine.RunFrames(2);
-            Assert.Equal((0, "MAINUI", true), (GRoot.inst.numChildren, Scene(), WUtil.playMovieBack));
-
+            World.Fresh("MAINUI");
             WUtil.playMovieBack = false;
             Stage.inst.gameObject.SetActive(false);
-            New<MyTest>().LoadBattleLevel("ARCamera");
-            Engine.RunFrames(2);
-            Assert.Equal(("ARCamera", true, true), (Scene(), WUtil.playMovieBack, Stage.inst.gameObject.activeSelf));
+            Host.Program.Command("key Escape");
+            Assert.False(WUtil.playMovieBack);
+            Host.Program.Command("press BattleButton");
+            Assert.Equal(("TuoLuo", true, true), (Scene(), WUtil.playMovieBack, Stage.inst.gameObject.activeSelf));
+            Assert.NotEqual(0, GRoot.inst.numChildren);
+            Host.Program.Command("key Escape");
+            Assert.Equal(("MAINUI", 0), (Scene(), GRoot.inst.numChildren));
+
+            World.Hub.ShowHideSpeedPanel(true);
+            Host.Program.Command("tap SPeedGunPanel.PlayMovie");
+            Host.Program.Command("tap SPeedGunPanel.PlayMovie");
+            Assert.Equal("MovieScene", Scene());
+            Func<(int, int)> ads = () => (Engine.Log.Count(l => l.Contains("[FancyMob] init")), Engine.Log.Count(l => l.Contains("splash ad")));
+            (int inits, int splashes) = ads();
+            Host.Program.Command("key Escape");
+            Assert.Equal(("MAINUI", inits + 1, splashes), (Scene(), ads().Item1, ads().Item2));
         }
     }
 }

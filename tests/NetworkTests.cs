@@ -208,8 +208,10 @@ namespace Tests
         {
             Start("me:Me");
             int had = Logged(Synced);
-            new GameObject("MyTestTT").AddComponent<MyTestTT>().NM = NetworkMgr.netMgr;
+            SceneManager.LoadScene("MyTestTT");
             Until(() => Logged(Synced) == had + 12);
+            SceneManager.LoadScene("MAINUI");
+            Engine.RunSeconds(0.5f);
             Post("ann", 300000);
             Answers(() => World.Hub.AddCoin(1), Synced);
 
