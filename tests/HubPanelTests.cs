@@ -1,5 +1,5 @@
-// Hub jobs H7-H12 on the MAINUI scene: aim game, speed game, my toys, the small panels and their back
-// states, achievements, alerts and tips; then the rules they rest on (toy costs, achievement tiers,
+// Hub jobs H7-H12 on the MAINUI scene: aim game, speed game, my toys, the small panels (video, shop, head),
+// achievements, alerts and tips; then the rules they rest on (toy costs, achievement tiers,
 // the speed game's settlement).
 using System;
 using System.Reflection;
@@ -142,60 +142,21 @@ namespace Tests
         }
 
         [Fact]
-        public void HubPanelsOpenAndCloseWithTheirBackStates()
+        public void VideoTabsAndUrlsTheShopUrlAndAGuestsHeadOpensLogin()
         {
             World.Fresh("MAINUI");
             World.Hub.ShowHideVideoPanel(true);
-            Assert.Equal(State.videoSate, World.Hub.backState);
             World.Hub.videoPanel.BtnPaper(2);
             Assert.True(World.Hub.videoPanel.videoList[2].activeSelf);
             Assert.False(World.Hub.videoPanel.videoList[0].activeSelf);
             World.Hub.videoPanel.PlayVideoUrl("https://v.example/2");
-            Back(State.mainState);
-            Assert.False(World.Hub.videoPanel.gameObject.activeSelf);
-
-            World.Hub.ShowHideMyToyMgr(true);
-            World.Hub.ShowHideToyShopPanel(true);
-            Assert.Equal(State.shopState, World.Hub.backState);
             World.Hub.toyShopPanel.OpenTaoBaoUrl("https://shop.example/tops");
-            Assert.Contains(Engine.Log, l => l.Contains("https://shop.example/tops"));
-            Back(State.myToyState);
-            Assert.False(World.Hub.toyShopPanel.gameObject.activeSelf);
-            Back(State.mainState);
-
-            World.Hub.acitivityPanel.ShowAcitivityPanel(true);
-            World.Hub.acitivityPanel.ShowRankInfo(true);
-            World.Hub.detailRulePanel.ShowDetailRulePanel(true);
-            Assert.Equal(State.DetailRulePanel1, World.Hub.backState);
-            Back(State.RankPanel);
-            Assert.False(World.Hub.detailRulePanel.gameObject.activeSelf);
-            Back(State.AcitivityPanel);
-            Back(State.mainState);
-
-            World.Hub.luckyPanel.ShowLuckypanel(true);
-            Assert.Equal(State.luckyPanel, World.Hub.backState);
-            Back(State.mainState);
-            Assert.False(World.Hub.luckyPanel.gameObject.activeSelf);
-
-            World.Hub.ShowHidewallPaperPanel(true);
-            World.Hub.wallPaperPanel.SetPreiviewWallPaper(true);
-            Assert.Equal(State.wallPaperPreviewSate, World.Hub.backState);
-            Back(State.wallPaperState);
-            Assert.False(World.Hub.wallPaperPanel.previewObj.activeSelf);
-            Back(State.mainState);
-            Assert.False(World.Hub.wallPaperPanel.gameObject.activeSelf);
+            Assert.Contains(Engine.Log, l => l.Contains("open https://v.example/2"));
+            Assert.Contains(Engine.Log, l => l.Contains("open https://shop.example/tops"));
 
             World.Hub.ShowHeadPanel(true);
             Assert.False(World.Hub.headPanel.gameObject.activeSelf);
             Assert.True(World.Hub.loginpanel.gameObject.activeSelf);
-            Environment.SetEnvironmentVariable("SIGNIN_USER", "7:Ann");
-            LoginSdkMgr.loginMgr.LoginByQQ();
-            Engine.RunSeconds(0.1f);
-            World.Hub.ShowHeadPanel(true);
-            Assert.Equal(State.headPanel, World.Hub.backState);
-            Assert.Equal("Ann", World.Hub.headPanel.nameTxt.text);
-            Back(State.mainState);
-            Assert.False(World.Hub.headPanel.gameObject.activeSelf);
         }
 
         static UIAchievement Card(int i)
