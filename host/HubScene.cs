@@ -54,6 +54,8 @@ namespace Host
             mgr.confirmJifenPanel = Part<ConfirmJifenPanel>(canvas, "ConfirmJifenPanel", false);
             AddButton(mgr.confimRewaPanel.gameObject, "AdCoinOfferButton", mgr.confimRewaPanel.GetAdCoin);
             AddButton(mgr.confirmJifenPanel.gameObject, "ConfirmButton", mgr.confirmJifenPanel.Confirm);
+            AddButton(mgr.confimRewaPanel.gameObject, "RewardCloseButton", mgr.confimRewaPanel.Close);
+            AddButton(mgr.confirmJifenPanel.gameObject, "CancelButton", mgr.confirmJifenPanel.Close);
             mgr.loginpanel = HubLoginPanel(canvas, main);
             mgr.tipMsgMgr = Part<TipMsgMgr>(canvas, "TipMsg", false);
             On<Animator>(mgr.tipMsgMgr.gameObject);
@@ -356,7 +358,8 @@ namespace Host
             panel.stack = Part<AchievenmentStack>(panel.gameObject, "Stack");
             panel.stack.StackPanels = new[] { (RectTransform)Child(panel.stack.gameObject, "Content").AddComponent(typeof(RectTransform)) };
             GameObject card = Engine.NewAsset("AchievementCard");
-            On<UIAchievement>(card);
+            // Each card's own claim button (`press ClaimButton N` for the Nth card).
+            AddButton(card, "ClaimButton", On<UIAchievement>(card).GetReward);
             panel.stack.AchievementTemplate = card;
             panel.achievements = new[]
             {

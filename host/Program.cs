@@ -71,7 +71,7 @@ namespace Host
                         Input.SetTouch(TouchPhase.Ended, at);
                         break;
                     case "press":
-                        Press(words[1]);
+                        Press(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
                         break;
                     case "type":
                         (GameObject.Find(words[1])?.GetComponent<UnityEngine.UI.InputField>() ?? throw new ArgumentException("no active input field " + words[1]))
@@ -95,7 +95,9 @@ namespace Host
                     case "accel":
                         Input.SetAcceleration(new Vector3(float.Parse(words[1], CultureInfo.InvariantCulture),
                             float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture)));
-                        break;
+                        // One frame only, as a touch: accels in a row are quick shakes.
+                        Engine.Frame();
+                        return true;
                     case "key":
                         Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
                         break;
@@ -118,11 +120,11 @@ namespace Host
             return true;
         }
 
-        // A finger on a uGUI button: the onClick of the named active Button, when it takes clicks.
-        static void Press(string name)
+        // A finger on a uGUI button: the onClick of the nth (from 1) active Button of that name, when it takes clicks.
+        static void Press(string name, int nth)
         {
-            UnityEngine.UI.Button button = GameObject.Find(name)?.GetComponent<UnityEngine.UI.Button>()
-                ?? throw new ArgumentException("no active button " + name);
+            UnityEngine.UI.Button button = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).ElementAtOrDefault(nth - 1)
+                ?.GetComponent<UnityEngine.UI.Button>() ?? throw new ArgumentException("no active button " + name + (nth > 1 ? " " + nth : ""));
             if (button.interactable && button.enabled)
             {
                 button.onClick.Invoke();

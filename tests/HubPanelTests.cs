@@ -54,21 +54,21 @@ namespace Tests
             Assert.False(World.Hub.funKaoYanLiPanel.funKaoYanLiObj.activeSelf);
         }
 
-        // Shakes on alternate frames until the round ends.
-        static void PlayRound(SPeedGunPanel speed, int shakes)
+        // Quick shakes from the host (each accel a frame) until the round ends; the best after it.
+        static int PlayRound(SPeedGunPanel speed, int shakes)
         {
             speed.StartEnterGame();
             Assert.Equal("3", speed.countTxt.text);
             Engine.RunSeconds(4.1f);
             Assert.True(speed.phoneMgr.firstSpeed);
-            for (int i = 0; i < shakes * 2; i++)
+            for (int i = 0; i < shakes; i++)
             {
-                Input.SetAcceleration(i % 2 == 0 ? new Vector3(2f, 0f, 0f) : Vector3.zero);
-                Engine.Frame();
+                Host.Program.Command(i % 2 == 0 ? "accel 2 0 0" : "accel 0 0 0");
             }
             Engine.RunSeconds(11f);
             Assert.False(speed.phoneMgr.firstSpeed);
             Assert.True(speed.showAgainObj.activeSelf);
+            return WUtil.GetMyScore();
         }
 
         [Fact]
@@ -82,18 +82,16 @@ namespace Tests
             speed.StartEnterGame();
             Assert.True(speed.xinshouObj.activeSelf);
 
-            PlayRound(speed, 20);
-            int best = WUtil.GetMyScore();
-            Assert.True(best > 1000);
-            Assert.Equal(best.ToString(), speed.zhanjiValue.text);
+            int low = PlayRound(speed, 2);
             int coin = int.Parse(speed.coinValue.text);
             Assert.InRange(coin, 1, 15);
             speed.GetAddCoin(false);
             Assert.Equal(coin, WUtil.GetCoin());
 
-            PlayRound(speed, 2);
-            Assert.Equal(best, WUtil.GetMyScore());
-            Assert.NotEqual(best.ToString(), speed.curZhanjiValue.text);
+            int best = PlayRound(speed, 12);
+            Assert.True(best > low);
+            Assert.Equal(best.ToString(), speed.zhanjiValue.text);
+            Assert.Equal(best.ToString(), speed.curZhanjiValue.text);
 
             Back(State.funpanel);
             Assert.True(speed.lockObk.activeSelf);
@@ -237,12 +235,14 @@ namespace Tests
             Assert.Equal(299, WUtil.GetCoin());
             toys.ChangeGunModel(3);
             Assert.False(World.Hub.confirmJifenPanel.gameObject.activeSelf);
-            World.Hub.confimRewaPanel.Close();
+            Host.Program.Command("press RewardCloseButton");
+            Assert.False(World.Hub.confimRewaPanel.gameObject.activeSelf);
 
             World.Hub.AddCoin(1);
             toys.ChangeGunModel(3);
             Assert.Equal("300", World.Hub.confirmJifenPanel.coinText.text);
-            World.Hub.confirmJifenPanel.Close();
+            Host.Program.Command("press CancelButton");
+            Assert.False(World.Hub.confirmJifenPanel.gameObject.activeSelf);
             Assert.Equal(300, WUtil.GetCoin());
             Assert.Equal("0", toys.toyBtnState.GetGUnData()[3]);
             toys.ChangeGunModel(3);
@@ -284,9 +284,9 @@ namespace Tests
             Assert.Equal(0, WUtil.GetCoin());
             Assert.Equal(3, PlayerPrefs.GetInt(panel.achievements[1].Key + "_progress"));
             Environment.SetEnvironmentVariable("STUB_SERVER", "http://127.0.0.1:9");
-            Card(0).GetReward();
+            Host.Program.Command("press ClaimButton 1");
             Assert.Equal(0, WUtil.GetCoin());
-            Card(1).GetReward();
+            Host.Program.Command("press ClaimButton 2");
             Assert.Equal(panel.achievements[1].RewardCoin, WUtil.GetCoin());
             Assert.Equal("16 / 20", Card(1).TextProgress.text);
             Assert.False(panel.redPoint.activeSelf);

@@ -116,17 +116,25 @@ namespace UnityEngine
         /// <summary>The first one on an active scene object.</summary>
         public static T FindObjectOfType<T>() where T : Object
         {
+            T[] all = FindObjectsOfType<T>();
+            return all.Length > 0 ? all[0] : null;
+        }
+
+        /// <summary>Those on active scene objects, in the scene's order.</summary>
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            List<T> found = new List<T>();
             foreach (GameObject go in Engine.SceneObjects())
             {
                 foreach (Component c in go.components)
                 {
                     if (c is T t && go.activeInHierarchy && (c is not Behaviour b || b.enabled))
                     {
-                        return t;
+                        found.Add(t);
                     }
                 }
             }
-            return null;
+            return found.ToArray();
         }
     }
 
