@@ -78,17 +78,17 @@ namespace Host
             gm.roundEndEvent.AddListener(coins.StopSpawning);
             gm.userFirstPlayEvent.AddListener(() => HelpPage.Show(canvas, () => gm.enabled = true));
             Text result = Part<Text>(canvas, "RoundResult");
-            GameObject over = Child(canvas, "GameOverPanel", false);
+            GameOverPanel over = Part<GameOverPanel>(canvas, "GameOverPanel", false);
+            over.roundResult = gm.roundResult;
+            over.collectCoinCount = coins.collectCoinCount;
+            over.resultText = Part<Text>(over.transform, "Result");
+            over.coinText = Part<Text>(over.transform, "Coins");
             AddButton(over.transform, "PlayAgainButton", gm.PlayAgain);
             AddButton(over.transform, "MainMenuButton", gm.GoToMainMenu);
             gm.roundStartEvent.AddListener(() => BattleShow(result, "Round " + gm.currentRound.Value));
             gm.roundEndEvent.AddListener(() => BattleShow(result, "Round " + gm.currentRound.Value + ": " + (RoundResult)gm.roundResult.Value + ", coins " + coins.collectCoinCount.Value));
             gm.gameCanContinueEvent.AddListener(gm.NextRound);
-            gm.gameOverEvent.AddListener(() =>
-            {
-                over.SetActive(true);
-                BattleShow(result, "Game over: " + (RoundResult)gm.roundResult.Value);
-            });
+            gm.gameOverEvent.AddListener(over.Show);
         }
 
         // The training ground: the player's gyro in a ring of bowling pins. The help page's tap spawns the
@@ -173,9 +173,12 @@ namespace Host
         static PickupDatabase BattlePickups(GameObject listeners)
         {
             PickupDatabase db = ScriptableObject.CreateInstance<PickupDatabase>();
-            db.pickupList.Add(BattlePickup<Reinforce>("Reinforce", 6f));
+            Reinforce reinforce = BattlePickup<Reinforce>("Reinforce", 6f);
+            reinforce.activatedParticle = BattleParticle("ReinforceAura", true, 6f);
+            db.pickupList.Add(reinforce);
 
             FrostNova frost = BattlePickup<FrostNova>("FrostNova", 3f);
+            frost.activatedParticle = BattleParticle("FrostBurst", false, 1f);
             frost.novaPrefab = Engine.NewAsset("StickNova").AddComponent<StickNova>();
             frost.novaPrefab.freezeParticlePrefab = Engine.NewAsset("FreezeParticle");
             FrozenEffect frozen = Engine.NewAsset("FrozenEffect").AddComponent<FrozenEffect>();
@@ -219,6 +222,16 @@ namespace Host
             type.pickupName = name;
             SetField(pickup, "pickupType", type);
             return pickup;
+        }
+
+        // A particle asset's main settings (a new system loops for five seconds): a looping aura or a burst.
+        static ParticleSystem BattleParticle(string name, bool loop, float duration)
+        {
+            ParticleSystem particle = Engine.NewAsset(name).AddComponent<ParticleSystem>();
+            ParticleSystem.MainModule main = particle.main;
+            main.loop = loop;
+            main.duration = duration;
+            return particle;
         }
 
         // The stage's floor: a 20 x 20 box whose top is at y = 0 (the gyros' feet raycast to it).
@@ -272,25 +285,6 @@ namespace Host
         {
             text.text = message;
             Debug.Log(message);
-        }
-    }
-
-    /// <summary>
-    /// Stands in for the battle's on-screen pad (a UI asset whose script is not part of src/): a finger
-    /// held on it writes the shared PadInputValue that PlayerPadController reads; `tap PadStick.Hold 1 0`.
-    /// </summary>
-    public class PadStick : MonoBehaviour
-    {
-        public Vector2Variable value;
-
-        public void Hold(float x, float y)
-        {
-            value.Value = new Vector2(x, y);
-        }
-
-        public void Release()
-        {
-            value.Value = Vector2.zero;
         }
     }
 }

@@ -82,8 +82,8 @@ namespace Host
             AddButton(bonusGo.transform, "CloseBonusButton", () => bonusPopup.Close(true));
             main.firstLoginEvent.AddListener(bonusPopup.Open);
 
-            // The equipped gyro shown on the main panel.
-            GyroPreview preview = Part<GyroPreview>(null, "GyroPreview");
+            // The equipped gyro shown on the main panel, under the camera its show turns on (reloads on each show).
+            GyroPreview preview = Part<GyroPreview>(main.vsCamera, "GyroPreview");
             preview.database = gyros;
             preview.anchor = Child(preview.transform, "Anchor").transform;
 
@@ -320,7 +320,7 @@ namespace Host
             Engine.RegisterResource("UI/GetCoinMessage", cm);
 
             GameObject dialog = Engine.NewAsset("GetDailyCoinsDialog");
-            dialog.AddComponent<PopupAnimation>();
+            AddButton(dialog.transform, "CloseButton", dialog.AddComponent<PopupAnimation>().CloseAnimated);
             GetDailyCoinsDialog dc = dialog.AddComponent<GetDailyCoinsDialog>();
             dc.coinChangeEvent = coinsChanged;
             dc.remainTimes = Part<Text>(dialog.transform, "RemainTimes");
@@ -332,6 +332,12 @@ namespace Host
             hp.touchTips = Part<Image>(help.transform, "TouchTips");
             hp.touchTips.gameObject.AddComponent<TouchToContinue>();
             Engine.RegisterResource("UI/HelpPage", hp);
+        }
+
+        // PopupAnimation.Close(true) as a prefab's onClick with its argument: the delegate's target is the popup, so a clone calls its own.
+        static void CloseAnimated(this PopupAnimation popup)
+        {
+            popup.Close(true);
         }
 
         // A store coin pack: its data, texts and the button that asks the store for it (a rewarded ad without a product id).

@@ -1,6 +1,6 @@
 // The host: plays the Unity player's part. `dotnet run --project host -- [SCENE]` builds the scene
 // (default Loading), runs fixed frames and then takes a player's input from stdin, one command a
-// line: tap Type.Method [args] | click Path | press Button | type Field TEXT | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit.
+// line: tap Type.Method [args] | click Path | press Button [N] | type Field TEXT | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y [SECONDS]] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit.
 // Log lines are printed as the game writes them (Debug writes to the console).
 using System;
 using System.Globalization;
@@ -68,6 +68,11 @@ namespace Host
                             : new Vector2(Screen.width / 2f, Screen.height / 2f);
                         Input.SetTouch(TouchPhase.Began, at);
                         Engine.Frame();
+                        for (int held = words.Length > 3 ? (int)(float.Parse(words[3], CultureInfo.InvariantCulture) * 60f) : 0; held > 0; held--)
+                        {
+                            Input.SetTouch(TouchPhase.Stationary, at);
+                            Engine.Frame();
+                        }
                         Input.SetTouch(TouchPhase.Ended, at);
                         break;
                     case "press":
@@ -108,7 +113,7 @@ namespace Host
                         Engine.Quit();
                         return false;
                     default:
-                        Console.WriteLine("commands: tap Type.Method [args] | click Path | press Button | type Field TEXT | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit");
+                        Console.WriteLine("commands: tap Type.Method [args] | click Path | press Button [N] | type Field TEXT | drag Name DX | swipe X0 Y0 X1 Y1 [SECONDS] | show Path|Type.member | gui Label | touch [x y [SECONDS]] | key KeyCode | accel X Y Z | pause true|false | wait SECONDS | quit");
                         return true;
                 }
             }

@@ -49,7 +49,7 @@ namespace Tests
             GameManager gm = GameObject.Find("GameManager").GetComponent<GameManager>();
             Assert.False(gm.enabled);
             Host.Program.Command("touch");
-            string[] want = { "Round 1: PlayerWin, coins 0", "Round 2: PlayerLose, coins 0", "Game over: PlayerWin" };
+            string[] want = { "Round 1: PlayerWin, coins 0", "Round 2: PlayerLose, coins 0", "Round 3: PlayerWin, coins 0" };
             for (int round = 0; round < 3; round++)
             {
                 List<GyroController> gyros = Play(gm);
@@ -61,7 +61,7 @@ namespace Tests
                 Assert.True(Engine.RunUntil(() => World.Text("RoundResult") == want[round], 8f), World.Text("RoundResult"));
                 Assert.Equal(round + 1, gm.currentRound.Value);
             }
-            Assert.NotNull(GameObject.Find("GameOverPanel"));
+            Assert.True(Engine.RunUntil(() => World.Active("GameOverPanel"), 4f));
             Engine.RunSeconds(3f);
             Assert.Equal(3, gm.currentRound.Value);
 
@@ -74,6 +74,26 @@ namespace Tests
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
         }
 
+        [Theory]
+        [InlineData(true, 101)]
+        [InlineData(false, 11)]
+        public void AFinishedMatchPaysTheWinOrLoseCoinsPlusTheCollectedOnesIntoTheSave(bool win, int paid)
+        {
+            World.Fresh("Battle");
+            Host.Program.Command("touch");
+            GameManager gm = World.Find<GameManager>();
+            World.Find<CoinManager>().collectCoinCount.ApplyChange(1);
+            for (int round = 0; round < 2; round++)
+            {
+                Play(gm).Where(g => g.CompareTag("Player") != win).ToList().ForEach(g => g.transform.position = Out);
+            }
+            Assert.True(Engine.RunUntil(() => World.Active("GameOverPanel"), 8f));
+            Assert.Equal((win ? "You win" : "You lose", "+" + paid), (World.Text("Result"), World.Text("Coins")));
+            UserData.Destroy();
+            UserData.Create();
+            Assert.Equal(paid, UserData.Instance.GetCoins());
+        }
+
         [Fact]
         public void PlayerGyroFollowsAHeldTouchAlongItsArrowOrThePad()
         {
@@ -81,10 +101,7 @@ namespace Tests
             GyroController player = Play(gm)[0];
             Vector3 from = player.transform.position;
             Vector3 arrow = player.movement.ArrowDirection;
-            Touch(TouchPhase.Began);
-            Engine.RunSeconds(1f);
-            Assert.True(player.movement.isDragging);
-            Touch(TouchPhase.Ended);
+            Host.Program.Command("touch 500 900 1");
             Assert.False(player.movement.isDragging);
             Vector3 moved = player.transform.position - from;
             Assert.True(moved.magnitude > 0.5f && Vector3.Angle(moved, arrow) < 15f, moved + " along " + arrow);

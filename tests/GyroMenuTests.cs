@@ -86,6 +86,7 @@ namespace Tests
             Do("drag GyroPan -300");
             Do("press SelectGyroButton");
             Assert.True(World.Active("MainPanel"));
+            Assert.Equal("2", typeof(GyroPreview).GetField("loadedId", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(World.Find<GyroPreview>()));
             Reload();
             Assert.Equal("2", UserData.Instance.GetEquippedGyroId());
         }

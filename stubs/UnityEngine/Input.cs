@@ -19,6 +19,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
+        Stationary,
         Ended
     }
 

@@ -72,22 +72,34 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        bool looping = true;
+        float length = 5f;
+
         public MainModule main
         {
-            get { return default(MainModule); }
+            get { return new MainModule(this); }
         }
 
-        /// <summary>The system's main settings: every system loops and lasts five seconds.</summary>
+        /// <summary>The system's main settings, kept on the system; a new one loops and lasts five seconds, as in Unity.</summary>
         public struct MainModule
         {
+            readonly ParticleSystem system;
+
+            internal MainModule(ParticleSystem system)
+            {
+                this.system = system;
+            }
+
             public bool loop
             {
-                get { return true; }
+                get { return system.looping; }
+                set { system.looping = value; }
             }
 
             public float duration
             {
-                get { return 5f; }
+                get { return system.length; }
+                set { system.length = value; }
             }
         }
     }
