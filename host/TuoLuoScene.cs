@@ -3,7 +3,8 @@
 // top and arena prefabs as blank placeholders, and the plane around the arena. The FairyGUI windows
 // come from the package (src/Resources/UI/TuoLuo.xml); `click MainUI/btn_game` presses a button.
 // The stand-in has no gravity, so a top "falls" where it leaves the arena: the plane is a frame of
-// boxes tagged plane below and around it, and a trigger along its +x rim is the arena's edge.
+// boxes tagged plane below and around it, and a frame of four triggers just inside it, all round the
+// rim, is the arena's edge (one box a side: a top touching two boxes in one step counts twice).
 using UnityEngine;
 
 namespace Host
@@ -44,6 +45,7 @@ namespace Host
             camera.tag = "MainCamera";
             camera.transform.position = new Vector3(0f, 6f, -8f);
             camera.AddComponent<Camera>();
+            camera.AddComponent<AudioListener>();
             camera.AddComponent<CameraManage>();
 
             // 16 wander and spawn points on a ring of radius 3 about the arena's centre.
@@ -60,7 +62,10 @@ namespace Host
             TuoLuoBox("Plane", "plane", new Vector3(-7f, -0.5f, 0f), new Vector3(6f, 1f, 20f));
             TuoLuoBox("Plane", "plane", new Vector3(0f, -0.5f, 7f), new Vector3(8f, 1f, 6f));
             TuoLuoBox("Plane", "plane", new Vector3(0f, -0.5f, -7f), new Vector3(8f, 1f, 6f));
-            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(3.8f, 0f, 0f), new Vector3(0.4f, 1f, 4f)).isTrigger = true;
+            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(3.8f, 0f, 0f), new Vector3(0.4f, 1f, 8f)).isTrigger = true;
+            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(-3.8f, 0f, 0f), new Vector3(0.4f, 1f, 8f)).isTrigger = true;
+            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(0f, 0f, 3.8f), new Vector3(8f, 1f, 0.4f)).isTrigger = true;
+            TuoLuoBox("ArenaEdge", "Untagged", new Vector3(0f, 0f, -3.8f), new Vector3(8f, 1f, 0.4f)).isTrigger = true;
 
             GameObject main = new GameObject("GameMainUI");
             main.AddComponent<GameMainUI>().Btn_AR = new GameObject("Btn_AR");

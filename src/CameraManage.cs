@@ -1,9 +1,11 @@
-using DG.Tweening;
+using System;
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// The top battle's camera: it moves between the menu view (where it starts) and the battle view,
 /// starts the battle on arrival and, while isFollowPlayer, keeps its offset to GameMainUI's player.
+/// It moves by a coroutine, not a tween, since MoveEnemy's DOTween.KillAll would stop a tween short.
 /// </summary>
 public class CameraManage : MonoBehaviour
 {
@@ -45,7 +47,8 @@ public class CameraManage : MonoBehaviour
     /// </summary>
     public void OnMoveActionToGame()
     {
-        transform.DOMove(battlePosition, moveTime).OnComplete(() =>
+        StopAllCoroutines();
+        StartCoroutine(MoveTo(battlePosition, () =>
         {
             offset = transform.position - GameMainUI.GetInstance().player.transform.position;
             isFollowPlayer = true;
@@ -55,12 +58,25 @@ public class CameraManage : MonoBehaviour
                 GameMainUI.gcom_battleui = new BattleUI();
             }
             GameMainUI.gcom_battleui.Show();
-        });
+        }));
     }
 
     public void OnMoveGameToAction()
     {
         isFollowPlayer = false;
-        transform.DOMove(menuPosition, moveTime);
+        StopAllCoroutines();
+        StartCoroutine(MoveTo(menuPosition, null));
+    }
+
+    IEnumerator MoveTo(Vector3 target, Action arrived)
+    {
+        Vector3 from = transform.position;
+        for (float t = 0f; t < moveTime; t += Time.deltaTime)
+        {
+            transform.position = Vector3.Lerp(from, target, t / moveTime);
+            yield return null;
+        }
+        transform.position = target;
+        arrived?.Invoke();
     }
 }

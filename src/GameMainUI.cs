@@ -116,7 +116,7 @@ public class GameMainUI : MonoBehaviour
     /// <summary>
     /// 刷新信息
     /// </summary>
-    private void OnRefreshData()
+    public void OnRefreshData()
     {
         txt_gold.text = MoneyDataChange.OnGetTotalGold().ToString();
         txt_reward.text = MoneyDataChange.OnGetTotalReward().ToString();

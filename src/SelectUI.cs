@@ -27,6 +27,7 @@ public class SelectUI : Window
         {
             GameMainUI.GetInstance().OnARGame(true);
             GameMainUI.GetInstance().OnPlayer();
+            GameMainUI.GetInstance().OnRefreshData();
             Hide();
         });
 
@@ -98,7 +99,7 @@ public class SelectUI : Window
             {
                 if (InitData.cfg_scenebase_list[index + 1].Price <= MoneyDataChange.OnGetTotalGold())
                 {
-                    MoneyDataChange.OnGoldChange(-InitData.cfg_scenebase_list[index + 1].Price);
+                    txt_gold.text = MoneyDataChange.OnGoldChange(-InitData.cfg_scenebase_list[index + 1].Price).ToString();
                     PlayerPrefs.SetInt(DataInfos.SceneSelect + openIndex, 1);
                     vir_scene.RefreshVirtualList();
                 }
@@ -200,7 +201,7 @@ public class SelectUI : Window
                             //进行解锁
                             buyui.visible = false;
                             Debug.Log("openIndex==="+ openIndex);
-                            MoneyDataChange.OnGoldChange(-InitData.cfg_tuoluobase_list[index + 1].Price);
+                            txt_gold.text = MoneyDataChange.OnGoldChange(-InitData.cfg_tuoluobase_list[index + 1].Price).ToString();
                             PlayerPrefs.SetInt(DataInfos.TuoLuoData + openIndex, 1);
                             vir_list.RefreshVirtualList();
                         }

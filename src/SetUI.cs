@@ -35,6 +35,7 @@ public class SetUI : Window
             Debug.Log("====" + contentPane.GetChild("btn_shengying").asButton.selected.ToString());
             // A selected toggle means sound is off. The vibration toggle below follows the same
             // rule.
+            AudioListener.pause = contentPane.GetChild("btn_shengying").asButton.selected;
             if(contentPane.GetChild("btn_shengying").asButton.selected)
             {
                 Debug.Log("关闭声音：");
@@ -48,6 +49,7 @@ public class SetUI : Window
         contentPane.GetChild("btn_zhengdong").onClick.Add(() =>
         {
             Debug.Log("====" + contentPane.GetChild("btn_zhengdong").asButton.selected.ToString());
+            VibrationManger.GetInstance().isVibrate = !contentPane.GetChild("btn_zhengdong").asButton.selected;
             if (contentPane.GetChild("btn_zhengdong").asButton.selected)
             {
                 Debug.Log("震动关闭");

@@ -4,6 +4,7 @@ using UnityEngine;
 public class VibrationManger : MonoBehaviour
 {
     private static VibrationManger instance;
+    public bool isVibrate = true;
     public static VibrationManger GetInstance()
     {
         return instance;
@@ -19,6 +20,7 @@ public class VibrationManger : MonoBehaviour
 
     public void TriggerVibrate()
     {
-        MMVibrationManager.Vibrate();
+        if (isVibrate)
+            MMVibrationManager.Vibrate();
     }
 }

@@ -86,16 +86,16 @@ namespace Tests
             // The player's swipe knocks the first enemy onto the arena's edge trigger: a kill.
             Host.Program.Command("swipe 500 900 777 1015 1.0");
             Assert.Equal("1/1", Text("BattleUI/txt_jisha") + "/" + Text("BattleUI/txt_duishou"));
-            // Two more hits push the second onto the plane: counted, no kill.
+            // Two more hits push the second out over the far rim: a kill too.
             Host.Program.Command("swipe 500 900 137 624 1.8");
             Host.Program.Command("swipe 500 900 439 652 1.0");
             Assert.True(GameMainUI.gcom_successui.isShowing);
             Assert.False(GameMainUI.gcom_battleui.isShowing || InputManager.GetInstance().isBattle);
-            Assert.Equal("+500 1", Text("SuccessUI/txt_jinbi") + " " + Text("SuccessUI/txt_jisha"));
+            Assert.Equal("+1000 2", Text("SuccessUI/txt_jinbi") + " " + Text("SuccessUI/txt_jisha"));
 
             Click("SuccessUI/btn_jixu");
             Engine.RunSeconds(1f);
-            Assert.Equal("600 1 2", Text("MainUI/txt_gold") + " " + Text("MainUI/txt_reward") + " " + Text("MainUI/txt_level"));
+            Assert.Equal("1100 2 2", Text("MainUI/txt_gold") + " " + Text("MainUI/txt_reward") + " " + Text("MainUI/txt_level"));
             Assert.Equal(2, PlayerPrefs.GetInt(DataInfos.Player_level));
             Assert.Equal("(0.00, 6.00, -8.00)", CameraAt());
         }
@@ -124,7 +124,7 @@ namespace Tests
             GameMainUI main = Open(0, 5);
             Battle();
             GameObject[] e = main.enemy_list.ToArray();
-            Vector3 edge = new Vector3(3.3f, 0f, 0f);
+            Vector3 edge = new Vector3(-3.3f, 0f, 0f);
 
             // Hit by the player, then by another enemy: the credit is gone.
             e[0].transform.position = main.player.transform.position + Vector3.right * 0.9f;
@@ -146,7 +146,7 @@ namespace Tests
             Assert.False(e[1].GetComponent<SphereCollider>().enabled);
 
             // Unhit, onto the plane: the last one out wins the round.
-            e[2].transform.position = new Vector3(0f, 0f, -4.2f);
+            e[2].transform.position = new Vector3(0f, 0f, -4.6f);
             Engine.RunFrames(2);
             Assert.Equal((0, 1), (main.enemy_total_number, main.fire_enemy_number));
             Assert.True(GameMainUI.gcom_successui.isShowing);
@@ -178,6 +178,10 @@ namespace Tests
             Click("FailedUI/btn_ads");
             Assert.True(GameMainUI.gcom_failedui.isShowing);
             Click("FailedUI/btn_exit");
+            // A hit during the camera's move home kills every tween (MoveEnemy): the camera still arrives.
+            main.enemy_list.First(e => e.activeSelf).transform.position = new Vector3(0.9f, 0f, 0f);
+            Engine.Frame();
+            Assert.True(World.Active("pengzhuang_huohua(Clone)"));
             Engine.RunSeconds(1f);
             Assert.False(GameMainUI.gcom_failedui.isShowing);
             Assert.True(GameMainUI.gcom_main_ui.visible && main.btn_game.visible);
@@ -219,11 +223,11 @@ namespace Tests
             Assert.Equal("200", Text("SelectUI/vir_list/1/txt_gold"));
             Click("SelectUI/vir_list/1");
             Click("SelectUI/buyui/btn_buy");
-            Assert.Equal((500, 1), (MoneyDataChange.OnGetTotalGold(), PlayerPrefs.GetInt(DataInfos.TuoLuoData + 2)));
+            Assert.Equal((500, 1, "500"), (MoneyDataChange.OnGetTotalGold(), PlayerPrefs.GetInt(DataInfos.TuoLuoData + 2), Text("SelectUI/txt_gold")));
             Click("SelectUI/vir_list/1");
             Assert.True(GRoot.FindPath("SelectUI/vir_list/1/use") != null);
             Click("SelectUI/btn_back");
-            Assert.Equal("tuoluo2(Clone)", main.player.name);
+            Assert.Equal(("tuoluo2(Clone)", "500"), (main.player.name, Text("MainUI/txt_gold")));
             Assert.Equal("ui://TuoLuo/Storm", GRoot.FindPath("MainUI/tu_icon").asLoader.url);
         }
 
@@ -269,20 +273,27 @@ namespace Tests
         }
 
         [Fact]
-        public void SetUIOpensReportsItsTogglesAndCloses()
+        public void SetUITogglesPauseTheSoundAndStopVibrationOnHits()
         {
             World.Fresh();
             GameMainUI main = Open(0, 1);
             Click("MainUI/btn_set");
             Assert.False(main.Btn_AR.activeSelf);
             Click("SetUI/btn_shengying");
+            Assert.True(AudioListener.pause);
             Click("SetUI/btn_shengying");
             Click("SetUI/btn_zhengdong");
             Assert.Equal(new[] { "关闭声音：", "开启声音：", "震动关闭" }, Engine.Log.Where(l => l.Contains("声音") || l.Contains("震动")));
-            Assert.True(GRoot.FindPath("SetUI/btn_zhengdong").asButton.selected);
+            Assert.False(AudioListener.pause);
             Click("SetUI/btn_back");
             Assert.Null(GRoot.FindPath("SetUI"));
             Assert.True(main.Btn_AR.activeSelf);
+
+            Battle();
+            main.enemy_list[0].transform.position = main.player.transform.position + Vector3.right * 0.9f;
+            Engine.Frame();
+            Assert.True(World.Active("pengzhuang_huohua(Clone)"));
+            Assert.DoesNotContain("[Vibration] vibrate", Engine.Log);
         }
 
         [Fact]
