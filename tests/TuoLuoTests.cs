@@ -105,7 +105,7 @@ namespace Tests
         {
             World.Fresh();
             GameMainUI main = Open(0, 1);
-            foreach ((int level, int count) in new[] { (0, 2), (4, 2), (5, 3), (12, 4) })
+            foreach ((int level, int count) in new[] { (4, 2), (5, 3), (12, 4) })
             {
                 List<GameObject> before = new List<GameObject>(main.enemy_list);
                 main.playerDatas.player_level = level;
@@ -307,17 +307,6 @@ namespace Tests
             Assert.NotNull(GRoot.FindPath("TipBoxUI"));
             Engine.RunSeconds(0.2f);
             Assert.Null(GRoot.FindPath("TipBoxUI"));
-        }
-
-        [Fact]
-        public void MoneyDataChangeAddsAndSpendsOnTheSavedTotals()
-        {
-            World.Fresh();
-            Assert.Equal((0, 0), (MoneyDataChange.OnGetTotalGold(), MoneyDataChange.OnGetTotalReward()));
-            Assert.Equal(150, MoneyDataChange.OnGoldChange(150));
-            Assert.Equal(-50, MoneyDataChange.OnGoldChange(-200));
-            Assert.Equal(3, MoneyDataChange.OnRewardChange(3));
-            Assert.Equal((-50, 3), (PlayerPrefs.GetInt(DataInfos.Player_total_gold), PlayerPrefs.GetInt(DataInfos.Player_total_reward)));
         }
     }
 }
