@@ -170,6 +170,7 @@ namespace Host
             login.dengluObj = main.transform.Find("LoggedIn").gameObject;
             login.userName = login.dengluObj.GetComponentInChildren<Text>();
             login.waitingLoging = Child(login.gameObject, "Waiting", false);
+            AddButton(login.gameObject, "LoginCloseButton", () => login.ShowLoginPanel(false));
             return login;
         }
 

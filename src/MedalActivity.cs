@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections;
 using LitJson;
 
 public class MedalActivity : MonoBehaviour {
@@ -7,8 +8,11 @@ public class MedalActivity : MonoBehaviour {
 
     public GameObject[] GameObjectMedalUI;
 
-    void Start()
+    IEnumerator Start()
     {
+        // Last week's rank reads 0 while its answer is still out.
+        while (LastWeekIndex() == 0)
+            yield return null;
         NetworkTime.GetCurrretTime(UpdateMedalCount, this);
     }
 

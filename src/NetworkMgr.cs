@@ -51,6 +51,7 @@ public class NetworkMgr : MonoBehaviour
     {
         if (Application.internetReachability != NetworkReachability.NotReachable)
         {
+            SendLastWeekRank();
         }
     }
 

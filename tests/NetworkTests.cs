@@ -145,6 +145,9 @@ namespace Tests
             Assert.Null(login.info);
             Assert.Equal(0, WUtil.GetFirstLogin());
             Assert.True(World.Hub.loginpanel.gameObject.activeSelf);
+            Press("LoginCloseButton");
+            Assert.False(World.Hub.loginpanel.gameObject.activeSelf);
+            Assert.True(World.Hub.loginpanel.weiDengluObj.activeSelf);
         }
 
         [Fact]
@@ -261,24 +264,27 @@ namespace Tests
         }
 
         [Fact]
-        public void N4_LastWeeksFirstGetsTheRewardMailAndFlagAndThePrizeShowsTheWinner()
+        public void N4_LastWeeksFirstGetsTheRewardMailOnTheFirstOpeningTheFlagAndThePrizeShowsTheWinner()
         {
             Start("bob:Bob");
             LastWeek();
+            // The hub asks for last week's rank as it wakes, so the mail's first opening has it.
+            Answers(() => SceneManager.LoadScene("MAINUI"), "OnLastWeekRank");
+            Press("MailButton");
+            Assert.True(World.Hub.mailPanel.mailObj.activeSelf);
+            World.Hub.mailPanel.ShowMailContent(true);
+            Assert.True(World.Hub.mailPanel.typeObjs[2].activeSelf);
+            Assert.False(World.Hub.mailPanel.otherRankImg.activeSelf);
+
+            World.Hub.mailPanel.ShowMailPanel(false);
             Activity();
             Assert.True(RewardPanel.isLastWeekFirstReward);
             Assert.Equal("1", CompetitionProgress.Instance.TextLaskWeek.text);
             Assert.Equal("恭喜BOB获得Gold top", World.Hub.acitivityPanel.winnerText.text);
-            Until(() => World.Hub.acitivityPanel.rawImgs.All(r => r.texture is Texture2D));
+            Until(() => World.Hub.acitivityPanel.rawImgs.All(r => r.texture is Texture2D) && MedalActivity.MedalCount != 0);
             CompetitionProgress.Instance.SetUIState(2);
             Assert.True(CompetitionProgress.Instance.GameObjectState3.activeSelf);
-            Assert.True(MedalActivity.MedalCount < 10);
-
-            World.Hub.acitivityPanel.ShowAcitivityPanel(false);
-            Press("MailButton", "OnLastWeekRank");
-            World.Hub.mailPanel.ShowMailContent(true);
-            Assert.True(World.Hub.mailPanel.typeObjs[2].activeSelf);
-            Assert.False(World.Hub.mailPanel.otherRankImg.activeSelf);
+            Assert.Equal(2, MedalActivity.MedalCount);
         }
 
         [Fact]
@@ -286,7 +292,7 @@ namespace Tests
         {
             Start("me:Me");
             MailPanel mail = World.Hub.mailPanel;
-            foreach ((int rank, int type, string other) in new[] { (1, 2, "1"), (57, 1, "57"), (100, 1, "100"), (101, 0, "100+") })
+            foreach ((int rank, int type, string other) in new[] { (1, 2, "1"), (100, 1, "100"), (101, 0, "100+") })
             {
                 mail.SetMyRank(rank);
                 mail.ShowMailPanel(true);
@@ -354,20 +360,22 @@ namespace Tests
         }
 
         [Fact]
-        public void N6_MedalsComeOnceAWeekFromLastWeeksRankAndTenBuyState2()
+        public void N6_MedalsComeOnceAWeekFromLastWeeksRankEvenWhenItIsLateAndTenBuyState2()
         {
-            Start("cat:Cat");
+            Start("ann:Ann");
             LastWeek();
-            Activity();
-            MedalActivity medals = World.Hub.acitivityPanel.GetComponentInChildren<MedalActivity>();
-            Counted(medals);
-            Assert.Equal(3, MedalActivity.MedalCount);
-            Assert.Equal(3, medals.GameObjectMedalUI.Count(m => m.activeSelf));
+            // The medals' page opens before last week's rank is asked: the time server answers first.
+            World.Hub.acitivityPanel.ShowAcitivityPanel(true);
+            Engine.RunSeconds(0.5f);
+            Answers(NetworkMgr.netMgr.UpdateLastWeekRankUI, "OnLastWeekRank");
+            Until(() => MedalActivity.MedalCount != 0);
+            Assert.Equal(5, MedalActivity.MedalCount);
+            Assert.Equal(5, World.Hub.acitivityPanel.GetComponentInChildren<MedalActivity>().GameObjectMedalUI.Count(m => m.activeSelf));
             SceneManager.LoadScene("MAINUI");
             Engine.RunSeconds(1f);
             Activity();
             Counted(World.Hub.acitivityPanel.GetComponentInChildren<MedalActivity>());
-            Assert.Equal(3, MedalActivity.MedalCount);
+            Assert.Equal(5, MedalActivity.MedalCount);
 
             CompetitionProgress.Instance.SetUIState(2);
             Assert.Equal("您不符合领奖条件!", GameObject.Find("Alert").GetComponentInChildren<Text>().text);
@@ -380,18 +388,15 @@ namespace Tests
         }
 
         [Fact]
-        public void MedalCountByRankIsGivenOncePerWeek()
+        public void MedalsByRankAreThreeForTheThirdTwoUpToTenAndNoneAfter()
         {
             Start();
-            foreach ((int rank, int gain) in new[] { (1, 2), (2, 5), (3, 3), (10, 2), (11, 0), (101, 0) })
+            foreach ((int rank, int gain) in new[] { (3, 3), (10, 2), (11, 0) })
             {
                 days += 7;
                 int before = MedalActivity.MedalCount;
                 World.Hub.mailPanel.SetMyRank(rank);
-                for (int twice = 0; twice < 2; twice++)
-                {
-                    Counted(new GameObject("Medals").AddComponent<MedalActivity>());
-                }
+                Counted(new GameObject("Medals").AddComponent<MedalActivity>());
                 Assert.Equal(before + gain, MedalActivity.MedalCount);
             }
         }

@@ -427,7 +427,11 @@ namespace UnityEngine
         {
             try
             {
-                m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+                // A message returning IEnumerator (Start) runs as a coroutine, as in Unity.
+                if (m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg }) is System.Collections.IEnumerator routine)
+                {
+                    ((MonoBehaviour)target).StartCoroutine(routine);
+                }
             }
             catch (TargetInvocationException e)
             {
