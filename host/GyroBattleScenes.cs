@@ -4,7 +4,6 @@
 // bowling pins, the guide pages and a help page. Shared shapes (gyros, stages, game settings, UI
 // prefabs) come from GyroMenuScene.cs, the object helpers from Scenes.cs.
 using System;
-using System.Reflection;
 using Fancy;
 using Gyro;
 using UnityEngine;

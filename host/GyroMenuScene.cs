@@ -6,7 +6,6 @@
 using Fancy;
 using Gyro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
