@@ -24,7 +24,8 @@ public class AlertText : MonoBehaviour
     {
         GameObjectParent.SetActive(true);
         TextAlert.text = content;
-        // Each call schedules its own Hide, so an older timer can close a newer alert early.
+        // A newer alert cancels the older one's Hide, so it is shown for its own time.
+        this.CancelInvoke("Hide");
         this.Invoke("Hide", time);
     }
 

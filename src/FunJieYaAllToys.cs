@@ -172,7 +172,7 @@ public class FunJieYaAllToys : MonoBehaviour
         }
         else
         {
-            onBtnToy(1);
+            onBtnToy(index);
         }
     }
 

@@ -62,13 +62,13 @@ public class FunKaoYanLiMgr : MonoBehaviour {
         InitTouLuo2Pos(guangSliderMgr.random);
         kaoYanLiAnimMgr.gameObject.SetActive(true);
         // Range with int bounds excludes the maximum, giving 0 to 14, so toyModels needs 15
-        // materials. A match is mirrored to 14 - idx1; only 7 maps to itself.
+        // materials. A match is mirrored to 14 - idx1; 7, which maps to itself, takes 8.
         int idx1 = UnityEngine.Random.Range(0, 15);
         int idx2 = UnityEngine.Random.Range(0, 15);
 
         if (idx1 == idx2)
         {
-            idx2 = 14 - idx1;
+            idx2 = idx1 == 7 ? 8 : 14 - idx1;
         }
 
 

@@ -31,7 +31,7 @@ public class HeadPanel : MonoBehaviour
 
     public void ShowHeadPanel(bool show)
     {
-        MagicDataMgr.instance.ShowLoginPanel(true);
+        MagicDataMgr.instance.ShowHeadPanel(show);
     }
 
     public void OpenChangeHead()

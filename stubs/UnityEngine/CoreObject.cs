@@ -401,6 +401,11 @@ namespace UnityEngine
         {
             Engine.AddInvoke(this, methodName, time, repeatRate);
         }
+
+        public void CancelInvoke(string methodName)
+        {
+            Engine.CancelInvokes(this, methodName);
+        }
     }
 
     public class ScriptableObject : Object

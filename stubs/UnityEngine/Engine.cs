@@ -481,9 +481,9 @@ namespace UnityEngine
             timers.Add(new Timer { owner = owner, method = method, due = Time.time + time, repeat = repeat });
         }
 
-        internal static void CancelInvokes(MonoBehaviour owner)
+        internal static void CancelInvokes(MonoBehaviour owner, string method = null)
         {
-            timers.RemoveAll(t => t.owner == (object)owner);
+            timers.RemoveAll(t => t.owner == (object)owner && (method == null || t.method == method));
         }
 
         static void RunTimers()
