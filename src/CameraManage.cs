@@ -5,7 +5,6 @@ using UnityEngine;
 /// <summary>
 /// The top battle's camera: it moves between the menu view (where it starts) and the battle view,
 /// starts the battle on arrival and, while isFollowPlayer, keeps its offset to GameMainUI's player.
-/// It moves by a coroutine, not a tween, since MoveEnemy's DOTween.KillAll would stop a tween short.
 /// </summary>
 public class CameraManage : MonoBehaviour
 {

@@ -74,9 +74,9 @@ public class MoveEnemy : MonoBehaviour
         if (collision.collider.tag == "Player")
         {
             enemy_or_player = 1;
-            // KillAll stops every tween in the scene, not only this enemy's, so the impulse is not
-            // overridden.
-            DOTween.KillAll(false);
+            // This enemy's tweens stop, so the impulse is not overridden; other enemies' delayed
+            // calls go on.
+            transform.DOKill();
             Vector3 direction = transform.position - collision.contacts[0].point;
             Direction = direction;
             direction.y = 0;
@@ -101,7 +101,7 @@ public class MoveEnemy : MonoBehaviour
         {
             // A hit from another enemy clears the player credit.
             enemy_or_player = 0;
-            DOTween.KillAll(false);
+            transform.DOKill();
             Direction = transform.position - collision.contacts[0].point;
             Direction.y = 0f;
             float speed = 3;
@@ -131,7 +131,7 @@ public class MoveEnemy : MonoBehaviour
     {
         // The collider is disabled first so that a second trigger cannot count this enemy twice.
         GetComponent<SphereCollider>().enabled = false;
-        DOTween.KillAll(false);
+        transform.DOKill();
         // The enemy is pushed outward from the world origin and hidden 0.5 seconds later. It is
         // counted at once.
         Direction = transform.position - Vector3.zero;

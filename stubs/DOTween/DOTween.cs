@@ -43,7 +43,7 @@ namespace DG.Tweening
 
     public class Tween
     {
-        private readonly UnityEngine.Object target;
+        internal readonly UnityEngine.Object target;
         private readonly Func<Tween, Action<float>> begin;
         private Action<float> apply;
         private float duration;
@@ -177,6 +177,15 @@ namespace DG.Tweening
                 t.killed = true;
             }
             running.Clear();
+        }
+
+        // Kills the running tweens of that target; the count killed.
+        internal static int Kill(UnityEngine.Object target)
+        {
+            List<Tween> of = running.FindAll(t => t.target == target);
+            of.ForEach(t => t.killed = true);
+            running.RemoveAll(t => t.killed);
+            return of.Count;
         }
     }
 

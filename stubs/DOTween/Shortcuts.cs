@@ -12,6 +12,11 @@ namespace DG.Tweening
             return new Vector3(Tween.Lerp(a.x, b.x, p), Tween.Lerp(a.y, b.y, p), Tween.Lerp(a.z, b.z, p));
         }
 
+        public static int DOKill(this Component target, bool complete = false)
+        {
+            return DOTween.Kill(target);
+        }
+
         public static Tween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return new Tween(target, duration, t =>
