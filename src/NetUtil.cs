@@ -47,7 +47,7 @@ public class NetUtil
     //获取时间戳
     public static int GetTimeStamp()
     {
-        TimeSpan ts = DateTime.Now - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+        TimeSpan ts = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
         return (int)Convert.ToInt64(ts.TotalSeconds);
     }
 }

@@ -19,6 +19,7 @@ namespace Tests
     {
         GameServer server;
         int days;
+        readonly string tz = Environment.GetEnvironmentVariable("TZ");
 
         // MAINUI, then the server on a free port and STUB_SERVER (World.Fresh cleared it); the app's
         // static caches start empty as in a new run. With user, that QQ account signs in. Client and
@@ -53,6 +54,8 @@ namespace Tests
         public void Dispose()
         {
             server?.Stop();
+            Environment.SetEnvironmentVariable("TZ", tz);
+            TimeZoneInfo.ClearCachedData();
         }
 
         static int Logged(string text)
@@ -198,12 +201,15 @@ namespace Tests
         public void SecretIsMd5OfKeyUseridAndTheTimestampSent()
         {
             Start(null, "k9");
+            // A phone eight hours east of UTC still sends the Unix time.
+            Environment.SetEnvironmentVariable("TZ", "Asia/Shanghai");
+            TimeZoneInfo.ClearCachedData();
             NetworkMgr.UserInfo info = new NetworkMgr.UserInfo { userid = "u5", secret = "", time = 1 };
             Answers(() => NetworkMgr.netMgr.SyncUserInfo(info), "{\"status\":1,\"msg\":\"ok\",\"coin\":0,\"point\":0}");
             string md5 = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes("k9u5" + info.time)));
             Assert.Equal(md5, info.secret);
             long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-            Assert.InRange(info.time, now - 50400, now + 50400);
+            Assert.InRange(info.time, now - 60, now + 1);
         }
 
         [Fact]
