@@ -38,6 +38,8 @@ namespace Host
             (ray.a, ray.space, ray.density) = (-0.3f, 1f, 5);
             ray.line = On<LineRenderer>(ray.gameObject);
             ray.sphere = Child(null, "Sphere");
+            // A thin post 2 m out, just under where a flatter curve (a = -0.01) passes.
+            On<BoxCollider>(Spot("Post", new Vector3(0f, 0.92f, 2f))).size = new Vector3(1f, 0.04f, 0.1f);
 
             NavigationFixedPath nav = Part<NavigationFixedPath>(null, "Navigator");
             nav.pathPoints = new[] { Vector3.zero, new Vector3(0f, 0f, 2f), new Vector3(2f, 0f, 2f) }.Select((p, i) => Spot("PathPoint" + i, p)).ToArray();

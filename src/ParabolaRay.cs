@@ -39,6 +39,7 @@ public class ParabolaRay : MonoBehaviour
             b = k;
         }
         bool ishit = false;
+        prevPoint = transform.position;
 
         for (int i = 0; i < density; i++)
         {

@@ -155,6 +155,9 @@ namespace Tests
             ray.a = -0.01f;
             Engine.Frame();
             Near(new Vector3(0, 0.84f, 4), Point(ray, 4));
+            // The flatter curve passes over the post, frame after frame: the line keeps its last end.
+            Engine.Frame();
+            Near(new Vector3(0, 0, 1.7778f), ray.sphere.transform.position);
 
             Host.Program.Command("tap AntitankGrende.CallRendererLine 10");
             LineRenderer line = World.Find<AntitankGrende>().GetComponent<LineRenderer>();
