@@ -34,9 +34,9 @@ public class MedalActivity : MonoBehaviour {
         if (CryptoPrefs.GetInt("MedalGetValid" + today.Year.ToString() + weeek.ToString(), 0) == 0)
         {
             CryptoPrefs.SetInt("MedalGetValid" + today.Year.ToString() + weeek.ToString(), 1);
-            // Ranking 2 gives 5, ranking 3 gives 3, and any other value up to 10 gives 2. Above 10
-            // gives nothing.
-            if (LastWeekRanking == 2)
+            // Rankings 1 and 2 give 5, ranking 3 gives 3, and any other value up to 10 gives 2. Above
+            // 10 gives nothing.
+            if (LastWeekRanking <= 2)
             {
                 MedalCount += 5;
             }

@@ -290,7 +290,7 @@ namespace Tests
             Until(() => World.Hub.acitivityPanel.rawImgs.All(r => r.texture is Texture2D) && MedalActivity.MedalCount != 0);
             CompetitionProgress.Instance.SetUIState(2);
             Assert.True(CompetitionProgress.Instance.GameObjectState3.activeSelf);
-            Assert.Equal(2, MedalActivity.MedalCount);
+            Assert.Equal(5, MedalActivity.MedalCount);
         }
 
         [Fact]
