@@ -34,7 +34,7 @@ public class NavigationFixedPath : MonoBehaviour
             //But if it is the last point in the list, make sure the object is EXACTLY on top of it.
             if (Vector3.Distance(pathPoints[pathPoints.Length - 1].transform.localPosition, transform.localPosition) < 0.1f)
             {
-                transform.position = pathPoints[pathPoints.Length - 1].transform.localPosition;
+                transform.localPosition = pathPoints[pathPoints.Length - 1].transform.localPosition;
                 return;
             }
         }

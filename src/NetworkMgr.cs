@@ -170,6 +170,7 @@ public class NetworkMgr : MonoBehaviour
                 }
             }
         }
+        request.Dispose();
 
     }
     private class SyncUserInfoResponse
@@ -349,6 +350,7 @@ public class NetworkMgr : MonoBehaviour
             texture = downloadTexture.texture;
             MagicDataMgr.instance.acitivityPanel.ShowWinImg(texture);
         }
+        uwr.Dispose();
     }
 
 

@@ -35,5 +35,6 @@ public static class NetworkTime
                 action(true, resultString);
             }
         }
+        www.Dispose();
     }
 }
