@@ -1,6 +1,6 @@
 // The Gyro game's battle and training scenes. `Battle`: the game manager with its gyro prefab, gyro,
-// pickup and game settings assets, spawn points, the stage bounds, the touch input (and the on-screen
-// pad), the main camera, the coin manager and the result panels. `Training`: a player's gyro among
+// pickup and game settings assets, spawn points, the stage bounds, the dismiss collider below them, the
+// touch input (and the on-screen pad), the main camera, the coin manager and the result panels. `Training`: a player's gyro among
 // bowling pins, the guide pages and a help page. Shared shapes (gyros, stages, game settings, UI
 // prefabs) come from GyroMenuScene.cs, the object helpers from Scenes.cs.
 using System;
@@ -44,6 +44,11 @@ namespace Host
             box.isTrigger = true;
             box.size = new Vector3(16f, 4f, 16f);
             bounds.AddComponent<StageBounds>();
+            // The play grid's bottom under the ground: a gyro falling onto it is dismissed with a burst.
+            DismissCollider dismiss = Part<DismissCollider>(null, "DismissCollider");
+            dismiss.transform.position = new Vector3(0f, -6f, 0f);
+            dismiss.gameObject.AddComponent<BoxCollider>().size = new Vector3(40f, 1f, 40f);
+            dismiss.particlePrefab = Engine.NewAsset("DismissParticle");
 
             // Coins: spawned while a round is played, collected into collectCoinCount.
             CoinManager coins = Part<CoinManager>(null, "CoinManager");

@@ -121,6 +121,20 @@ namespace Tests
         }
 
         [Fact]
+        public void GyrosFallenOntoTheDismissColliderAreDestroyedAndItStays()
+        {
+            List<GyroController> gyros = Play(Battle());
+            DismissCollider dismiss = World.Find<DismissCollider>();
+            foreach (GyroController gyro in gyros.Skip(1))
+            {
+                gyro.transform.position = dismiss.transform.position;
+                Engine.RunFrames(2);
+                Assert.False(gyro);
+                Assert.True(dismiss);
+            }
+        }
+
+        [Fact]
         public void PickupsSpawnOnScheduleAndReinforceScalesThenRestoresPower()
         {
             GameManager gm = Battle(GameSettings.GyroBrain.Player, GameSettings.GyroBrain.Idle);

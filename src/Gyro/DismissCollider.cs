@@ -17,7 +17,7 @@ namespace Gyro
 			{
 				Destroy(Instantiate(particlePrefab, transform.position, Quaternion.identity), particleDuration);
 
-				Destroy(gameObject);
+				Destroy(collision.gameObject);
 			}
 		}
 	}
