@@ -86,14 +86,15 @@ namespace Host
             preview.database = gyros;
             preview.anchor = Child(preview.transform, "Anchor").transform;
 
-            // Gyro ring: a tray a gyro on a turning plane, panned by the select panel's PanInput.
+            // Gyro ring: ten trays 36 degrees apart on a turning plane, the gyros on the first ones (the
+            // others empty), panned by the select panel's PanInput (270 px a tray).
             MenuGyroRing ring = Part<MenuGyroRing>(null, "GyroRing");
             ring.gyroDatabase = gyros;
-            ring.planeRotateScale = 360f;
+            ring.planeRotateScale = 144f;
             ring.plane = Child(ring.transform, "Plane").transform;
             ring.spotlight = Part<Light>(ring.transform, "Spotlight");
-            ring.trays = new GyroTray[gyros.Count];
-            for (int i = 0; i < gyros.Count; i++)
+            ring.trays = new GyroTray[10];
+            for (int i = 0; i < ring.trays.Length; i++)
             {
                 GyroTray tray = ring.trays[i] = Part<GyroTray>(ring.plane, "Tray" + i);
                 tray.anchor = Child(tray.transform, "Anchor").transform;

@@ -299,11 +299,11 @@ namespace Tests
             Menu(0);
             Do("press GyroButton");
             MenuGyroRing ring = World.Find<MenuGyroRing>();
-            // 135 px is half a tray; the ring turns both ways and wraps.
-            foreach ((int dx, string id) in new[] { (0, "1"), (120, "1"), (150, "2"), (-300, "1"), (-150, "4"), (0, "4"), (150, "1") })
+            // 135 px is half a tray; the ring turns both ways and wraps; trays after the fourth are empty.
+            foreach ((int dx, string id) in new[] { (0, "1"), (120, "1"), (150, "2"), (-300, "1"), (-150, null), (150, "1"), (810, "4"), (0, "4") })
             {
                 Do("drag GyroPan " + dx);
-                Assert.Equal(id, ring.GetCurrentFocusGyroInfo().gyroId);
+                Assert.Equal(id, ring.GetCurrentFocusGyroInfo()?.gyroId);
             }
         }
     }

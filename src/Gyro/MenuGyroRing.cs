@@ -240,8 +240,11 @@ namespace Gyro
 
 		private void ChangeFocusIndex(int index)
 		{
-			// Stop current gyro sound.
-			menuGyros[currentFocusIndex].StopSound();
+			// Stop current gyro sound (an empty tray has none).
+			if (currentFocusIndex < menuGyros.Count)
+			{
+				menuGyros[currentFocusIndex].StopSound();
+			}
 			
 			currentFocusIndex = index;
 
