@@ -250,7 +250,7 @@ namespace Gyro
                 if (_movement.isDragging)
                 {
                     // Stop when the gyro is pushed away or it's too close to the target
-                    if (sqrDistance > _previousSqrDistance || sqrDistance < _stopDistance)
+                    if (sqrDistance > _previousSqrDistance || sqrDistance < _stopDistance * _stopDistance)
                     {
                         StopAttack();
                         ScheduleAttackWait();

@@ -80,7 +80,7 @@ namespace Gyro
 		{
 			UnfreezeController unfreezeController = gameObject.AddComponent<UnfreezeController>();
 
-			if (unfreezeController)
+			if (unfreezeController && gyroController)
 			{
 				unfreezeController.SetupEffect(this, gyroController.playerState);
 			}

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 using Fancy;
@@ -112,10 +113,10 @@ namespace Gyro
         {
             PlayerPrefs.SetInt(kLoginDaysKey, m_ContinuousLoginDays);
             
-            var dateString = m_LastLoginDate.ToShortDateString();
+            var dateString = m_LastLoginDate.ToString("d", CultureInfo.InvariantCulture);
             PlayerPrefs.SetString(kLastLoginKey, dateString);
 
-            dateString = m_LastBonusDate.ToShortDateString();
+            dateString = m_LastBonusDate.ToString("d", CultureInfo.InvariantCulture);
             PlayerPrefs.SetString(kLastBonusKey, dateString);
 
             PlayerPrefs.SetInt(kRewardAdsCountKey, m_RewardAdsCount);
@@ -129,7 +130,7 @@ namespace Gyro
         {
             var dateStr = PlayerPrefs.GetString(key, null);
             DateTime date;
-            if (dateStr != null && DateTime.TryParse(dateStr, out date)) {
+            if (dateStr != null && DateTime.TryParse(dateStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out date)) {
                 return date;
             }
             return DateTime.MinValue;

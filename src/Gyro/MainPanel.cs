@@ -163,6 +163,7 @@ namespace Gyro
             vsText.GetComponent<RectTransform>().localScale = Vector3.one;
 
             spinnerEffect.SetActive(true);
+            vsText.DOKill();
             vsText.DOFade(0.618f, 3.0f).SetEase(Ease.InOutCubic).SetLoops(-1, LoopType.Yoyo);
 
             buttonPanel.alpha = 1;

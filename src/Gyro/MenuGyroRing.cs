@@ -179,7 +179,7 @@ namespace Gyro
 
 		private void BuildTrayAngleInfo()
 		{
-			trayStepAngle = 360 / trays.Length;
+			trayStepAngle = 360f / trays.Length;
 			trayTargetAngles = new float[trays.Length];
 			for (int i=0; i<trayTargetAngles.Length; i++)
 			{

@@ -147,7 +147,8 @@ namespace Gyro
             do
             {
                 rndSpawnIndex = UnityEngine.Random.Range(0, itemSpawnPoints.Length);
-            }while (rndSpawnIndex == previousSpawnIndex);
+            }while (rndSpawnIndex == previousSpawnIndex && itemSpawnPoints.Length > 1);
+            previousSpawnIndex = rndSpawnIndex;
 
             Transform spawn = itemSpawnPoints[rndSpawnIndex];
             //创造出一个物品，从数据库随机提取
