@@ -1,8 +1,8 @@
 // The Gyro game's battle and training scenes. `Battle`: the game manager with its gyro prefab, gyro,
-// pickup and game settings assets, spawn points, the stage bounds, the dismiss collider below them, the
-// touch input (and the on-screen pad), the main camera, the coin manager and the result panels. `Training`: a player's gyro among
-// bowling pins, the guide pages and a help page. Shared shapes (gyros, stages, game settings, UI
-// prefabs) come from GyroMenuScene.cs, the object helpers from Scenes.cs.
+// pickup and game settings assets, spawn points, the stage bounds, the dismiss collider below them,
+// the touch input (and the on-screen pad), the main camera, the coin manager and the result panels.
+// `Training`: a player's gyro among bowling pins, the guide pages and a help page. Shared shapes
+// (gyros, stages, game settings, UI prefabs) come from GyroMenuScene.cs, the object helpers from Scenes.cs.
 using System;
 using Fancy;
 using Gyro;

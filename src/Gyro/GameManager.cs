@@ -177,7 +177,11 @@ namespace Gyro
             //销毁陀螺
             foreach(GyroController gyro in gyroRuntimeList.Items)
             {
-                Destroy(gyro.gameObject);
+                // A gyro the dismiss collider took is destroyed already.
+                if (gyro)
+                {
+                    Destroy(gyro.gameObject);
+                }
             }
             //清除
             gyroRuntimeList.Items.Clear();
