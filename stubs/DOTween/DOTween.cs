@@ -178,15 +178,6 @@ namespace DG.Tweening
             }
             running.Clear();
         }
-
-        // Kills the running tweens of that target; the count killed.
-        internal static int Kill(UnityEngine.Object target)
-        {
-            List<Tween> of = running.FindAll(t => t.target == target);
-            of.ForEach(t => t.killed = true);
-            running.RemoveAll(t => t.killed);
-            return of.Count;
-        }
     }
 
     public static class DOVirtual

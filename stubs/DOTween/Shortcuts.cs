@@ -12,9 +12,16 @@ namespace DG.Tweening
             return new Vector3(Tween.Lerp(a.x, b.x, p), Tween.Lerp(a.y, b.y, p), Tween.Lerp(a.z, b.z, p));
         }
 
-        public static int DOKill(this Component target, bool complete = false)
+        // Kills the tweens running on target where they are; the next tick drops them.
+        public static void DOKill(this Component target)
         {
-            return DOTween.Kill(target);
+            foreach (Tween t in DOTween.running)
+            {
+                if (t.target == target)
+                {
+                    t.killed = true;
+                }
+            }
         }
 
         public static Tween DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
