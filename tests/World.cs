@@ -1,5 +1,5 @@
 // Test helper: each test starts from a fresh engine, fresh PlayerPrefs and its own persistent data
-// folder, with the settings of DESIGN 2 cleared. Tests run one at a time: the engine is one world.
+// folder, with the environment settings cleared. Tests run one at a time: the engine is one world.
 using System;
 using System.IO;
 using UnityEngine;

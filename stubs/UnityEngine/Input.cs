@@ -77,7 +77,7 @@ namespace UnityEngine
             return released[button];
         }
 
-        // ---- stand-in entries for the host and tests ----
+        // ---- set by the host and tests ----
 
         /// <summary>One touch in the coming frame, at pos in screen pixels.</summary>
         public static void SetTouch(TouchPhase phase, Vector2 pos)

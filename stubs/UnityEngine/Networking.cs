@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.Networking's web requests (Unity is not available here). Requests do
-// real HTTP through HttpClient, sent to the server named by env STUB_SERVER: the original
+// real HTTP through HttpClient, sent to the server named by env STUB_SERVER: the requested
 // address's path and query are kept and its host is replaced. With STUB_SERVER unset a request
 // ends in a network error without connecting, and the internet reads as not reachable.
 using System;

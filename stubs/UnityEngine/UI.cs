@@ -86,7 +86,7 @@ namespace UnityEngine
             return taps.Contains(text);
         }
 
-        /// <summary>Stand-in entry for the host: taps the GUI button with this label in the coming OnGUI pass.</summary>
+        /// <summary>For the host: taps the GUI button with this label in the coming OnGUI pass.</summary>
         public static void Tap(string label)
         {
             taps.Add(label);
