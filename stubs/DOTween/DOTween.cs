@@ -158,8 +158,7 @@ namespace DG.Tweening
 
         private static void Tick()
         {
-            Tween[] now = running.ToArray();
-            foreach (Tween t in now)
+            foreach (Tween t in running.ToArray())
             {
                 if (!t.killed && !t.Step(Time.deltaTime))
                 {

@@ -103,9 +103,9 @@ namespace DG.Tweening
                         target.localPosition = start;
                         return;
                     }
-                    float s = strength * (fadeOut ? 1f - p : 1f);
-                    float a = p * vibrato * 2f * MathF.PI;
-                    target.localPosition = new Vector3(start.x + s * MathF.Sin(a), start.y + s * MathF.Cos(a) * 0.5f, start.z);
+                    float amplitude = strength * (fadeOut ? 1f - p : 1f);
+                    float angle = p * vibrato * 2f * MathF.PI;
+                    target.localPosition = new Vector3(start.x + amplitude * MathF.Sin(angle), start.y + amplitude * MathF.Cos(angle) * 0.5f, start.z);
                 };
             });
         }
@@ -145,9 +145,9 @@ namespace DG.Tweening
         {
             return new Tween(target, duration, t =>
             {
-                Color a = target.color;
-                return p => target.color = new Color(Tween.Lerp(a.r, endValue.r, p), Tween.Lerp(a.g, endValue.g, p),
-                    Tween.Lerp(a.b, endValue.b, p), Tween.Lerp(a.a, endValue.a, p));
+                Color start = target.color;
+                return p => target.color = new Color(Tween.Lerp(start.r, endValue.r, p), Tween.Lerp(start.g, endValue.g, p),
+                    Tween.Lerp(start.b, endValue.b, p), Tween.Lerp(start.a, endValue.a, p));
             });
         }
     }
