@@ -93,18 +93,18 @@ namespace UnityEngine
                     return;
                 }
             }
-            Vector3 wp = position;
-            Quaternion wr = rotation;
-            Vector3 ws = lossyScale;
+            Vector3 worldPosition = position;
+            Quaternion worldRotation = rotation;
+            Vector3 worldScale = lossyScale;
             bool wasActive = gameObject.activeInHierarchy;
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);
             if (worldPositionStays)
             {
-                position = wp;
-                rotation = wr;
-                localScale = p is null ? ws : Divide(ws, p.lossyScale);
+                position = worldPosition;
+                rotation = worldRotation;
+                localScale = p is null ? worldScale : Divide(worldScale, p.lossyScale);
             }
             bool asset = p is not null && p.gameObject.asset;
             if (asset != gameObject.asset)

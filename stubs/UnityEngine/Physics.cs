@@ -95,9 +95,9 @@ namespace UnityEngine
 
         internal override Shape GetShape()
         {
-            Vector3 s = transform.lossyScale;
-            float k = Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            return new Shape { kind = 1, center = transform.TransformPoint(center), radius = radius * k };
+            Vector3 scale = transform.lossyScale;
+            float largest = Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
+            return new Shape { kind = 1, center = transform.TransformPoint(center), radius = radius * largest };
         }
     }
 
@@ -109,8 +109,8 @@ namespace UnityEngine
 
         internal override Shape GetShape()
         {
-            Vector3 s = transform.lossyScale;
-            Vector3 half = new Vector3(Math.Abs(size.x * s.x), Math.Abs(size.y * s.y), Math.Abs(size.z * s.z)) * 0.5f;
+            Vector3 scale = transform.lossyScale;
+            Vector3 half = new Vector3(Math.Abs(size.x * scale.x), Math.Abs(size.y * scale.y), Math.Abs(size.z * scale.z)) * 0.5f;
             return new Shape { kind = 2, center = transform.TransformPoint(center), half = half };
         }
     }
@@ -303,7 +303,7 @@ namespace UnityEngine
             List<Collider> hits = new List<Collider>();
             foreach (Collider c in PhysicsWorld.Colliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) != 0 && Shape.Overlap(probe, c.GetShape(), out Vector3 p))
+                if ((layerMask & (1 << c.gameObject.layer)) != 0 && Shape.Overlap(probe, c.GetShape(), out _))
                 {
                     hits.Add(c);
                 }

@@ -113,8 +113,8 @@ namespace UnityEngine
     /// </summary>
     public class Animator : Behaviour
     {
-        private float stateStart = Time.time;
-        private float startTime;
+        private float stateStartTime = Time.time;
+        private float startNormalizedTime;
         private readonly System.Collections.Generic.Dictionary<int, string> endEvents = new System.Collections.Generic.Dictionary<int, string>();
         private string pendingEvent;
 
@@ -170,14 +170,14 @@ namespace UnityEngine
 
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f)
         {
-            stateStart = Time.time;
-            startTime = normalizedTime;
+            stateStartTime = Time.time;
+            startNormalizedTime = normalizedTime;
             endEvents.TryGetValue(stateNameHash, out pendingEvent);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo(startTime + Time.time - stateStart);
+            return new AnimatorStateInfo(startNormalizedTime + Time.time - stateStartTime);
         }
     }
 
