@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Engine
     {
         internal const float Epsilon = 1e-5f;
-        const float Dt = 1f / 60f;
+        internal const float Dt = 1f / 60f;
         const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         class Timer

@@ -97,12 +97,12 @@ namespace UnityEngine
 
         public static float deltaTime
         {
-            get { return 1f / 60f; }
+            get { return Engine.Dt; }
         }
 
         public static float fixedDeltaTime
         {
-            get { return 1f / 60f; }
+            get { return Engine.Dt; }
         }
     }
 
