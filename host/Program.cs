@@ -151,16 +151,16 @@ namespace Host
         }
 
         // A finger held down at (x0, y0), moved to (x1, y1) over SECONDS (default 0.5), then lifted.
-        static void Swipe(float[] a)
+        static void Swipe(float[] numbers)
         {
-            int frames = Math.Max(1, (int)((a.Length > 4 ? a[4] : 0.5f) * 60f));
+            int frames = Math.Max(1, (int)((numbers.Length > 4 ? numbers[4] : 0.5f) * 60f));
             for (int i = 0; i <= frames; i++)
             {
                 float p = i / (float)frames;
-                Input.SetMouse(0, true, new Vector2(a[0] + (a[2] - a[0]) * p, a[1] + (a[3] - a[1]) * p));
+                Input.SetMouse(0, true, new Vector2(numbers[0] + (numbers[2] - numbers[0]) * p, numbers[1] + (numbers[3] - numbers[1]) * p));
                 Engine.Frame();
             }
-            Input.SetMouse(0, false, new Vector2(a[2], a[3]));
+            Input.SetMouse(0, false, new Vector2(numbers[2], numbers[3]));
         }
 
         // Prints the FairyGUI object at that path (as click finds it) with its children, else the
@@ -189,9 +189,9 @@ namespace Host
             {
                 GameObject go = v as GameObject ?? (v as Component)?.gameObject;
                 FairyGUI.UIPanel panel = go ? go.GetComponentInChildren<FairyGUI.UIPanel>() : null;
-                UnityEngine.UI.Text t = go ? go.GetComponent<UnityEngine.UI.Text>() : null;
+                UnityEngine.UI.Text text = go ? go.GetComponent<UnityEngine.UI.Text>() : null;
                 Console.WriteLine(!go ? what + " = " + (v ?? "null") : go.name + " at " + go.transform.position + " turned " + go.transform.eulerAngles
-                    + (go.activeInHierarchy ? "" : " (inactive)") + (t ? " \"" + t.text + "\"" : "") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
+                    + (go.activeInHierarchy ? "" : " (inactive)") + (text ? " \"" + text.text + "\"" : "") + (panel ? " " + string.Join(" ", panel.ui.GetChildren().Select(c => c.name + "=" + c.text)) : ""));
             }
         }
 
