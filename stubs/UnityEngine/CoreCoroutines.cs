@@ -124,15 +124,15 @@ namespace UnityEngine
                 co.done = true;
                 return;
             }
-            object y = co.routine.Current;
-            co.waitFor = y;
+            object yielded = co.routine.Current;
+            co.waitFor = yielded;
             co.readyFrame = Engine.FrameCount + 1;
             co.readyTime = 0f;
-            if (y is WaitForSeconds wait)
+            if (yielded is WaitForSeconds wait)
             {
                 co.readyTime = Time.time + wait.seconds;
             }
-            else if (y is IEnumerator nested)
+            else if (yielded is IEnumerator nested)
             {
                 co.waitFor = Start(co.owner, nested);
             }
