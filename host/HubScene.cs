@@ -1,4 +1,4 @@
-// The hub scene MAINUI (DESIGN 4.4; jobs H1-H12, N1-N6): MagicDataMgr and every panel it references,
+// The hub scene MAINUI: MagicDataMgr and every panel it references,
 // as the scene file would hold them. Panels start hidden; one helper builds each panel. Art (sprites,
 // materials, clips) is blank. HubFill then gives the remaining null engine references of the hub's
 // components blank placeholders (a child object, or a component on a new child).
@@ -84,7 +84,7 @@ namespace Host
             AddButton(main, "AchieveButton", () => mgr.achievePanel.ShowAcievepanel(true));
             AddButton(mgr.acitivityPanel.rankObj, "RuleButton", () => mgr.detailRulePanel.ShowDetailRulePanel(true));
             AddButton(mgr.rewardPanel.gameObject, "RuleButtonOther", () => mgr.detailRulePanel.ShowDetailRulePanelOther(true));
-            // Mail, the activity and its rank page, the prize page (from the profile): each back state of H2.
+            // Mail, the activity and its rank page, the prize page (from the profile): each with its back state.
             // Mail and activity first ask for last week's rank (the activity also this week's list and the prize).
             AddButton(main, "MailButton", () =>
             {

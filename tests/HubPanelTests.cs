@@ -1,4 +1,4 @@
-// Hub jobs H7-H12 on the MAINUI scene: aim game, speed game, my toys, the small panels (video, shop, head),
+// The hub's panels on the MAINUI scene: aim game, speed game, my toys, the small panels (video, shop, head),
 // achievements, alerts and tips; then the rules they rest on (toy costs, achievement tiers,
 // the speed game's settlement).
 using System;

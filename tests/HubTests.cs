@@ -1,4 +1,4 @@
-// Hub jobs H1-H6 on the MAINUI scene: start and ads, back navigation, daily sign-in, ad coins,
+// The hub on the MAINUI scene: start and ads, back navigation, daily sign-in, ad coins,
 // the fidget spinner and its toy collection; then the rules they rest on (each back state, sign-in
 // days, the ad coin count per day, SetAdCoin's branches).
 using System;
