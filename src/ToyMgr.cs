@@ -27,7 +27,7 @@ public class ToyMgr : MonoBehaviour
     public GameObject fireEffect1;
     public GameObject fireEffect2;
     public Animator fireAnim;
-    bool fireIng = false;//true是正在发射动画，防止重复播放
+    bool firing = false;//true是正在发射动画，防止重复播放
     public SkinnedMeshRenderer animMAterial;
 
     public GameObject faguangEffect;
@@ -105,25 +105,25 @@ public class ToyMgr : MonoBehaviour
                 }
                 else
                 {
-                    MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index, costCoin * index, ConFirmJifen1);
+                    MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index, costCoin * index, ConfirmJifenToy);
                 }
                 return;
             }
         }
-        CallBack1(index);
+        UseToy(index);
     }
-    void ConFirmJifen1(int index)
+    void ConfirmJifenToy(int index)
     {
         MagicDataMgr.instance.AddCoin(-costCoin * index);
         MagicDataMgr.instance.ShowTipMsg("恭喜，你获得了" + toyNames[index]);
         toyBtnState.SetToyUIstate(index);
     }
-    private void CallBack1(int index)
+    private void UseToy(int index)
     {
-        if (PlayerPrefs.GetInt("toyui", -1) != index && !fireIng)
+        if (PlayerPrefs.GetInt("toyui", -1) != index && !firing)
         {
             MagicDataMgr.instance.PlayOneSound(0);
-            fireIng = true;
+            firing = true;
             ShowHideFireGun(true);
             ShowCurToyModel(false);
             PlayerPrefs.SetInt("toyui", index);
@@ -174,7 +174,7 @@ public class ToyMgr : MonoBehaviour
         fireEffect1.SetActive(false);
         fireEffect2.SetActive(false);
         faguangEffect.SetActive(true);
-        fireIng = false;
+        firing = false;
     }
     private void HideGun()
     {
@@ -193,30 +193,30 @@ public class ToyMgr : MonoBehaviour
                 }
                 else
                 {
-                    MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index, costCoin * index, ConFirmJifen2);
+                    MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index, costCoin * index, ConfirmJifenDesk);
                 }
                 return;
             }
         }
 
-        CallBack2(index);
+        UseDesk(index);
     }
-    void ConFirmJifen2(int index)
+    void ConfirmJifenDesk(int index)
     {
         MagicDataMgr.instance.AddCoin(-costCoin * index);
         MagicDataMgr.instance.ShowTipMsg("恭喜，你获得了" + deskNames[index]);
         toyBtnState.SetToyDeskstate(index);
     }
-    private void CallBack2(int index)
+    private void UseDesk(int index)
     {
         PlayerPrefs.SetInt("deskui", index);
         showCurDeskModel();
         deskEffect.SetActive(true);
-        Invoke("hidedeskeffeyt", 1f);
+        Invoke("HideDeskEffect", 1f);
         toyBtnState.SetToyDeskstate(index);
     }
 
-    private void hidedeskeffeyt()
+    private void HideDeskEffect()
     {
         deskEffect.SetActive(false);
     }
@@ -234,22 +234,22 @@ public class ToyMgr : MonoBehaviour
                 else
                 {
 
-                    MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index, costCoin * index, ConFirmJifen3);
+                    MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index, costCoin * index, ConfirmJifenGun);
                 }
                 return;
             }
         }
-        CallBack3(index);
+        UseGun(index);
     }
 
-    private void ConFirmJifen3(int index)
+    private void ConfirmJifenGun(int index)
     {
         MagicDataMgr.instance.AddCoin(-costCoin * index);
         MagicDataMgr.instance.ShowTipMsg("恭喜，你获得了" + gunNames[index]);
         toyBtnState.SetToyGunstate(index);
     }
 
-    private void CallBack3(int index)
+    private void UseGun(int index)
     {
         MagicDataMgr.instance.PlayOneSound(0);
         PlayerPrefs.SetInt("fasheqiui", index);
