@@ -29,7 +29,7 @@ public class FunJieYaAllToys : MonoBehaviour
     private Transform curObj;
 
     private int curtoyIdx;
-    private List<GameObject> alltyoList;
+    private List<GameObject> allToyList;
 
     //保存修炼陀螺的生成物体
     public List<GameObject> toyModels;
@@ -38,7 +38,7 @@ public class FunJieYaAllToys : MonoBehaviour
     private int effectIdx;
     // Use this for initialization
     void Start () {
-        alltyoList = new List<GameObject>();
+        allToyList = new List<GameObject>();
         // toyImgs.Length must not exceed the number of entries in the state string, or
         // allToysStr[i] throws.
         for (int i = 0; i < toyImgs.Length; i++)
@@ -112,7 +112,7 @@ public class FunJieYaAllToys : MonoBehaviour
                 });
             }
 
-            alltyoList.Add(go);
+            allToyList.Add(go);
 
         }
 
@@ -140,13 +140,13 @@ public class FunJieYaAllToys : MonoBehaviour
     {
         Debug.Log(index+" "+ toyCoins[index]);
         // Without enough coins, the reward panel opens with WUtil.coinValue. Otherwise the confirm
-        // panel calls CofirmAddCOin with the index.
+        // panel calls ConfirmAddCoin with the index.
         if (WUtil.GetCoin()< toyCoins[index])
         {
             MagicDataMgr.instance.confimRewaPanel.ShowRewardPanel(WUtil.coinValue);
             return;
         }
-        MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index,toyCoins[index],CofirmAddCOin);
+        MagicDataMgr.instance.confirmJifenPanel.ShowRewardPanel(index,toyCoins[index],ConfirmAddCoin);
 
     }
 
@@ -154,7 +154,7 @@ public class FunJieYaAllToys : MonoBehaviour
     /// <summary>
     /// 兑换积分购买
     /// </summary>
-    private void CofirmAddCOin(int index)
+    private void ConfirmAddCoin(int index)
     {
         string[] toyState = GetJieYaToys().Split(',');
         // The state is checked again at confirm time, so a toy no longer at 3 is not charged.
@@ -164,11 +164,11 @@ public class FunJieYaAllToys : MonoBehaviour
             MagicDataMgr.instance.AddCoin(-toyCoins[index]);
             MagicDataMgr.instance.ShowTipMsg("已获得指尖陀螺");
             toyState[index] = "1";
-            string temp = string.Join(",", toyState);
-            PlayerPrefs.SetString("jieyaalltoys", temp);
+            string state = string.Join(",", toyState);
+            PlayerPrefs.SetString("jieyaalltoys", state);
             // The bought toy becomes 1, not in use; only its list cell changes, and models stay as
             // they are.
-            ChangCoinObj(index);
+            ChangeCoinObj(index);
         }
         else
         {
@@ -181,11 +181,11 @@ public class FunJieYaAllToys : MonoBehaviour
     /// 兑换完积分后将积分物体变为使用物体
     /// </summary>
     /// <param name="index"></param>
-    private void ChangCoinObj(int index)
+    private void ChangeCoinObj(int index)
     {
-        Image btnImg = alltyoList[index].transform.Find("Button").GetComponent<Image>();
-        GameObject coinObj = alltyoList[index].transform.Find("coin").gameObject;
-        Image bgImg = alltyoList[index].GetComponent<Image>();
+        Image btnImg = allToyList[index].transform.Find("Button").GetComponent<Image>();
+        GameObject coinObj = allToyList[index].transform.Find("coin").gameObject;
+        Image bgImg = allToyList[index].GetComponent<Image>();
 
         btnImg.sprite = shiyongStateImgs[1];
         bgImg.sprite = curUseImgs[0];
@@ -279,8 +279,6 @@ public class FunJieYaAllToys : MonoBehaviour
 
         for (int i = 0; i < toyModels.Count; i++)
         {
-           string[] toyState= GetJieYaToys().Split(',');
-
             toyModels[i].SetActive(modeIdx == i);
 
           
@@ -364,8 +362,8 @@ public class FunJieYaAllToys : MonoBehaviour
             bgImg.sprite = curUseImgs[0];
         }
 
-        Image curbtnImg = alltyoList[curtoyIdx].transform.Find("Button").GetComponent<Image>();
-        Image curbgImg = alltyoList[curtoyIdx].GetComponent<Image>();
+        Image curbtnImg = allToyList[curtoyIdx].transform.Find("Button").GetComponent<Image>();
+        Image curbgImg = allToyList[curtoyIdx].GetComponent<Image>();
         // State 1 restyles only the curtoyIdx cell as unlocked.
         if (state == 1)
         {
@@ -377,7 +375,7 @@ public class FunJieYaAllToys : MonoBehaviour
             curbtnImg.sprite = shiyongStateImgs[2];
             curbgImg.sprite = curUseImgs[1];
 
-            curObj = alltyoList[curtoyIdx].transform;
+            curObj = allToyList[curtoyIdx].transform;
         }
         
 
