@@ -15,12 +15,12 @@ public class RewardItemCheck : MonoBehaviour
     void Start()
     {
         DateTime today = MagicDataMgr.instance.curTime;
-        DateTime lastData = DateTime.Parse(WUtil.GetRewardItemSignData());
-        int days = (int)(today - lastData).TotalHours;
-        Debug.Log(today + " " + lastData + " 还剩下" + days / 24);
-        if (days <= 24*7)
+        DateTime lastDate = DateTime.Parse(WUtil.GetRewardItemSignData());
+        int hours = (int)(today - lastDate).TotalHours;
+        Debug.Log(today + " " + lastDate + " 还剩下" + hours / 24);
+        if (hours <= 24*7)
         {
-            tttt.text = "剩余"+ (7 - days / 24)+ "天使用期限";
+            tttt.text = "剩余"+ (7 - hours / 24)+ "天使用期限";
         }
     }
     public void ShowTip()

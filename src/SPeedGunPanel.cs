@@ -191,8 +191,8 @@ public class SPeedGunPanel : MonoBehaviour
             WUtil.SetMyScore(phoneMgr.maxCount);
             zhanjiValue.text = WUtil.GetMyScore().ToString();
         }
-        float countCoin = Mathf.Min(15, 15 * (phoneMgr.maxCount / 5000f));
-        coin = Mathf.CeilToInt(countCoin);
+        float exactCoin = Mathf.Min(15, 15 * (phoneMgr.maxCount / 5000f));
+        coin = Mathf.CeilToInt(exactCoin);
         Debug.Log("coin is " + coin);
         coinValue.text = coin.ToString();
         curZhanjiValue.text = phoneMgr.maxCount.ToString();

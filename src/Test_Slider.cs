@@ -37,17 +37,17 @@ public class Test_Slider : MonoBehaviour
             return;
         }
 
-        float nextZ = Mathf.PingPong(Time.time * speed, angle * 2f) - angle;
+        float nextY = Mathf.PingPong(Time.time * speed, angle * 2f) - angle;
 
-        moveRay.transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, nextZ, transform.localEulerAngles.z);
+        moveRay.transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, nextY, transform.localEulerAngles.z);
 
-        float rorationZ = moveRay.localEulerAngles.y;
-        if (rorationZ > 180)
+        float rotationY = moveRay.localEulerAngles.y;
+        if (rotationY > 180)
         {
-            rorationZ -= 360;
+            rotationY -= 360;
         }
 
-        if (rorationZ <= MaxAngle && rorationZ >= minAngle)
+        if (rotationY <= MaxAngle && rotationY >= minAngle)
         {
             isFire = true;
         }
