@@ -16,10 +16,10 @@ public class HeadPanel : MonoBehaviour
 
     void RefreshHeadPanel()
     {
-        string[] s = MagicDataMgr.instance.wallPaperPanel.GetHeadData().Split(',');
-        for(int i = 0; i < s.Length; i++)
+        string[] heads = MagicDataMgr.instance.wallPaperPanel.GetHeadData().Split(',');
+        for(int i = 0; i < heads.Length; i++)
         {
-            headObjs[i].gameObject.SetActive(s[i].Equals("2"));
+            headObjs[i].gameObject.SetActive(heads[i].Equals("2"));
         }
 
         nameTxt.text = LoginSdkMgr.loginMgr.info.name;

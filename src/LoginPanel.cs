@@ -28,12 +28,12 @@ public class LoginPanel : MonoBehaviour
 
     void ShowHead()
     {
-        bool b = LoginSdkMgr.loginMgr.IsYouke();
-        Debug.Log(b);
-        weiDengluObj.SetActive(b);
-        dengluObj.SetActive(!b);
+        bool isGuest = LoginSdkMgr.loginMgr.IsYouke();
+        Debug.Log(isGuest);
+        weiDengluObj.SetActive(isGuest);
+        dengluObj.SetActive(!isGuest);
 
-        if (!b)
+        if (!isGuest)
         {
             userName.text = LoginSdkMgr.loginMgr.loginData.userName;
         }

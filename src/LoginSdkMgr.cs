@@ -53,10 +53,10 @@ public class LoginSdkMgr : MonoBehaviour
 
     void HideLoading()
     {
-        GameObject obj = GameObject.Find("LoadingScene");
-        if (obj != null && obj.GetComponent<LoadingScene>() != null)
+        GameObject loading = GameObject.Find("LoadingScene");
+        if (loading != null && loading.GetComponent<LoadingScene>() != null)
         {
-            obj.GetComponent<LoadingScene>().HideObj();
+            loading.GetComponent<LoadingScene>().HideObj();
         }
     }
 

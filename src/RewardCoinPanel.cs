@@ -10,7 +10,7 @@ using UnityEngine;
 using UnityEngine.UI;
 public class RewardCoinPanel : MonoBehaviour
 {
-    int num;//当前次数
+    int rewardNum;//当前次数
     int limitNum = 5;//上限
     public Text numText;
     public CountTime countThisTime;
@@ -19,23 +19,23 @@ public class RewardCoinPanel : MonoBehaviour
     public void Init()
     {
         DateTime today = MagicDataMgr.instance.curTime;
-        DateTime lastData = DateTime.Parse(GetSignData());
-        if (!IsOneDay(lastData, today))
+        DateTime lastDate = DateTime.Parse(GetSignData());
+        if (!IsOneDay(lastDate, today))
         {
             WUtil.SteRewardNum(0);
         }
-        num = WUtil.GetRewardNum();
-        numText.text = num + "/"+ limitNum;
+        rewardNum = WUtil.GetRewardNum();
+        numText.text = rewardNum + "/"+ limitNum;
     }
     public void BtnCoin()
     {
-        if (num < limitNum)
+        if (rewardNum < limitNum)
         {
-            num++;
-            WUtil.SteRewardNum(num);
+            rewardNum++;
+            WUtil.SteRewardNum(rewardNum);
             SetSignData(MagicDataMgr.instance.curTime);
             MagicDataMgr.instance.SetAdCoin(100, false);
-            numText.text = num + "/" + limitNum;
+            numText.text = rewardNum + "/" + limitNum;
             countThisTime.StartCount(SetTImeText, 60);
             timeText.text = "01:00";
             daojishiObj.SetActive(true);

@@ -65,15 +65,15 @@ public class RewardPanel : MonoBehaviour
 
     public static void GetNextWeek()
     {
-        DateTime dt = DateTime.Now;
+        DateTime now = DateTime.Now;
         //获取指定日期的dayofweek       
-        int i = Convert.ToInt32(dt.DayOfWeek);
+        int dayOfWeek = Convert.ToInt32(now.DayOfWeek);
         //周日的DayOfWeek为0，要特殊处理       
-        i = i == 0 ? 7 : i;
+        dayOfWeek = dayOfWeek == 0 ? 7 : dayOfWeek;
         //日期的递推取当前时间的日期然后用AddDays往前推进几天         
-        string startInvincibTime = dt.AddDays(1 - i + 7).ToString();
-        // 1 - i + 7 gives the next Monday at the current time: Wednesday (3) adds 5 days, Sunday
-        // (7) adds 1.
+        string startInvincibTime = now.AddDays(1 - dayOfWeek + 7).ToString();
+        // 1 - dayOfWeek + 7 gives the next Monday at the current time: Wednesday (3) adds 5 days,
+        // Sunday (7) adds 1.
         PlayerPrefs.SetString("startInvincibTimeKey", startInvincibTime);
     }
 

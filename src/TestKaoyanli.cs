@@ -55,12 +55,12 @@ public class TestKaoyanli : MonoBehaviour
     {
         if (!isMove) return;
 
-        var t = moveRayFail.localEulerAngles.y;
-        if (t > 180)
+        var angleY = moveRayFail.localEulerAngles.y;
+        if (angleY > 180)
         {
-            t -= 360;
+            angleY -= 360;
         }
-        dirFail.z = -t / 90;
+        dirFail.z = -angleY / 90;
 
         var dirN = -transform.forward + dirFail;
 

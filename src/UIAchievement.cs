@@ -48,24 +48,23 @@ public class UIAchievement : MonoBehaviour
         // Description is a format string, and {0} receives the target.
         Description.text = string.Format(Information.Description, needCount.ToString());
         icon.sprite = Information.Icon;
-        int getCount = needCount;
-        bool tmp = state.eventCount >= getCount;
+        bool ready = state.eventCount >= needCount;
 
-        canGetReward = tmp;
+        canGetReward = ready;
         coin = Information.RewardCoin;
         key = Information.Key;
         // RefreshPoint(true) runs whenever the reward is ready. With needCheck it runs again with
         // the same value, so a ready card triggers it twice.
-        if (tmp)
+        if (ready)
         {
-            MagicDataMgr.instance.achievePanel.RefreshPoint(tmp);
+            MagicDataMgr.instance.achievePanel.RefreshPoint(ready);
         }
         if (needCheck)
         {
-            MagicDataMgr.instance.achievePanel.RefreshPoint(tmp);
+            MagicDataMgr.instance.achievePanel.RefreshPoint(ready);
         }
-        ActivationIcon.SetActive(tmp);
-        if (tmp)
+        ActivationIcon.SetActive(ready);
+        if (ready)
         {
             greyImg.color = Color.white;
         }
