@@ -25,8 +25,8 @@ public class AlertText : MonoBehaviour
         GameObjectParent.SetActive(true);
         TextAlert.text = content;
         // A newer alert cancels the older one's Hide, so it is shown for its own time.
-        this.CancelInvoke("Hide");
-        this.Invoke("Hide", time);
+        CancelInvoke("Hide");
+        Invoke("Hide", time);
     }
 
     private void Hide()

@@ -191,7 +191,7 @@ public class FunJieYaAllToys : MonoBehaviour
         bgImg.sprite = curUseImgs[0];
 
         btnImg.gameObject.SetActive(true);
-        coinObj.gameObject.SetActive(false);
+        coinObj.SetActive(false);
     }
 
     /// <summary>
@@ -355,7 +355,7 @@ public class FunJieYaAllToys : MonoBehaviour
         // moves to the new cell. This needs some toy to have been 2 at Start.
         if (state != 1)
         {
-            Image btnImg = curObj.transform.Find("Button").GetComponent<Image>();
+            Image btnImg = curObj.Find("Button").GetComponent<Image>();
             Image bgImg = curObj.GetComponent<Image>();
 
             btnImg.sprite = shiyongStateImgs[1];

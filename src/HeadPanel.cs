@@ -19,7 +19,7 @@ public class HeadPanel : MonoBehaviour
         string[] heads = MagicDataMgr.instance.wallPaperPanel.GetHeadData().Split(',');
         for(int i = 0; i < heads.Length; i++)
         {
-            headObjs[i].gameObject.SetActive(heads[i].Equals("2"));
+            headObjs[i].SetActive(heads[i].Equals("2"));
         }
 
         nameTxt.text = LoginSdkMgr.loginMgr.info.name;

@@ -48,7 +48,7 @@ public class Jungle_DailyCheck : MonoBehaviour
     }
     IEnumerator GetCurTime()
     {
-        MagicDataMgr.instance.curTime = System.DateTime.Now;
+        MagicDataMgr.instance.curTime = DateTime.Now;
         yield return 0.1f;
         MagicDataMgr.instance.rewadCoinPanel.Init();
         Init();

@@ -159,9 +159,9 @@ public class SpinnerControl : MonoBehaviour
         float speedUpgrade = 1;
         float velocity = speedCoef + (speedUpgrade / 70);
         float angularDragCoef = 3f;
-        float currentangularDrag = this.angularDrag * (1 - angularDragCoef / 100) > 0.05f ? this.angularDrag * (1 - angularDragCoef / 100) : 0.05f;
+        float currentangularDrag = angularDrag * (1 - angularDragCoef / 100) > 0.05f ? angularDrag * (1 - angularDragCoef / 100) : 0.05f;
         thisRigidbody.angularDrag = currentangularDrag;
-        thisRigidbody.AddTorque(this.force * velocity);
+        thisRigidbody.AddTorque(force * velocity);
         swipesLeft--;
         swipeLeftText.GetComponent<Text>().text = swipesLeft.ToString();
     }

@@ -39,7 +39,7 @@ public class Test_Slider : MonoBehaviour
 
         float nextY = Mathf.PingPong(Time.time * speed, angle * 2f) - angle;
 
-        moveRay.transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, nextY, transform.localEulerAngles.z);
+        moveRay.localEulerAngles = new Vector3(transform.localEulerAngles.x, nextY, transform.localEulerAngles.z);
 
         float rotationY = moveRay.localEulerAngles.y;
         if (rotationY > 180)
