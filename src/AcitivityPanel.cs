@@ -28,12 +28,12 @@ public class AcitivityPanel : MonoBehaviour {
     }
 
     //展示获奖人头像
-    public void ShowWinImg(Texture text)
+    public void ShowWinImg(Texture texture)
     {
         // Every winner image gets the same texture.
         for (int i = 0; i < rawImgs.Length; i++)
         {
-            rawImgs[i].texture = text;
+            rawImgs[i].texture = texture;
         }
            
     }

@@ -204,7 +204,7 @@ public class SpinnerControl : MonoBehaviour
     void RestartAllGames()
     {
         finishText.SetActive(false);
-        Invoke("DisableSpinningAfterSomeTime", 0.5f);
+        Invoke("EnableSpinningAfterSomeTime", 0.5f);
         EndSpinningButton.SetActive(false);
         gameoverSet = false;
         totalRotation = 0f;
@@ -219,7 +219,7 @@ public class SpinnerControl : MonoBehaviour
         RestartAllGames();
     }
 
-    void DisableSpinningAfterSomeTime()
+    void EnableSpinningAfterSomeTime()
     {
         canSpin = true;
     }
