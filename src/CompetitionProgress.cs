@@ -29,7 +29,7 @@ public class CompetitionProgress : MonoBehaviour
             // medals.
             if (!(RewardPanel.InRewardWeek))
             {
-                if (LaskWeekFirst())
+                if (LastWeekFirst())
                 {
                     RewardPanel.GetNextWeek();
                 }
@@ -74,7 +74,7 @@ public class CompetitionProgress : MonoBehaviour
         }
     }
 
-    private bool LaskWeekFirst()
+    private bool LastWeekFirst()
     {
         return RewardPanel.isLastWeekFirstReward;
     }

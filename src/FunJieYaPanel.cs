@@ -52,7 +52,7 @@ public class FunJieYaPanel : MonoBehaviour
     public void HidePanel()
     {
         // Back from the list returns to the spinner view. Spinning is re-enabled after 0.5 s
-        // through Invoke by method name, so renaming DelayCanPsin breaks it.
+        // through Invoke by method name, so renaming DelayCanSpin breaks it.
         if (isAllToy)
         {
             isAllToy = false;  //是否点击切换按钮显示修炼陀螺的列表
@@ -60,7 +60,7 @@ public class FunJieYaPanel : MonoBehaviour
             ChangeYaModel.SetActive(false);
             jieModel.SetActive(true);
             MagicDataMgr.instance.backState = UIBackState.MyUiState.funJiayePanel;
-            Invoke("DelayCanPsin",0.5f);
+            Invoke("DelayCanSpin",0.5f);
             
         }
         else
@@ -80,7 +80,7 @@ public class FunJieYaPanel : MonoBehaviour
     /// <summary>
     /// 延迟让陀螺可以旋转
     /// </summary>
-    private void DelayCanPsin()
+    private void DelayCanSpin()
     {
         SpinnerControl.isTanChu = true;
         SpinnerControl.canSpin = true;

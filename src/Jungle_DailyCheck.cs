@@ -75,22 +75,22 @@ public class Jungle_DailyCheck : MonoBehaviour
         InitBtnState(signNum);
     }
 
-    private void InitBtnState(int num)
+    private void InitBtnState(int signedDays)
     {
         for (int i = 0; i < signImgs.Length; i++)
         {
-            signImgs[i].sprite = signSprites[num > i ? 1 : 0];
+            signImgs[i].sprite = signSprites[signedDays > i ? 1 : 0];
         }
         if (!IsOneDay(signData, today))
         {
             CheckPoint(true);
-            qiandaoAnims[num].SetActive(true);
+            qiandaoAnims[signedDays].SetActive(true);
         }
     }
 
-    public void OnBtnGetRewordClick(int signtInx)
+    public void OnBtnGetRewordClick(int signIdx)
     {
-        if (signtInx != signNum || IsOneDay(signData, today))
+        if (signIdx != signNum || IsOneDay(signData, today))
         {
             return;
         }
