@@ -19,16 +19,16 @@ public class MoneyDataChange : MonoBehaviour
     /// </summary>
     public static int OnGoldChange(int gold)
     {
-        int sss = PlayerPrefs.GetInt(DataInfos.Player_total_gold);
-        sss += gold;
-        PlayerPrefs.SetInt(DataInfos.Player_total_gold, sss);
+        int total = PlayerPrefs.GetInt(DataInfos.Player_total_gold);
+        total += gold;
+        PlayerPrefs.SetInt(DataInfos.Player_total_gold, total);
         return PlayerPrefs.GetInt(DataInfos.Player_total_gold);
     }
     public static int OnRewardChange(int reward)
     {
-        int sss = PlayerPrefs.GetInt(DataInfos.Player_total_reward);
-        sss += reward;
-        PlayerPrefs.SetInt(DataInfos.Player_total_reward, sss);
+        int total = PlayerPrefs.GetInt(DataInfos.Player_total_reward);
+        total += reward;
+        PlayerPrefs.SetInt(DataInfos.Player_total_reward, total);
         return PlayerPrefs.GetInt(DataInfos.Player_total_reward);
     }
 }

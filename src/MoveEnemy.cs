@@ -82,19 +82,19 @@ public class MoveEnemy : MonoBehaviour
             direction.y = 0;
 
             
-            float speed = 3;
-            transform.GetComponent<Rigidbody>().AddForce(direction.normalized * speed, ForceMode.Impulse);
+            float force = 3;
+            transform.GetComponent<Rigidbody>().AddForce(direction.normalized * force, ForceMode.Impulse);
             // The player is pushed back the opposite way with 3 × 20 = 60 force.
-            GameMainUI.GetInstance().player.GetComponent<Rigidbody>().AddForce(-direction.normalized * speed * 20, ForceMode.Force);
+            GameMainUI.GetInstance().player.GetComponent<Rigidbody>().AddForce(-direction.normalized * force * 20, ForceMode.Force);
             isMove = false;
             // Tween movement pauses 0.3 seconds while the impulse plays out.
             DOVirtual.DelayedCall(0.3f, delegate
             {
                 isMove = true;
             });
-            GameObject obj = GameObject.Instantiate(GameMainUI.GetInstance().playerDatas.pengzhuang_huohua);
-            obj.transform.position = collision.contacts[0].point;
-            GameObject.Destroy(obj, 1);
+            GameObject spark = GameObject.Instantiate(GameMainUI.GetInstance().playerDatas.pengzhuang_huohua);
+            spark.transform.position = collision.contacts[0].point;
+            GameObject.Destroy(spark, 1);
             VibrationManger.GetInstance().TriggerVibrate();
         }
         else if (collision.collider.tag == "enemy")
@@ -104,8 +104,8 @@ public class MoveEnemy : MonoBehaviour
             transform.DOKill();
             Direction = transform.position - collision.contacts[0].point;
             Direction.y = 0f;
-            float speed = 3;
-            transform.GetComponent<Rigidbody>().AddForce(Direction.normalized * speed, ForceMode.Impulse);
+            float force = 3;
+            transform.GetComponent<Rigidbody>().AddForce(Direction.normalized * force, ForceMode.Impulse);
             isMove = false;
             DOVirtual.DelayedCall(0.3f, delegate
             {
@@ -113,9 +113,9 @@ public class MoveEnemy : MonoBehaviour
 
             });
             VibrationManger.GetInstance().TriggerVibrate();
-            GameObject obj = GameObject.Instantiate(GameMainUI.GetInstance().playerDatas.pengzhuang_huohua);
-            obj.transform.position = collision.contacts[0].point;
-            GameObject.Destroy(obj, 1);
+            GameObject spark = GameObject.Instantiate(GameMainUI.GetInstance().playerDatas.pengzhuang_huohua);
+            spark.transform.position = collision.contacts[0].point;
+            GameObject.Destroy(spark, 1);
         }
         else if (collision.collider.tag == "plane")
         {
@@ -136,8 +136,8 @@ public class MoveEnemy : MonoBehaviour
         // counted at once.
         Direction = transform.position - Vector3.zero;
         Direction.y = 0f;
-        float speed = 1.5f;
-        transform.GetComponent<Rigidbody>().AddForce(Direction.normalized * speed, ForceMode.Impulse);
+        float force = 1.5f;
+        transform.GetComponent<Rigidbody>().AddForce(Direction.normalized * force, ForceMode.Impulse);
         isMove = false;
         DOVirtual.DelayedCall(0.5f, delegate
         {
@@ -158,8 +158,8 @@ public class MoveEnemy : MonoBehaviour
         }
         if (GameMainUI.GetInstance().enemy_total_number <= 0)
         {
-            GameObject obj = GameObject.Instantiate(GameMainUI.GetInstance().playerDatas.shengli);
-            obj.transform.SetParent(GameMainUI.GetInstance().player.transform);
+            GameObject winEffect = GameObject.Instantiate(GameMainUI.GetInstance().playerDatas.shengli);
+            winEffect.transform.SetParent(GameMainUI.GetInstance().player.transform);
             if (GameMainUI.gcom_successui == null)
             {
                 GameMainUI.gcom_successui = new SuccessUI();
