@@ -28,11 +28,11 @@ public class MoveEnemy : MonoBehaviour
 
         // A random 2 to 4 second delay staggers the first target pick. After 5 seconds, movement
         // is re-enabled every 2 seconds if it has stopped.
-        Invoke("OnAddForce", Random.Range(2f, 4f));
+        Invoke("OnStartMove", Random.Range(2f, 4f));
         InvokeRepeating("OnCheckMove", 5, 2);
     }
 
-    void OnAddForce()
+    void OnStartMove()
     {
         isMove = true;
         // Range's upper bound is exclusive, so index 0 to 15. list_vec must hold at least 16

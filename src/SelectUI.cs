@@ -116,7 +116,7 @@ public class SelectUI : Window
     /// </summary>
     /// <param name="gold"></param>
     /// <returns></returns>
-    private string GetChangNumber(int gold)
+    private string GetShortNumber(int gold)
     {
         // Amounts up to 10000 show in full. Above that, thousands are truncated: 12500 gives
         // "12K".
@@ -135,7 +135,7 @@ public class SelectUI : Window
         GButton item = (GButton)obj;
         item.icon = ("ui://TuoLuo/" + InitData.cfg_tuoluobase_list[index+1].Name);
         item.GetChild("tu_name").asLoader.url = "ui://TuoLuo/" + InitData.cfg_tuoluobase_list[index+1].Name_icon;
-        item.GetChild("txt_gold").text = GetChangNumber(InitData.cfg_tuoluobase_list[index + 1].Price);
+        item.GetChild("txt_gold").text = GetShortNumber(InitData.cfg_tuoluobase_list[index + 1].Price);
         // TuoLuoData values of 1 (bought) and 2 (trial) both count as owned here.
         if (InitData.cfg_tuoluobase_list[index + 1].Price == 0 || PlayerPrefs.GetInt(DataInfos.TuoLuoData + (index + 1)) >= 1)
         {
