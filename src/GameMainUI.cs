@@ -56,9 +56,9 @@ public class GameMainUI : MonoBehaviour
         InitData.OnInitData();
     }
     //判断是否展示ar
-    public void OnARGame(bool isbool)
+    public void OnARGame(bool isShow)
     {
-        Btn_AR.SetActive(isbool);
+        Btn_AR.SetActive(isShow);
     }
     //进入AR
     public void OnEnterAR()
@@ -206,7 +206,7 @@ public class GameMainUI : MonoBehaviour
             enemy_list.Clear();
         }
 
-        List<Vector3> _listvec = TestSize.GetInstance().list_vec;
+        List<Vector3> spawnPoints = TestSize.GetInstance().list_vec;
         // Integer division adds one enemy per 5 levels. Levels 0–4 give 2, 5–9 give 3, and level
         // 12 gives 4.
         int total = 2 + playerDatas.player_level / 5;
@@ -214,9 +214,9 @@ public class GameMainUI : MonoBehaviour
         {
             // The integer Random.Range excludes the upper bound, so prefabs tuoluo1 to tuoluo15
             // are used.
-            GameObject enemy = Instantiate(Resources.Load("Tuoluo_prefab/tuoluo" + UnityEngine.Random.Range(1, 16), typeof(GameObject))) as GameObject;
+            GameObject enemy = Instantiate(Resources.Load("Tuoluo_prefab/tuoluo" + Random.Range(1, 16), typeof(GameObject))) as GameObject;
             // Spawn points are drawn independently, so two enemies can get the same point.
-            enemy.transform.position = _listvec[UnityEngine.Random.Range(0, _listvec.Count)];
+            enemy.transform.position = spawnPoints[Random.Range(0, spawnPoints.Count)];
             enemy.tag = "enemy";
             enemy.AddComponent<MoveEnemy>();
             GameObject difang_wei = Instantiate(playerDatas.difang_tuowei);

@@ -181,8 +181,7 @@ public class SelectUI : Window
                     buyui.visible = true;
                     buyui.GetChild("icon").asLoader.url = "ui://TuoLuo/" + InitData.cfg_tuoluobase_list[index + 1].Name;
                     GButton btn_buy = buyui.GetChild("btn_buy").asButton;
-                    var goldnumber = InitData.cfg_tuoluobase_list[index + 1].Price;
-                    btn_buy.title = goldnumber.ToString();
+                    btn_buy.title = InitData.cfg_tuoluobase_list[index + 1].Price.ToString();
                     openIndex = index + 1;
                     // Set replaces the previous handlers, so the panel always acts on the last top
                     // clicked.

@@ -74,18 +74,18 @@ public class SuccessUI : Window
     {
         // Gold counts at least one kill. With single_gold 10, 0 kills pays 10, 4 kills pays 40,
         // and the ad triple pays 120. Trophies use the raw count, so 0 kills adds none.
-        int gold_number = GameMainUI.GetInstance().fire_enemy_number == 0 ? 1 : GameMainUI.GetInstance().fire_enemy_number;
-        MoneyDataChange.OnGoldChange(GameMainUI.GetInstance().playerDatas.single_gold * gold_number * beisu);
+        int paid_kills = GameMainUI.GetInstance().fire_enemy_number == 0 ? 1 : GameMainUI.GetInstance().fire_enemy_number;
+        MoneyDataChange.OnGoldChange(GameMainUI.GetInstance().playerDatas.single_gold * paid_kills * beisu);
         MoneyDataChange.OnRewardChange(GameMainUI.GetInstance().fire_enemy_number);
     }
     private void OnNumber()
     {
-        int gold_number = GameMainUI.GetInstance().fire_enemy_number == 0 ? 1 : GameMainUI.GetInstance().fire_enemy_number;
+        int paid_kills = GameMainUI.GetInstance().fire_enemy_number == 0 ? 1 : GameMainUI.GetInstance().fire_enemy_number;
         txt_total_gold.text = MoneyDataChange.OnGetTotalGold().ToString();
         txt_jiangbei.text = MoneyDataChange.OnGetTotalReward().ToString();
 
         // Shows the single-rate amount, matching a plain continue.
-        txt_jinbi.text = "+" + GameMainUI.GetInstance().playerDatas.single_gold * gold_number;
+        txt_jinbi.text = "+" + GameMainUI.GetInstance().playerDatas.single_gold * paid_kills;
         txt_jisha.text = GameMainUI.GetInstance().fire_enemy_number.ToString();
     }
 }
