@@ -48,7 +48,7 @@ public class FailedUI : Window
         CameraManage.GetInstance().isFollowPlayer = true;
         InputManager.GetInstance().isBattle = true;
         GameMainUI.gcom_battleui.Show();
-        this.Hide();
+        Hide();
     }
     protected override void OnShown()
     {
@@ -72,6 +72,6 @@ public class FailedUI : Window
     {
         MyAdMgr.instance.UI_ShowIntersitial();
         GameMainUI.GetInstance().OnFailBackHome();
-        this.Hide();
+        Hide();
     }
 }

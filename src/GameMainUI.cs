@@ -104,7 +104,7 @@ public class GameMainUI : MonoBehaviour
         btn_set.onClick.Add(OnSet);
         if (instance == null)
         {
-            DontDestroyOnLoad(this.gameObject);
+            DontDestroyOnLoad(gameObject);
         }
         gcom_main_ui.visible = true;
         // These calls need the children fetched above. OnPlayer also reads tu_icon from

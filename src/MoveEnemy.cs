@@ -121,7 +121,7 @@ public class MoveEnemy : MonoBehaviour
         {
             // This clears the player credit before counting, so a plane fall never adds a kill.
             enemy_or_player = 0;
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             isMove = false;
             CheckEnemyNumber();
         }
@@ -141,7 +141,7 @@ public class MoveEnemy : MonoBehaviour
         isMove = false;
         DOVirtual.DelayedCall(0.5f, delegate
         {
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
         });
         CheckEnemyNumber();
     }

@@ -23,12 +23,12 @@ public class TestSize : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        parent = this.gameObject;
+        parent = gameObject;
         // Points are appended after any entries set in the Inspector, in child order.
         for (int i = 0; i < parent.transform.childCount; i++)
         {
-            Transform obj = parent.transform.GetChild(i).transform;
-            list_vec.Add(obj.position);
+            Transform child = parent.transform.GetChild(i);
+            list_vec.Add(child.position);
         }
     }
 

@@ -13,7 +13,7 @@ public class TipBoxUI : GComponent
         base.ConstructFromXML(cxml);
         // Centred on screen. The tip disposes itself when t_noads finishes, so callers never
         // remove it.
-        this.position = new Vector3((GRoot.inst.width - width) / 2, (GRoot.inst.height - height) / 2, -1000);
+        position = new Vector3((GRoot.inst.width - width) / 2, (GRoot.inst.height - height) / 2, -1000);
         Transition transition = GetTransition("t_noads");
         transition.Play(delegate ()
         {
