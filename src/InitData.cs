@@ -31,10 +31,10 @@ public class InitData : MonoBehaviour
                 // Each file is parsed as a full JsonConfigs, but only its own list is read. If
                 // that list is absent it is null and foreach throws.
                 JsonConfigs data = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonConfigs>(txt.text);
-                foreach (var t in data.NameBase)
+                foreach (var entry in data.NameBase)
                 {
                     // Dictionary.Add throws on a duplicate ID.
-                    cfg_nameBase_list.Add(t.ID, t);
+                    cfg_nameBase_list.Add(entry.ID, entry);
                 }
 
             }
@@ -46,13 +46,13 @@ public class InitData : MonoBehaviour
             if (txt.text != null)
             {
                 JsonConfigs data = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonConfigs>(txt.text);
-                foreach (var t in data.TuoLuoBase)
+                foreach (var entry in data.TuoLuoBase)
                 {
-                    cfg_tuoluobase_list.Add(t.ID, t);
+                    cfg_tuoluobase_list.Add(entry.ID, entry);
                     // One key per top, such as "TuoLuoData3", with a default of 0.
-                    if (!PlayerPrefs.HasKey(DataInfos.TuoLuoData + t.ID))
+                    if (!PlayerPrefs.HasKey(DataInfos.TuoLuoData + entry.ID))
                     {
-                        PlayerPrefs.SetInt(DataInfos.TuoLuoData + t.ID, 0);
+                        PlayerPrefs.SetInt(DataInfos.TuoLuoData + entry.ID, 0);
                     }
                 }
 
@@ -65,23 +65,22 @@ public class InitData : MonoBehaviour
             if (txt.text != null)
             {
                 JsonConfigs data = Newtonsoft.Json.JsonConvert.DeserializeObject<JsonConfigs>(txt.text);
-                foreach (var t in data.SceneBase)
+                foreach (var entry in data.SceneBase)
                 {
-                    cfg_scenebase_list.Add(t.ID, t);
+                    cfg_scenebase_list.Add(entry.ID, entry);
                     // This suffixed key, such as "SceneSelect2", is per scene. The bare
                     // SceneSelect key below holds the selected scene.
-                    if (!PlayerPrefs.HasKey(DataInfos.SceneSelect + t.ID))
+                    if (!PlayerPrefs.HasKey(DataInfos.SceneSelect + entry.ID))
                     {
-                        PlayerPrefs.SetInt(DataInfos.SceneSelect + t.ID, 0);
+                        PlayerPrefs.SetInt(DataInfos.SceneSelect + entry.ID, 0);
                     }
                 }
 
             }
         }
-        // This literal equals DataInfos.TuoLuoSelect.
-        if (!PlayerPrefs.HasKey("TuoLuoSelect"))
+        if (!PlayerPrefs.HasKey(DataInfos.TuoLuoSelect))
         {
-            PlayerPrefs.SetInt("TuoLuoSelect", 1);
+            PlayerPrefs.SetInt(DataInfos.TuoLuoSelect, 1);
         }
         if (!PlayerPrefs.HasKey(DataInfos.SceneSelect))
         {
