@@ -53,10 +53,10 @@ namespace Host
             points.AddComponent<TestSize>();
             for (int i = 0; i < 16; i++)
             {
-                float a = i * 0.3927f;
-                GameObject p = new GameObject("Point" + i);
-                p.transform.SetParent(points.transform);
-                p.transform.position = new Vector3(3f * Mathf.Cos(a), 0f, 3f * Mathf.Sin(a));
+                float angle = i * 0.3927f;
+                GameObject point = new GameObject("Point" + i);
+                point.transform.SetParent(points.transform);
+                point.transform.position = new Vector3(3f * Mathf.Cos(angle), 0f, 3f * Mathf.Sin(angle));
             }
             TuoLuoBox("Plane", "plane", new Vector3(7f, -0.5f, 0f), new Vector3(6f, 1f, 20f));
             TuoLuoBox("Plane", "plane", new Vector3(-7f, -0.5f, 0f), new Vector3(6f, 1f, 20f));

@@ -178,7 +178,7 @@ namespace Tests
             Click("FailedUI/btn_ads");
             Assert.True(GameMainUI.gcom_failedui.isShowing);
             Click("FailedUI/btn_exit");
-            // A hit during the camera's move home kills every tween (MoveEnemy): the camera still arrives.
+            // A hit during the camera's move home kills only that enemy's tweens: the camera still arrives.
             main.enemy_list.First(e => e.activeSelf).transform.position = new Vector3(0.9f, 0f, 0f);
             Engine.Frame();
             Assert.True(World.Active("pengzhuang_huohua(Clone)"));
