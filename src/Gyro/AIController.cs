@@ -218,8 +218,7 @@ namespace Gyro
             GameObject pickup = GameObject.FindGameObjectWithTag("Pickup");
             if (pickup != null && pickup.activeSelf)
             {
-                Transform item = pickup.transform;
-                return item;
+                return pickup.transform;
             }
 
             return null;

@@ -155,7 +155,7 @@ namespace Gyro
             foreach( GameState.PlayerState playerState in m_GameState.playerStates)
             {
                 //生成陀螺
-                GyroController gyro = Instantiate(m_GyroPrefab) as GyroController;
+                GyroController gyro = Instantiate(m_GyroPrefab);
                 //陀螺建置
                 gyro.Setup(playerState, m_SpawnManager.GetSpawnPoint(indexSpawn), gyroDatabase, gyroRuntimeList);
                 indexSpawn++;

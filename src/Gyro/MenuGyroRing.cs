@@ -124,7 +124,7 @@ namespace Gyro
 			}
 			else
 			{
-				Debug.LogError("Failed to find nearest tray! Current plane angle: " + plane.transform.localEulerAngles);
+				Debug.LogError("Failed to find nearest tray! Current plane angle: " + plane.localEulerAngles);
 
 				// Just back to current gyro.
 				FaceToTray(currentFocusIndex, true);
@@ -279,7 +279,7 @@ namespace Gyro
 			if (currentFocusIndex >= 0 && currentFocusIndex < trayTargetAngles.Length)
 			{
 				float targetAngleY = trayTargetAngles[currentFocusIndex];
-				float deltaAngle = Mathf.Abs(Mathf.DeltaAngle(plane.transform.localEulerAngles.y, targetAngleY));
+				float deltaAngle = Mathf.Abs(Mathf.DeltaAngle(plane.localEulerAngles.y, targetAngleY));
 
 				// We only care the first half of the circle, so convert it to a [0, 1] range.
 				float factor = (deltaAngle / trayStepAngle) * 2f;

@@ -84,7 +84,7 @@ namespace Gyro
 				m_ParticleSpawned.transform.localPosition = activatedParticle.transform.position;
 			}
 
-			this.m_OnEndCallback = onEndCallback;
+			m_OnEndCallback = onEndCallback;
 		}
 
 		public virtual void Tick()

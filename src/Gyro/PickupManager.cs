@@ -152,7 +152,7 @@ namespace Gyro
 
             Transform spawn = itemSpawnPoints[rndSpawnIndex];
             //创造出一个物品，从数据库随机提取
-            Pickup item = (Pickup)GameObject.Instantiate(itemDatabase.GetRandomPickup(), spawn.position, Quaternion.identity);
+            Pickup item = GameObject.Instantiate(itemDatabase.GetRandomPickup(), spawn.position, Quaternion.identity);
             currentItems.Add(item);
 
             //预设下一次指定时间
