@@ -50,7 +50,7 @@ namespace Gyro
             int loginDays = LoginData.Instance.ContinuousLoginDays;
 
             // If it is the first time to show, loginDays is zero.
-            if (loginDays <= 0 || loginDays > 7)
+            if (loginDays <= 0 || loginDays > LoginData.kMaxDays)
             {
                 Debug.LogError("Login info has error!");
                 return;

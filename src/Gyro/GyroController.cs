@@ -237,7 +237,7 @@ namespace Gyro
 
         bool IsControlTypePad()
         {
-            return UserData.Instance.GetControlType() == 1;
+            return UserData.Instance.GetControlType() == UserData.kControlTypePad;
         }
 
         void LoadResources(GyroInfo info)

@@ -1,6 +1,6 @@
 namespace Gyro
 {
-    // Stored in an IntVariable; RoundResultUtility reads 0 as a win.
+    // Stored in an IntVariable as its int value (RoundResultUtility).
     public enum RoundResult
     {
         PlayerWin = 0,

@@ -13,7 +13,7 @@ namespace Gyro
 
         public static bool DoesPlayerWin(IntVariable result)
         {
-            return result.Value == 0;
+            return result.Value == (int)RoundResult.PlayerWin;
         }
     }
 }

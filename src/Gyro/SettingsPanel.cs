@@ -33,13 +33,13 @@ namespace Gyro
 
         public void ToggleControlType()
         {
-            if (UserData.Instance.GetControlType() == 0)
+            if (UserData.Instance.GetControlType() == UserData.kControlTypeRotate)
             {
-                UserData.Instance.SetControlType(1);
+                UserData.Instance.SetControlType(UserData.kControlTypePad);
             }
             else
             {
-                UserData.Instance.SetControlType(0);
+                UserData.Instance.SetControlType(UserData.kControlTypeRotate);
             }
 
             UserData.Instance.Save();
@@ -80,7 +80,7 @@ namespace Gyro
 
         private void ShowCorrectControlIcon()
         {
-            if (UserData.Instance.GetControlType() == 0)
+            if (UserData.Instance.GetControlType() == UserData.kControlTypeRotate)
             {
                 controlButton.sprite = rotateIcon;
             }
