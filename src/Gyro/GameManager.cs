@@ -318,10 +318,10 @@ namespace Gyro
         /// <returns>The pick up spawn points.</returns>
         private Transform[] LoadPickupSpawnPoints()
         {
-            GameObject gameObj = GameObject.FindGameObjectWithTag(Tags.PickupSpawn);
-            if (gameObj)
+            GameObject pickupSpawn = GameObject.FindGameObjectWithTag(Tags.PickupSpawn);
+            if (pickupSpawn)
             {
-                return Utilities.LoadChildren(gameObj.transform);
+                return Utilities.LoadChildren(pickupSpawn.transform);
             }
 
             return null;

@@ -156,13 +156,13 @@ namespace Gyro
             currentItems.Add(item);
 
             //预设下一次指定时间
-            ScheduelNextSpawn();
+            ScheduleNextSpawn();
         }
 
         /// <summary>
         /// 预设下一次指定时间
         /// </summary>
-        private void ScheduelNextSpawn()
+        private void ScheduleNextSpawn()
         {
             nextItemSpawnTime = Time.time + itemSpawnInterval;
         }

@@ -38,8 +38,8 @@ namespace Gyro
             {
                 if (Input.touchCount > 0)
                 {
-                    Touch t1 = Input.GetTouch(0);
-                    if (t1.phase == TouchPhase.Began)
+                    Touch touch = Input.GetTouch(0);
+                    if (touch.phase == TouchPhase.Began)
                     {
                         if (frozenEffect)
                         {
