@@ -333,7 +333,7 @@ namespace Gyro
         private void RandomizeAI()
         {
             //如果不随机人工智能陀螺，则不处理
-            if (m_RandomAIGyro == false)
+            if (!m_RandomAIGyro)
             {
                 return;
             }
@@ -386,7 +386,7 @@ namespace Gyro
             yield return StartCoroutine (RoundEnding());
 
             //回合数达到该上限则结束游戏
-            if (m_GameState.ShouldFinishGame() == false)
+            if (!m_GameState.ShouldFinishGame())
             {
                 //执行游戏可以继续事件回调
                 gameCanContinueEvent.Invoke();
@@ -435,7 +435,7 @@ namespace Gyro
             m_PickupManager.SetFirstSpawn(m_FirstPickupSpawnTime);
 
             //当回合达成则循环离开
-            while (m_GameState.ShouldFinishRound () == false) {
+            while (!m_GameState.ShouldFinishRound ()) {
                 m_PickupManager.Tick();
                 yield return null;
             }

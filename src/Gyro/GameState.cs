@@ -153,7 +153,7 @@ namespace Gyro
             //玩家的陀螺
             PlayerState playerState = playerStates.FirstOrDefault(t => t.playerInfo.brain == GameSettings.GyroBrain.Player);
             //如果玩家陀螺死了，则应该结束
-            if(playerState == null || playerState.IsAlive == false)
+            if(playerState == null || !playerState.IsAlive)
             {
                 return true;
             }

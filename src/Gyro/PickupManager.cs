@@ -68,7 +68,7 @@ namespace Gyro
             List<Pickup> removalList = new List<Pickup>();
             foreach(Pickup item in currentItems)
             {
-                if(item.active == false)
+                if(!item.active)
                 {
                     removalList.Add(item);
                 }
@@ -92,7 +92,7 @@ namespace Gyro
                 item.Tick();
 
                 //物品结束应用
-                if(item.active == false)
+                if(!item.active)
                 {
                     removalList.Add(item);
                 }
@@ -129,7 +129,7 @@ namespace Gyro
                 foreach(Pickup item in currentItems)
                 {
                     //激发但是没有应用的物品则停用
-                    if(item.started == false)
+                    if(!item.started)
                     {
                         item.Deactivate();
                     }
