@@ -105,40 +105,40 @@ namespace Host
             ring.menuGyroPrefab.monsterAnchor = Child(menuGyro.transform, "MonsterAnchor").transform;
 
             // Select gyro panel.
-            Transform sg = selectGyroGo.transform;
+            Transform selectGyroT = selectGyroGo.transform;
             selectGyro.gyroRing = ring;
             selectGyro.coinsChangedEvent = coinsChanged;
-            selectGyro.mainSelectPanel = Child(sg, "SelectMain");
-            Transform sm = selectGyro.mainSelectPanel.transform;
-            selectGyro.selectedIcon = Child(sm, "SelectedIcon");
-            selectGyro.selectButton = AddButton(sm, "SelectGyroButton", selectGyro.SelectCurrentGyro).gameObject;
-            selectGyro.buyButton = AddButton(sm, "BuyGyroButton", selectGyro.BuyCurrentGyro).gameObject;
-            selectGyro.priceInfo = Child(sm, "PriceInfo");
+            selectGyro.mainSelectPanel = Child(selectGyroT, "SelectMain");
+            Transform selectMainT = selectGyro.mainSelectPanel.transform;
+            selectGyro.selectedIcon = Child(selectMainT, "SelectedIcon");
+            selectGyro.selectButton = AddButton(selectMainT, "SelectGyroButton", selectGyro.SelectCurrentGyro).gameObject;
+            selectGyro.buyButton = AddButton(selectMainT, "BuyGyroButton", selectGyro.BuyCurrentGyro).gameObject;
+            selectGyro.priceInfo = Child(selectMainT, "PriceInfo");
             selectGyro.priceText = Part<Text>(selectGyro.priceInfo.transform, "Price");
-            selectGyro.gyroTitle = Part<Image>(sm, "GyroTitle");
-            selectGyro.speedSlider = Part<Slider>(sm, "Speed");
-            selectGyro.weightSlider = Part<Slider>(sm, "Weight");
-            selectGyro.powerSlider = Part<Slider>(sm, "Power");
-            selectGyro.speedGrade = Part<Image>(sm, "SpeedGrade");
-            selectGyro.weightGrade = Part<Image>(sm, "WeightGrade");
-            selectGyro.powerGrade = Part<Image>(sm, "PowerGrade");
+            selectGyro.gyroTitle = Part<Image>(selectMainT, "GyroTitle");
+            selectGyro.speedSlider = Part<Slider>(selectMainT, "Speed");
+            selectGyro.weightSlider = Part<Slider>(selectMainT, "Weight");
+            selectGyro.powerSlider = Part<Slider>(selectMainT, "Power");
+            selectGyro.speedGrade = Part<Image>(selectMainT, "SpeedGrade");
+            selectGyro.weightGrade = Part<Image>(selectMainT, "WeightGrade");
+            selectGyro.powerGrade = Part<Image>(selectMainT, "PowerGrade");
             selectGyro.maxSpeed.ConstantValue = 20f;
             selectGyro.maxWeight.ConstantValue = 4f;
             selectGyro.maxPower.ConstantValue = 0.5f;
             selectGyro.grades = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
-            AddButton(sm, "BackButton", selectGyroGo.GetComponent<PanelAnimation>().PopPanel);
-            GetNewGyroPanel getNewGyro = Part<GetNewGyroPanel>(sg, "GetNewGyroPanel");
+            AddButton(selectMainT, "BackButton", selectGyroGo.GetComponent<PanelAnimation>().PopPanel);
+            GetNewGyroPanel getNewGyro = Part<GetNewGyroPanel>(selectGyroT, "GetNewGyroPanel");
             getNewGyro.gameObject.AddComponent<PopupAnimation>();
             getNewGyro.touchTips = Part<Image>(getNewGyro.transform, "TouchTips");
             getNewGyro.touchTips.gameObject.AddComponent<TouchToContinue>().continueEvent.AddListener(selectGyro.HideGetNewGyroUI);
             selectGyro.getNewGyroPanel = getNewGyro;
-            PanInput gyroPan = Part<PanInput>(sg, "GyroPan");
+            PanInput gyroPan = Part<PanInput>(selectGyroT, "GyroPan");
             gyroPan.onPanStartedEvent.AddListener(ring.OnUIPanStarted);
             gyroPan.onPanningEvent.AddListener(ring.OnUIPanning);
             gyroPan.onPanEndedEvent.AddListener(ring.OnUIPanEnded);
 
             // Select stage panel with the stage preview it turns on.
-            Transform st = stageGo.transform;
+            Transform stageT = stageGo.transform;
             GameObject stageRender = Child(null, "StageRenderTextures", false);
             stageGo.AddComponent<StageMainPanel>().stageRenderTextures = stageRender;
             SelectStagePanel selectStage = stageGo.AddComponent<SelectStagePanel>();
@@ -149,20 +149,20 @@ namespace Host
             stages.touchMoveScale = 20f;
             stages.onFocusChanged.AddListener(selectStage.OnFocusStageChanged);
             selectStage.stageSettings = stageSettings;
-            selectStage.stageTitle = Part<Image>(st, "StageTitle");
-            selectStage.previousButton = AddButton(st, "PreviousStageButton", stages.PresentPreviousStage).gameObject;
-            selectStage.nextButton = AddButton(st, "NextStageButton", stages.PresentNextStage).gameObject;
-            selectStage.selectButton = AddButton(st, "SelectStageButton", () => prepareAnim.PushPanel(stageGo)).gameObject;
-            selectStage.buyButton = AddButton(st, "BuyStageButton", selectStage.BuyFocusStage).gameObject;
-            selectStage.priceObj = Child(st, "PriceObj");
+            selectStage.stageTitle = Part<Image>(stageT, "StageTitle");
+            selectStage.previousButton = AddButton(stageT, "PreviousStageButton", stages.PresentPreviousStage).gameObject;
+            selectStage.nextButton = AddButton(stageT, "NextStageButton", stages.PresentNextStage).gameObject;
+            selectStage.selectButton = AddButton(stageT, "SelectStageButton", () => prepareAnim.PushPanel(stageGo)).gameObject;
+            selectStage.buyButton = AddButton(stageT, "BuyStageButton", selectStage.BuyFocusStage).gameObject;
+            selectStage.priceObj = Child(stageT, "PriceObj");
             selectStage.priceText = Part<Text>(selectStage.priceObj.transform, "Price");
-            AddButton(st, "TrainButton", selectStage.GoToTrainScene);
-            AddButton(st, "BackButton", stageAnim.PopPanel);
-            GetNewStagePanel getNewStage = Part<GetNewStagePanel>(st, "GetNewStagePanel");
+            AddButton(stageT, "TrainButton", selectStage.GoToTrainScene);
+            AddButton(stageT, "BackButton", stageAnim.PopPanel);
+            GetNewStagePanel getNewStage = Part<GetNewStagePanel>(stageT, "GetNewStagePanel");
             getNewStage.gameObject.AddComponent<PopupAnimation>();
             selectStage.onNewStageUnlocked.AddListener(getNewStage.PresentAndDismiss);
             selectStage.onNewStageUnlocked.AddListener(wallet.UpdateCoins);
-            PanInput stagePan = Part<PanInput>(st, "StagePan");
+            PanInput stagePan = Part<PanInput>(stageT, "StagePan");
             stagePan.onPanStartedEvent.AddListener(stages.OnUIPanStarted);
             stagePan.onPanningEvent.AddListener(stages.OnUIPanning);
             stagePan.onPanEndedEvent.AddListener(stages.OnUIPanEnded);
@@ -191,7 +191,7 @@ namespace Host
 
             // Store: coin packs, a pack paid by a rewarded ad, the no-ads unlock and restore.
             StorePanel store = storeGo.AddComponent<StorePanel>();
-            Transform so = storeGo.transform;
+            Transform storeT = storeGo.transform;
             store.coinsChangedEvent = coinsChanged;
             store.coinDataLoaders = new CoinDataLoader[3];
             for (int i = 0; i < 3; i++)
@@ -199,7 +199,7 @@ namespace Host
                 store.coinDataLoaders[i] = MenuCoinPack(store, "CoinPack" + i, 500 * (i + 1) * (i + 1), 100 * i, "$" + (i * 2 + 1) + ".99", "coins_" + i);
             }
             store.rewardedAdsButton = MenuCoinPack(store, "AdPack", 60, 0, "Free", null).gameObject;
-            store.noAdsLoader = Part<UnlockDataLoader>(so, "NoAds");
+            store.noAdsLoader = Part<UnlockDataLoader>(storeT, "NoAds");
             store.noAdsLoader.data = ScriptableObject.CreateInstance<StoreUnlockData>();
             store.noAdsLoader.data.price = "$1.99";
             store.noAdsLoader.data.appleProductId = "no_ads";
@@ -207,8 +207,8 @@ namespace Host
             store.noAdsLoader.unlockButton = AddButton(store.noAdsLoader.transform, "NoAdsButton", store.UnlockNoAds);
             store.noAdsLoader.unlockedButtonBg = new Sprite();
             store.noAdsLoader.unlockedText = Child(store.noAdsLoader.transform, "Unlocked", false);
-            AddButton(so, "RestoreButton", store.RestorePurchased);
-            AddButton(so, "BackButton", openStore.storeAnimation.PopPanel);
+            AddButton(storeT, "RestoreButton", store.RestorePurchased);
+            AddButton(storeT, "BackButton", openStore.storeAnimation.PopPanel);
 
             // Settings: sound and control type.
             settings.movePanel = Part<RectTransform>(settings.transform, "MovePanel");
@@ -301,37 +301,37 @@ namespace Host
             Engine.RegisterResource("UI/LoadingUI", Engine.NewAsset("LoadingUI").AddComponent<LoadingUI>());
 
             GameObject payment = Engine.NewAsset("PaymentMessage");
-            PaymentMessage pm = payment.AddComponent<PaymentMessage>();
-            pm.box = Part<RectTransform>(payment.transform, "Box");
-            pm.icon = Part<Image>(pm.box, "Icon");
-            pm.result = Part<Image>(pm.box, "Result");
-            pm.iconSuccess = new Sprite();
-            pm.iconFailure = new Sprite();
-            pm.resultSuccess = new Sprite();
-            pm.resultFailure = new Sprite();
-            Engine.RegisterResource("UI/PaymentMessage", pm);
+            PaymentMessage paymentMessage = payment.AddComponent<PaymentMessage>();
+            paymentMessage.box = Part<RectTransform>(payment.transform, "Box");
+            paymentMessage.icon = Part<Image>(paymentMessage.box, "Icon");
+            paymentMessage.result = Part<Image>(paymentMessage.box, "Result");
+            paymentMessage.iconSuccess = new Sprite();
+            paymentMessage.iconFailure = new Sprite();
+            paymentMessage.resultSuccess = new Sprite();
+            paymentMessage.resultFailure = new Sprite();
+            Engine.RegisterResource("UI/PaymentMessage", paymentMessage);
 
             GameObject coin = Engine.NewAsset("GetCoinMessage");
-            GetCoinMessage cm = coin.AddComponent<GetCoinMessage>();
-            cm.box = Part<RectTransform>(coin.transform, "Box");
-            cm.coinRect = Part<RectTransform>(cm.box, "Coin");
-            cm.numberText = Part<Text>(cm.box, "Number");
-            cm.numberText.gameObject.AddComponent<RectTransform>();
-            Engine.RegisterResource("UI/GetCoinMessage", cm);
+            GetCoinMessage coinMessage = coin.AddComponent<GetCoinMessage>();
+            coinMessage.box = Part<RectTransform>(coin.transform, "Box");
+            coinMessage.coinRect = Part<RectTransform>(coinMessage.box, "Coin");
+            coinMessage.numberText = Part<Text>(coinMessage.box, "Number");
+            coinMessage.numberText.gameObject.AddComponent<RectTransform>();
+            Engine.RegisterResource("UI/GetCoinMessage", coinMessage);
 
             GameObject dialog = Engine.NewAsset("GetDailyCoinsDialog");
             AddButton(dialog.transform, "CloseButton", dialog.AddComponent<PopupAnimation>().CloseAnimated);
-            GetDailyCoinsDialog dc = dialog.AddComponent<GetDailyCoinsDialog>();
-            dc.coinChangeEvent = coinsChanged;
-            dc.remainTimes = Part<Text>(dialog.transform, "RemainTimes");
-            dc.watchAdButton = AddButton(dialog.transform, "WatchAdButton", dc.RequestWatchingAd);
-            Engine.RegisterResource("UI/GetDailyCoinsDialog", dc);
+            GetDailyCoinsDialog dailyCoins = dialog.AddComponent<GetDailyCoinsDialog>();
+            dailyCoins.coinChangeEvent = coinsChanged;
+            dailyCoins.remainTimes = Part<Text>(dialog.transform, "RemainTimes");
+            dailyCoins.watchAdButton = AddButton(dialog.transform, "WatchAdButton", dailyCoins.RequestWatchingAd);
+            Engine.RegisterResource("UI/GetDailyCoinsDialog", dailyCoins);
 
             GameObject help = Engine.NewAsset("HelpPage");
-            HelpPage hp = help.AddComponent<HelpPage>();
-            hp.touchTips = Part<Image>(help.transform, "TouchTips");
-            hp.touchTips.gameObject.AddComponent<TouchToContinue>();
-            Engine.RegisterResource("UI/HelpPage", hp);
+            HelpPage helpPage = help.AddComponent<HelpPage>();
+            helpPage.touchTips = Part<Image>(help.transform, "TouchTips");
+            helpPage.touchTips.gameObject.AddComponent<TouchToContinue>();
+            Engine.RegisterResource("UI/HelpPage", helpPage);
         }
 
         // PopupAnimation.Close(true) as a prefab's onClick with its argument: the delegate's target is the popup, so a clone calls its own.
