@@ -1,6 +1,6 @@
 // Small scenes: `MovieScene` (the speed game's movie; MyTest takes Escape back to MAINUI),
 // `MyTestTT` (MyTestTT posting its 12 test users through the NetworkMgr beside it) and `Behaviours`
-// (X1, X2: the small behaviours no game scene points at, each placed as its fields ask).
+// (the small behaviours no game scene points at, each placed as its fields ask).
 using System.Linq;
 using UnityEngine;
 

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests
 {
-    // Account and network (N1-N6) in the hub scene MAINUI, against stubs/Server started in-process.
+    // Account and network in the hub scene MAINUI, against stubs/Server started in-process.
     public class NetworkTests : IDisposable
     {
         GameServer server;
@@ -112,7 +112,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N1_SignInFillsLoginDataIsRememberedAtStartAndCancelAuthSignsOut()
+        public void SignInFillsLoginDataIsRememberedAtStartAndCancelAuthSignsOut()
         {
             Start();
             LoginSdkMgr login = LoginSdkMgr.loginMgr;
@@ -157,6 +157,7 @@ namespace Tests
         public void WithoutTheServerRequestsEndAsWithoutNetworkAndTheHubGoesOn()
         {
             World.Fresh("MAINUI");
+            NetworkMgr.stringRankList = NetworkMgr.stringLastWeekRankList = null;
             Environment.SetEnvironmentVariable("SIGNIN_USER", "u1:Ann");
             LoginSdkMgr.loginMgr.LoginByQQ();
             Engine.RunSeconds(0.2f);
@@ -172,7 +173,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N2_ASignedInCoinChangeTakesTheServersTotalsAndAWrongSecretChangesNothing()
+        public void ASignedInCoinChangeTakesTheServersTotalsAndAWrongSecretChangesNothing()
         {
             Start();
             World.Hub.AddCoin(100);
@@ -213,7 +214,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N3_ThisWeeksBoardHasOneRowPerUserBestFirstWithTheTopThreeImagesAndMyRank()
+        public void ThisWeeksBoardHasOneRowPerUserBestFirstWithTheTopThreeImagesAndMyRank()
         {
             Start("me:Me");
             int had = Logged(Synced);
@@ -270,7 +271,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N4_LastWeeksFirstGetsTheRewardMailOnTheFirstOpeningTheFlagAndThePrizeShowsTheWinner()
+        public void LastWeeksFirstGetsTheRewardMailOnTheFirstOpeningTheFlagAndThePrizeShowsTheWinner()
         {
             Start("bob:Bob");
             LastWeek();
@@ -316,7 +317,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N5_TheAddressFormRefusesAnEmptyFieldElseSendsTheAddressAndSwitchesToState1()
+        public void TheAddressFormRefusesAnEmptyFieldElseSendsTheAddressAndSwitchesToState1()
         {
             Start("bob:Bob");
             World.Hub.ShowHeadPanel(true);
@@ -366,7 +367,7 @@ namespace Tests
         }
 
         [Fact]
-        public void N6_MedalsComeOnceAWeekFromLastWeeksRankEvenWhenItIsLateAndTenBuyState2()
+        public void MedalsComeOnceAWeekFromLastWeeksRankEvenWhenItIsLateAndTenBuyState2()
         {
             Start("ann:Ann");
             LastWeek();

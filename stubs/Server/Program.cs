@@ -1,4 +1,4 @@
-// Replacement of the game's web server (api/mohuan) and of the time server it asks (DESIGN 3.6):
+// Replacement of the game's web server (api/mohuan) and of the time server it asks:
 // an HttpListener on 127.0.0.1 keeping its records in memory and doing the real work for
 // NetworkMgr's and NetworkTime's calls.
 // Run: dotnet run --project stubs/Server -- [port=5080] [secretKey=""] [prizeName]
