@@ -24,16 +24,16 @@ public class MedalActivity : MonoBehaviour {
         LastWeekRanking = LastWeekIndex();
         DateTime today = DateTime.MinValue;
         // The input is read as milliseconds since 1970 in local time, then moved ahead by 8 hours.
-        DateTime dt = System.TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1), TimeZoneInfo.Local);
-        today = dt.AddMilliseconds(Convert.ToDouble(timeString)).AddHours(8);
+        DateTime epoch = System.TimeZoneInfo.ConvertTime(new DateTime(1970, 1, 1), TimeZoneInfo.Local);
+        today = epoch.AddMilliseconds(Convert.ToDouble(timeString)).AddHours(8);
         today.ToString();
-        int weeek = weekofyear(today);
+        int week = weekofyear(today);
 
         // The key combines year and week number, for example "MedalGetValid" + "2024" + "5", so
         // medals are awarded at most once per week.
-        if (CryptoPrefs.GetInt("MedalGetValid" + today.Year.ToString() + weeek.ToString(), 0) == 0)
+        if (CryptoPrefs.GetInt("MedalGetValid" + today.Year.ToString() + week.ToString(), 0) == 0)
         {
-            CryptoPrefs.SetInt("MedalGetValid" + today.Year.ToString() + weeek.ToString(), 1);
+            CryptoPrefs.SetInt("MedalGetValid" + today.Year.ToString() + week.ToString(), 1);
             // Rankings 1 and 2 give 5, ranking 3 gives 3, and any other value up to 10 gives 2. Above
             // 10 gives nothing.
             if (LastWeekRanking <= 2)

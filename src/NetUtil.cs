@@ -23,11 +23,11 @@ public class NetUtil
     static string MD5(string str)
     {
 
-        byte[] result = Encoding.Default.GetBytes(str);
+        byte[] bytes = Encoding.Default.GetBytes(str);
 
         MD5 md5 = new MD5CryptoServiceProvider();
 
-        byte[] output = md5.ComputeHash(result);
+        byte[] output = md5.ComputeHash(bytes);
 
         string md5str = "";
         for (int i = 0; i < output.Length; i++)

@@ -59,11 +59,10 @@ public class NetworkMgr : MonoBehaviour
     {
     }
 
-    string GetCureSeccret(string userid)
+    string GetCurrentSecret(string userid)
     {
         postTime = NetUtil.GetTimeStamp();
-        string str = NetUtil.CreatPasswordWithLoginTime(SecretKey + userid, postTime + "");
-        return str;
+        return NetUtil.CreatPasswordWithLoginTime(SecretKey + userid, postTime + "");
     }
 
     /// <summary>
@@ -98,12 +97,12 @@ public class NetworkMgr : MonoBehaviour
     /// </summary>
     public void SyncUserInfo(UserInfo info)
     {
-        info.secret = GetCureSeccret(info.userid);
+        info.secret = GetCurrentSecret(info.userid);
         info.time = postTime;
 
-        string posttUrl = "https://service.example/api/mohuan/userInfo";
-        byte[] posttBytes = System.Text.Encoding.Default.GetBytes(JsonUtility.ToJson(info));
-        StartCoroutine(UnityWebRequestPost(posttUrl, posttBytes, "userinfo"));
+        string postUrl = "https://service.example/api/mohuan/userInfo";
+        byte[] postBytes = System.Text.Encoding.Default.GetBytes(JsonUtility.ToJson(info));
+        StartCoroutine(UnityWebRequestPost(postUrl, postBytes, "userinfo"));
 
         Debug.Log("####################1");
     }
@@ -117,14 +116,14 @@ public class NetworkMgr : MonoBehaviour
         rewardContent.userid = info.userid;
         rewardContent.phone = address1;
         rewardContent.address = address2;
-        rewardContent.secret = GetCureSeccret(info.userid);
+        rewardContent.secret = GetCurrentSecret(info.userid);
         rewardContent.time = postTime;
 
-        string posttUrl = "https://service.example/api/mohuan/setCantact";
-        byte[] posttBytes = System.Text.Encoding.Default.GetBytes(JsonUtility.ToJson(rewardContent));
+        string postUrl = "https://service.example/api/mohuan/setCantact";
+        byte[] postBytes = System.Text.Encoding.Default.GetBytes(JsonUtility.ToJson(rewardContent));
 
 
-        StartCoroutine(UnityWebRequestPost(posttUrl, posttBytes, "rewardcontent"));
+        StartCoroutine(UnityWebRequestPost(postUrl, postBytes, "rewardcontent"));
     }
 
 
@@ -192,21 +191,21 @@ public class NetworkMgr : MonoBehaviour
     public static string stringRankList;
     void SendRankList()
     {
-        string posttUrl = "https://service.example/api/mohuan/leaderboard";
-        StartCoroutine(GetRequest(posttUrl, OnRankList));
+        string url = "https://service.example/api/mohuan/leaderboard";
+        StartCoroutine(GetRequest(url, OnRankList));
     }
 
     public static string stringLastWeekRankList;
     void SendLastWeekRank()
     {
-        string posttUrl = "https://service.example/api/mohuan/lastWeek";
-        StartCoroutine(GetRequest(posttUrl, OnLastWeekRank));
+        string url = "https://service.example/api/mohuan/lastWeek";
+        StartCoroutine(GetRequest(url, OnLastWeekRank));
     }
 
     public void SendRewardInfo()
     {
-        string posttUrl = "https://service.example/api/mohuan/prize";
-        StartCoroutine(GetRequest(posttUrl, OnGetRewardInfo));
+        string url = "https://service.example/api/mohuan/prize";
+        StartCoroutine(GetRequest(url, OnGetRewardInfo));
     }
 
     IEnumerator GetRequest(string url, System.Action<string> OnGetInfoCall = null)
@@ -241,32 +240,32 @@ public class NetworkMgr : MonoBehaviour
         Debug.Log("OnRankList"+info);
         if (JsonMapper.ToObject(info)["status"].ToString().Equals("1"))
         {
-            JsonData i = JsonMapper.ToObject(info);
-            JsonData jsonDatas = i["userList"];
+            JsonData root = JsonMapper.ToObject(info);
+            JsonData userList = root["userList"];
 
             MagicDataMgr.instance.acitivityPanel.RankUserInfos = new List<RankInfo>();
-            MagicDataMgr.instance.acitivityPanel.SetMyRank((jsonDatas.Count).ToString() + "+");
+            MagicDataMgr.instance.acitivityPanel.SetMyRank(userList.Count.ToString() + "+");
 
-            CompetitionProgress.Instance.CurrentWeek.text = (jsonDatas.Count).ToString() + "+";
+            CompetitionProgress.Instance.CurrentWeek.text = userList.Count.ToString() + "+";
             bool have = false;
-            int a = 0;
-            for (int j = 0; j < jsonDatas.Count; j++)
+            int rankOffset = 0;
+            for (int j = 0; j < userList.Count; j++)
             {
                 RankInfo r = new RankInfo();
-                r.RankPoint = (int)jsonDatas[j]["week_point"];
-                r.RankNo = j + 1+a;
-                r.RankName = jsonDatas[j]["name"].ToString();
-                string userid = jsonDatas[j]["userid"].ToString();
+                r.RankPoint = (int)userList[j]["week_point"];
+                r.RankNo = j + 1+rankOffset;
+                r.RankName = userList[j]["name"].ToString();
+                string userid = userList[j]["userid"].ToString();
                 if (LoginSdkMgr.loginMgr.info != null && userid.Equals(LoginSdkMgr.loginMgr.info.userid))
                 {
                     if (have)
                     {
                         Debug.Log("#######1##########" + j);
-                        a = 0;
+                        rankOffset = 0;
                         continue;
                     }
                     MagicDataMgr.instance.acitivityPanel.SetMyRank((j + 1).ToString());
-                    CompetitionProgress.Instance.CurrentWeek.text = ((j + 1)).ToString();
+                    CompetitionProgress.Instance.CurrentWeek.text = (j + 1).ToString();
                     Debug.Log("########2#########"+j);
                 }
 
@@ -294,15 +293,15 @@ public class NetworkMgr : MonoBehaviour
         Debug.Log(JsonMapper.ToObject(info)["status"].ToString().Equals("1"));
         if (JsonMapper.ToObject(info)["status"].ToString().Equals("1"))
         {
-            JsonData i = JsonMapper.ToObject(info);
-            JsonData jsonDatas = i["userList"];
+            JsonData root = JsonMapper.ToObject(info);
+            JsonData userList = root["userList"];
             MagicDataMgr.instance.rewardPanel.SetRewardInfo(false);
-            MagicDataMgr.instance.mailPanel.SetMyRank(jsonDatas.Count + 1);
-            CompetitionProgress.Instance.TextLaskWeek.text = (jsonDatas.Count).ToString() + "+";
-            for (int j = 0; j < jsonDatas.Count; j++)
+            MagicDataMgr.instance.mailPanel.SetMyRank(userList.Count + 1);
+            CompetitionProgress.Instance.TextLaskWeek.text = userList.Count.ToString() + "+";
+            for (int j = 0; j < userList.Count; j++)
             {
-                int week_point = (int)jsonDatas[j]["week_point"];
-                string userid = jsonDatas[j]["userid"].ToString();
+                int week_point = (int)userList[j]["week_point"];
+                string userid = userList[j]["userid"].ToString();
                 if (LoginSdkMgr.loginMgr.info != null && LoginSdkMgr.loginMgr.info.userid.Equals(userid))
                 {
                     Debug.Log(week_point + " " + userid);

@@ -31,8 +31,7 @@ public static class NetworkTime
             else
             {
                 // The first two characters are removed before the rest is passed on.
-                string resultString = result.Substring(2);
-                action(true, resultString);
+                action(true, result.Substring(2));
             }
         }
         www.Dispose();
