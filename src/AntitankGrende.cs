@@ -29,31 +29,31 @@ public class AntitankGrende : MonoBehaviour
         mVelocity = _velocity;
         // count segments need count + 1 points; count must be at least 1, or t becomes 0/0.
         line.positionCount = count + 1;
-        line.SetPositions(CalculatePostion());
+        line.SetPositions(CalculatePositions());
     }
 
-    private Vector3[] CalculatePostion()
+    private Vector3[] CalculatePositions()
     {
         Vector3[] points = new Vector3[count + 1];
 
         // Pitch is negated because a positive x rotation tilts the aim down.
-        float angle = Mathf.Deg2Rad * -player.transform.localEulerAngles.x; //角度转弧度
+        float angle = Mathf.Deg2Rad * -player.localEulerAngles.x; //角度转弧度
         for (int i = 0; i <= count; i++)
         {
             float t = i / (float)count; //t 表示插值,i表示取得的第几个点 (可以理解为 i帧)
-            points[i] = CalulatePoint(t, angle);
+            points[i] = CalculatePoint(t, angle);
         }
 
         return points;
     }
 
-    private Vector3 CalulatePoint(float _t, float _radianAngle)
+    private Vector3 CalculatePoint(float _t, float _radianAngle)
     {
-        float vec_y = mVelocity * Mathf.Sin(_radianAngle) * _t - 0.5f * g * _t * _t;
+        float y = mVelocity * Mathf.Sin(_radianAngle) * _t - 0.5f * g * _t * _t;
 
-        float x = mVelocity * Mathf.Cos(_radianAngle) * _t * Mathf.Sin(player.transform.localEulerAngles.y * Mathf.Deg2Rad);
-        float z = mVelocity * Mathf.Cos(_radianAngle) * _t * Mathf.Cos(player.transform.localEulerAngles.y * Mathf.Deg2Rad);
+        float x = mVelocity * Mathf.Cos(_radianAngle) * _t * Mathf.Sin(player.localEulerAngles.y * Mathf.Deg2Rad);
+        float z = mVelocity * Mathf.Cos(_radianAngle) * _t * Mathf.Cos(player.localEulerAngles.y * Mathf.Deg2Rad);
 
-        return new Vector3(x, vec_y, z) + antitank.position;
+        return new Vector3(x, y, z) + antitank.position;
     }
 }

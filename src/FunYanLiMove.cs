@@ -19,12 +19,12 @@ public class FunYanLiMove : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.C))
         {
             // Yaw is folded into -180..180, so 315 gives -45 and dir.z becomes 0.5.
-            float t = moveRay.localEulerAngles.y;
-            if (t > 180)
+            float yaw = moveRay.localEulerAngles.y;
+            if (yaw > 180)
             {
-                t -= 360;
+                yaw -= 360;
             }
-            dir.z = -t / 90;
+            dir.z = -yaw / 90;
 
             var dirN = -transform.forward + dir;
             transform.Translate(dirN * speed * Time.deltaTime);

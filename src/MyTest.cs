@@ -11,9 +11,9 @@ public class MyTest : MonoBehaviour
     {
     }
 
-    public void LoadAnotherLevel(string leveln)
+    public void LoadAnotherLevel(string levelName)
     {
-        SceneManager.LoadScene(leveln);
+        SceneManager.LoadScene(levelName);
     }
 
     public void LoadBattleLevel(string levelName)

@@ -32,10 +32,10 @@ public class ParabolaRay : MonoBehaviour
     void Update()
     {
         {
-            Vector3 tem = transform.forward;
-            tem.y = 0;
+            Vector3 flat = transform.forward;
+            flat.y = 0;
             // k is the aim slope, rise over horizontal run, used as the linear term.
-            k = transform.forward.y / tem.magnitude;
+            k = transform.forward.y / flat.magnitude;
             b = k;
         }
         bool ishit = false;
@@ -66,10 +66,10 @@ public class ParabolaRay : MonoBehaviour
         dir.y = 0;
         // Flattened and normalized so that z counts horizontal metres.
         dir = dir.normalized;
-        Vector3 offest = transform.position + (dir * z);
-        offest.y = transform.position.y + y;
+        Vector3 position = transform.position + (dir * z);
+        position.y = transform.position.y + y;
 
-        return offest;
+        return position;
     }
 
     private bool Cast(Vector3 currentPoint)

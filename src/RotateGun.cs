@@ -5,11 +5,11 @@ public class RotateGun : MonoBehaviour
     public float angle = -20;
     public Transform target;
     public Animator animto;
-    Vector3 orginPos;
+    Vector3 originAngles;
     // Use this for initialization
     void Start()
     {
-        orginPos = target.eulerAngles;
+        originAngles = target.eulerAngles;
     }
 
     // Update is called once per frame
@@ -23,7 +23,7 @@ public class RotateGun : MonoBehaviour
         }
         else
         {
-            target.eulerAngles = orginPos;
+            target.eulerAngles = originAngles;
         }
     }
 }

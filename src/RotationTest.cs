@@ -3,7 +3,7 @@ using UnityEngine;
 public class RotationTest : MonoBehaviour
 {
     public float _rotateSpeed = 2;
-    Quaternion _targetAngels = Quaternion.identity;
+    Quaternion _targetAngle = Quaternion.identity;
     public float Speed = 100;
 
     public float RotateTime = 5;
@@ -26,7 +26,7 @@ public class RotationTest : MonoBehaviour
         {
             _isStartRotate = true;
             _startTime = Time.deltaTime;
-            _targetAngels = Quaternion.Euler(0.0f, 0.0f, TargetPos);
+            _targetAngle = Quaternion.Euler(0.0f, 0.0f, TargetPos);
         }
 
         if (_isStartRotate)
@@ -39,12 +39,12 @@ public class RotationTest : MonoBehaviour
                 Speed -= 0.5f;
                 // Each frame the rotation also moves toward TargetPos on z by _rotateSpeed degrees
                 // per second.
-                _rotateTrans.rotation = Quaternion.RotateTowards(_rotateTrans.rotation, _targetAngels, _rotateSpeed * Time.deltaTime);
+                _rotateTrans.rotation = Quaternion.RotateTowards(_rotateTrans.rotation, _targetAngle, _rotateSpeed * Time.deltaTime);
 
                 // Snaps to the target and stops once within 1 degree.
-                if (Quaternion.Angle(_rotateTrans.rotation, _targetAngels) < 1)
+                if (Quaternion.Angle(_rotateTrans.rotation, _targetAngle) < 1)
                 {
-                    _rotateTrans.rotation = _targetAngels;
+                    _rotateTrans.rotation = _targetAngle;
                     _isStartRotate = false;
                 }
             }

@@ -5,18 +5,18 @@ public class Run : MonoBehaviour
     public float speed = 10;
     public Transform target;
     bool move = false;
-    Vector3 orginPos;
+    Vector3 originPos;
     bool isAwake;
-    Vector3 awaakePos;
+    Vector3 awakePos;
     // Use this for initialization
     void Start()
     {
-        orginPos = transform.localPosition;
+        originPos = transform.localPosition;
     }
 
-    public void StartShoot(Transform mtagrte)
+    public void StartShoot(Transform shootTarget)
     {
-        target = mtagrte;
+        target = shootTarget;
         move = true;
     }
 
@@ -29,19 +29,19 @@ public class Run : MonoBehaviour
         // reset.
         if (isAwake)
         {
-            transform.localPosition = awaakePos;
+            transform.localPosition = awakePos;
         }
         else
         {
-            transform.localPosition = orginPos;
+            transform.localPosition = originPos;
         }
 
     }
 
-    public void AwakPos(Vector3 tPos)
+    public void AwakPos(Vector3 pos)
     {
         isAwake = true;
-        awaakePos = tPos;
+        awakePos = pos;
     }
 
     public void StopToyRun()

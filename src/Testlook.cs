@@ -18,18 +18,18 @@ public class Testlook : MonoBehaviour
     void Start()
     {
         // The target is the first object tagged Player at Start. Start throws if there is none.
-        GameObject parent = GameObject.FindGameObjectWithTag("Player");
-        target = parent.transform;
+        GameObject player = GameObject.FindGameObjectWithTag("Player");
+        target = player.transform;
     }
 
     // Update is called once per frame
     void Update()
     {
-        Debug.DrawLine(target.transform.position, transform.position, Color.yellow);
-        Vector3 tar = target.position - mytransform.position;
+        Debug.DrawLine(target.position, transform.position, Color.yellow);
+        Vector3 toTarget = target.position - mytransform.position;
         // The blend factor is rotateSpeed × deltaTime. At 60 fps with rotateSpeed 5, about 8% of
         // the remaining angle is covered per frame.
-        mytransform.rotation = Quaternion.Slerp(mytransform.rotation, Quaternion.LookRotation(tar), rotateSpeed * Time.deltaTime);
+        mytransform.rotation = Quaternion.Slerp(mytransform.rotation, Quaternion.LookRotation(toTarget), rotateSpeed * Time.deltaTime);
         // Forward motion pauses while the knockback tween runs.
         if (!isCllision)
         {
