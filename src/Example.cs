@@ -27,9 +27,9 @@ public class Example: MonoBehaviour
     {
 
         // Shows whether the ad service is enabled as text in miaosuTx.
-        bool b= FancyMob.IsAdsServiceEnabled();
-        Debug.Log(" "+b);
-        miaosuTx.text = " " + b.ToString();
+        bool adsEnabled= FancyMob.IsAdsServiceEnabled();
+        Debug.Log(" "+adsEnabled);
+        miaosuTx.text = " " + adsEnabled.ToString();
 
     }
     public void UI_ShowRewardedVideo()
@@ -194,8 +194,8 @@ public class Example: MonoBehaviour
         // service is off.
         CheckServerConfig();
 
-        bool b = FancyMob.IsAdsServiceEnabled();
-        Debug.Log(" " + b);
+        bool adsEnabled = FancyMob.IsAdsServiceEnabled();
+        Debug.Log(" " + adsEnabled);
         // The splash is shown only from this init callback, and only when the service is enabled.
         if (!FancyMob.IsAdsServiceEnabled())
         {

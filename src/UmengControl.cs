@@ -21,8 +21,8 @@ public static class UmengControl
         Analytics.Event(name);
     }
 
-    public static void Event(string name,string even)
+    public static void Event(string name,string label)
     {
-        Analytics.Event(name, even);
+        Analytics.Event(name, label);
     }
 }

@@ -5,13 +5,13 @@ using UnityEngine;
 public class UmengData : MonoBehaviour
 {
     string appkey;
-    string pla;
+    string platform;
     // Start is called before the first frame update
     void Start()
     {
         appkey = "YOUR_UMENG_APPKEY";
         // The platform name is Android whatever the build target.
-        pla = "Android";
+        platform = "Android";
     }
 
 
